@@ -1,0 +1,8 @@
+using ResumePlease.UI.Start;
+
+/// <summary>
+/// Adds nothing to MenuUI; the class exists as a separate component type.
+/// </summary>
+public class DormPauseBackMenuUI : MenuUI
+{
+}

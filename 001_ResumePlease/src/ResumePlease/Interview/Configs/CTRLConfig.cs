@@ -1,0 +1,20 @@
+using DormSystem.DormGame.Core.Singleton;
+using DormSystem.Core.Singletons;
+using ResumePlease.DormSystem.Config;
+using System;
+using UnityEngine;
+using BrabeLio.AssetManagement;
+
+namespace ResumePlease.Interview.Configs
+{
+    [Serializable]
+    public class CTRLConfig
+    {
+        /// <summary>
+        /// Binds one control type to a single Unity KeyCode.
+        /// </summary>
+        public CTRLType type;
+
+        public KeyCode keyCode; // 按键
+    }
+}

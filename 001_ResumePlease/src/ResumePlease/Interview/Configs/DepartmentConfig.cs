@@ -1,0 +1,22 @@
+using System;
+using GardeRen;
+using GardeRen.ConfigSo;
+using GardeRen.Singleton;
+using BrabeLio;
+using BrabeLio.SerializableClass;
+using BrabeLio.Localization;
+namespace ResumePlease.Interview.Configs
+{
+    /// <summary>
+    /// Its id defaults to the literal "None" rather than null.
+    /// </summary>
+    [Serializable]
+    public class DepartmentConfig
+    {
+        public LocalizationLabel name;
+        /// <summary>
+        /// Code that compares ids sees "None" for a department that was never assigned one.
+        /// </summary>
+        public string id = "None";
+    }
+}

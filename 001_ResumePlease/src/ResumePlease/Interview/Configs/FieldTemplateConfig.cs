@@ -1,0 +1,9 @@
+namespace ResumePlease.Interview.Configs
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class FieldTemplateConfig
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using GardeRen.UI;
+
+namespace ResumePlease.UI
+{
+    public class DebugPanel : GameUIPanelBhv
+    {
+
+    }
+}

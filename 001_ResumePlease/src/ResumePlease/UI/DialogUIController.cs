@@ -1,0 +1,251 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using ResumePlease.Utils;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using GardeRen.Core.Singletons;
+using BrabeLio;
+using BrabeLio.DialogSystem;
+
+
+namespace ResumePlease.UI
+{
+    public class DialogUIController : GameUIComponentBhv
+    {
+        public List<Button> optionButtons;
+        public Button showHistoryButton;
+        public Button hideHistoryButton;
+        public GameObject dialogHistoryPanel;
+        public GameObject optionButtonPanel;
+        public TextMeshProUGUI talkCharacterText;
+        public TextMeshProUGUI dialogHistoryText;
+        public GameObject nextButton;
+        public TextMeshProUGUI talkTextTmp;
+
+        private StringBuilder _sb;
+        
+        /// <summary>
+        /// -1 means no one is speaking yet, and currentTalkCharacterConfig then returns null.
+        /// </summary>
+        private int currentTalkCharacterIndex = -1;
+        private List<XDDialogSystemCharacterConfig> characters;
+        
+        public XDDialogSystemCharacterConfig currentTalkCharacterConfig =>
+            currentTalkCharacterIndex == -1 ? null : characters[currentTalkCharacterIndex];
+
+
+        private List<DialogSystemSelectorOption> _currentOptions;
+        private int _selectedOptionIndex = -1;
+        
+        private bool _inLabelNode;
+
+        public override void OnCmpAwake()
+        {
+            base.OnCmpAwake();
+            showHistoryButton?.onClick.AddListener(() =>
+            {
+                dialogHistoryPanel.SetActive(true);
+                RefreshDialogHistoryText();
+            });
+            hideHistoryButton?.onClick.AddListener(() =>
+            {
+                dialogHistoryPanel.SetActive(false);
+                RefreshDialogHistoryText();
+            });
+            
+            
+            // A click anywhere on the dialog advances it, through the same path as the space key.
+            var eventTrigger = gameObject.AddComponent<EventTrigger>();
+            EventTrigger.Entry entry = new EventTrigger.Entry();
+            entry.eventID = EventTriggerType.PointerClick;
+            entry.callback.AddListener((eventData) => { OnPointerClick((PointerEventData)eventData); });
+            eventTrigger.triggers.Add(entry);
+        }
+
+        public override void OnCmpEnable()
+        {
+            base.OnCmpEnable();
+        }
+
+        public override void OnCmpDisable()
+        {
+            base.OnCmpDisable();
+        }
+        
+        public void StartDialog(DialogSystemNodeGraph graph, Action onComplete = null)
+        {
+            onDialogComplete = onComplete;
+
+            var manager = SingletonEntity<DialogSystemManager>.Instance;
+            // These handlers are removed in Complete; calling StartDialog again before completion
+            // would register them twice.
+            manager.playLabelCallback += PlayLabel;
+            manager.playSelectorCallback += PlaySelector;
+            manager.dialogCompleteCallback += Complete;
+            
+            characters = graph.characters;
+            // History is reset for each new dialog.
+            _sb = new StringBuilder();
+            talkText = "";
+            currentTalkCharacterIndex = -1;
+            SingletonEntity<DialogSystemManager>.Instance.StartDialog(graph, true);
+        }
+        
+        private Action onDialogComplete;
+
+        private void Complete()
+        {
+            var manager = SingletonEntity<DialogSystemManager>.Instance;
+            manager.playLabelCallback -= PlayLabel;
+            manager.playSelectorCallback -= PlaySelector;
+            manager.dialogCompleteCallback -= Complete;
+            onDialogComplete?.Invoke();
+        }
+
+        private void RefreshDialogHistoryText()
+        {
+            if (dialogHistoryText)
+            {
+                dialogHistoryText.text = _sb.ToString();
+            }
+        }
+
+        private void PlayLabel(int characterIndex, BrabeLio.Localization.LocalizationLabel1 label, object[] objParams)
+        {
+            // The index from the graph must fall within this graph's character list.
+            if (characterIndex < 0 || characterIndex >= characters.Count)
+            {
+                throw new Exception($"找不到对话角色索引: {characterIndex}, 对话:{label.Value}");
+            }
+
+            _inLabelNode = true;
+            talkText = label.Value;
+            currentTalkCharacterIndex = characterIndex;
+            talkCharacterText.text = characters[characterIndex].Name;
+            // History keeps the formatted text, while the typed line uses the raw label value
+            // without parameters.
+            _sb.Append(characters[characterIndex].Name).Append(":").Append(label.ValueFormat(objParams)).Append("\n");
+            nextButton.SetActive(false);
+            // The next button stays hidden until typing ends or is skipped.
+            StartCoroutine(TypewriterEffect(label.Value));
+        }
+        
+        private int _selectorIndex;
+
+        private void PlaySelector(List<DialogSystemSelectorOption> list)
+        {
+            _selectorIndex++;
+            
+            _currentOptions = list;
+            for (int i = 0; i < optionButtons.Count; i++)
+            {
+                if (i < list.Count)
+                {
+                    optionButtons[i].gameObject.SetActive(true);
+                    optionButtons[i].GetComponentInChildren<TextMeshProUGUI>().SetLocalizationLabel(list[i].label);
+                    // Copied into a local so each closure keeps its own index instead of the
+                    // loop's final value.
+                    int index = i;
+                    // Old listeners are cleared because the buttons are reused for every selector.
+                    optionButtons[i].onClick.RemoveAllListeners();
+                    optionButtons[i].onClick.AddListener(() => SelectOption(index));
+                }
+                else
+                {
+                    optionButtons[i].gameObject.SetActive(false);
+                }
+            }
+            optionButtonPanel.SetActive(true);
+            
+        }
+
+        private string talkText;
+        private bool isTyping;
+
+        private IEnumerator TypewriterEffect(string fullText)
+        {
+            talkTextTmp.text = "";
+            // At 30 characters a second each one waits about 0.033 s, so a 60-character line takes
+            // about 2 s.
+            float speed = 30f; // 设置打印速度
+            float delay = 1f / speed; // 打印速度的反比例延迟
+
+            isTyping = true;
+            
+            for (int i = 0; i < fullText.Length; i++)
+            {
+                // One sound plays per character, spaces included.
+                talkTextTmp.text += fullText[i];
+                SingletonGlobalBehaviour<GameAudioManager>.Instance.PlaySoundEffect(AudioTagEnum.Interaction4);
+                yield return new WaitForSeconds(delay); // 延迟等待
+            }
+
+            isTyping = false;
+            
+            nextButton.SetActive(true);
+        }
+
+        private void SelectOption(int index)
+        {
+            if (index < 0 || index >= _currentOptions.Count)
+            {
+                throw new Exception($"找不到选项索引: {index}");
+            }
+            Debug.Log("选择了选项: " + index);
+            // Matches on the option's own index field, not its position in the list.
+            var label = _currentOptions.Find(item => item.index == index);
+            _sb.Append(GardeRen.Localization.GameLocalizationManager.GetTranslation("UI", "UI_DemoAssessment_Dialog_01"))
+                .Append(label.label.Value).Append("\n");
+            _selectedOptionIndex = index;
+            SingletonEntity<DialogSystemManager>.Instance.SelectOption(index);
+            foreach (var button in optionButtons)
+            {
+                button.gameObject.SetActive(false); // 隐藏按钮
+            }
+            optionButtonPanel.SetActive(false);
+        }
+
+        public void TryNextLabel()
+        {
+            // The first press while typing skips to the full line; only a second press moves to
+            // the next node.
+            if (isTyping)
+            {
+                StopAllCoroutines();
+                talkTextTmp.text = talkText;
+                nextButton.SetActive(true);
+                isTyping = false;
+            }
+            else
+            {
+                // Guards against advancing while a selector is showing or after the line has
+                // already been advanced.
+                if (_inLabelNode)
+                {
+                    _inLabelNode = false;
+                    SingletonEntity<DialogSystemManager>.Instance.NextNode();
+                }
+            }
+        }
+
+        private void Update()
+        {
+            if (InputCompat.GetKeyDown(UnityEngine.InputSystem.Key.Space)) // 模拟下一句
+            {
+                TryNextLabel();
+            }
+        }
+        
+        private void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left)
+            {
+                TryNextLabel();
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ResumePlease.UI.Start
+{
+    public class NotificationUI : MenuUI
+    {
+    
+    }
+}

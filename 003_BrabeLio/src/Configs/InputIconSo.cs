@@ -1,0 +1,42 @@
+using TMPro;
+using UnityEngine;
+using GardeRen.Core.Singletons;
+using GardeRen.DevSystem;
+using GardeRen.Input;
+using GardeRen.Input.Runtime;
+using BrabeLio.UI;
+using SerializedScriptableObjectAlias = Sirenix.OdinInspector.SerializedScriptableObject;
+
+
+namespace BrabeLio.Configs
+{
+    public enum GamepadIconStyle
+    {
+        Gamepad,
+        PlayStation,
+        NintendoSwitch
+    }
+
+
+    [CreateAssetMenu(fileName = "InputIcon", menuName = "GardeRen/InputIcon")]
+    public class InputIconSo : SerializedScriptableObjectAlias
+    {
+        public TMP_SpriteAsset spriteAsset;
+
+        private static InputIconSo _instance;
+
+        /// <summary>
+        /// Loaded lazily from a Resources asset named "InputIcon"; stays null and is retried on
+        /// each call while that asset is missing.
+        /// </summary>
+        public static InputIconSo GetIconSo()
+        {
+            if (_instance == null)
+            {
+                _instance = Resources.Load<InputIconSo>("InputIcon");
+            }
+
+            return _instance;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+using BrabeLio.Localization;
+
+namespace BrabeLio.DialogSystem
+{
+    [Serializable]
+    public class XDDialogSystemCharacterConfig
+    {
+        public int index;
+        public bool localization;
+        [SerializeField] private string name;
+        [SerializeField] private LocalizationLabel1 nameLabel;
+        /// <summary>
+        /// Id always reads the plain name, even when the shown Name comes from the localization
+        /// label.
+        /// </summary>
+        public string Name => localization ? nameLabel.Value : name;
+        public string Id => name;
+    }
+}
