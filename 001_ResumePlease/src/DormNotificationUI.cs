@@ -1,6 +1,7 @@
 using DG.Tweening;
 using ResumePlease.Utils;
 using TMPro;
+using ResumePlease;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

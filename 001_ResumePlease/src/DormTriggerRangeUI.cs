@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System;
+using ResumePlease;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using GardeRen;

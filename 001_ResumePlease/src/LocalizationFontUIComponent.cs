@@ -1,4 +1,5 @@
 using TMPro;
+using ResumePlease;
 using UnityEngine;
 using UnityEngine.UI;
 using GardeRen;

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Text.RegularExpressions;
 using TMPro;
+using ResumePlease;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using BrabeLio;

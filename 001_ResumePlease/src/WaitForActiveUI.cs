@@ -1,4 +1,5 @@
 using System.Collections;
+using ResumePlease;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Serialization;

@@ -7,7 +7,6 @@ using ResumePlease.Interview;
 using ResumePlease.Interview.Department;
 using ResumePlease.Interview.Level;
 using ResumePlease.Interview.Task;
-using ResumePlease.Tutorial;
 using ResumePlease.UI;
 using ResumePlease.Utils;
 using UnityEngine;
@@ -15,7 +14,6 @@ using UnityEngine.Assertions;
 using GardeRen.Core;
 using GardeRen.Core.Singletons;
 using GardeRen.UI;
-using GardeRen.UI.U3DAdp;
 using GardeRen.UTrigger;
 using GardeRen.Utils;
 

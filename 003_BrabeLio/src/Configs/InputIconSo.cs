@@ -1,9 +1,6 @@
 using TMPro;
 using UnityEngine;
 using GardeRen.Core.Singletons;
-using GardeRen.DevSystem;
-using GardeRen.Input;
-using GardeRen.Input.Runtime;
 using BrabeLio.UI;
 using SerializedScriptableObjectAlias = Sirenix.OdinInspector.SerializedScriptableObject;
 

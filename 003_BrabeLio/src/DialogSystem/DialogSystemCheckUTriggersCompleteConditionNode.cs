@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GardeRen.Core.Singletons;
 using VallaLio;
-using GardeRen.DataTable;
 using XNode;
 using BrabeLio.Configs;
 namespace BrabeLio.DialogSystem

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GardeRen.Core.Singletons;
-using GardeRen.DataTable;
 using BrabeLio.Configs;
 using XNode;
 using VallaLio;

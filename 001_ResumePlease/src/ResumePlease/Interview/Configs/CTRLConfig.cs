@@ -1,9 +1,6 @@
-using DormSystem.DormGame.Core.Singleton;
-using DormSystem.Core.Singletons;
 using ResumePlease.DormSystem.Config;
 using System;
 using UnityEngine;
-using BrabeLio.AssetManagement;
 
 namespace ResumePlease.Interview.Configs
 {

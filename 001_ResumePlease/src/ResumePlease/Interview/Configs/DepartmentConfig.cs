@@ -1,9 +1,7 @@
 using System;
 using GardeRen;
 using GardeRen.ConfigSo;
-using GardeRen.Singleton;
 using BrabeLio;
-using BrabeLio.SerializableClass;
 using BrabeLio.Localization;
 namespace ResumePlease.Interview.Configs
 {

@@ -2,11 +2,9 @@ using DormSystem.DormGame.Map;
 using ResumePlease.DormSystem.Config.So;
 using System;
 using System.Collections.Generic;
-using ResumePlease.DormSystem.Message;
 using UnityEngine;
 using BrabeLio.Configs;
 using BrabeLio.DialogSystem;
-using BrabeLio.UI.Localization;
 
 namespace ResumePlease.Interview.Configs
 {

@@ -1,7 +1,6 @@
 using DormSystem.DormGame.Map;
 using ResumePlease.DormSystem.Config.So;
 using System;
-using ResumePlease.DormSystem.Message;
 
 namespace ResumePlease.Interview.Configs
 {

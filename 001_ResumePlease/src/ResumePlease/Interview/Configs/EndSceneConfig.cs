@@ -1,4 +1,3 @@
-using GardeRen.Singleton;
 using System;
 using UnityEngine;
 using BrabeLio.UI;

@@ -11,7 +11,6 @@ using ResumePlease.UI;
 using UnityEngine;
 using UnityEngine.Serialization;
 using GardeRen.ConfigSo;
-using GardeRen.Singleton;
 using BrabeLio;
 using BrabeLio.Configs;
 using BrabeLio.Localization;

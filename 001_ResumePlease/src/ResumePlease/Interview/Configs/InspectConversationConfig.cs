@@ -5,9 +5,7 @@ using ResumePlease.Interview.QA;
 using UnityEngine;
 using UnityEngine.Serialization;
 using GardeRen.ConfigSo;
-using GardeRen.Singleton;
 using BrabeLio;
-using BrabeLio.SerializableClass;
 
 
 //因为选择检查某项所说的话题配置

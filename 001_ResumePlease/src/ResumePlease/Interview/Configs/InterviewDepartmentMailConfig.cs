@@ -1,7 +1,4 @@
-using Code.Scripts.Runtime.Shared;
-using ResumePlease.DormSystem.Message;
 using System;
-using GardeRen.Attributes;
 using GardeRen.ConfigSo;
 using BrabeLio;
 using BrabeLio.Localization;

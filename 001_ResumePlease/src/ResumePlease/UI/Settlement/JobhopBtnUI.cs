@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using GardeRen.Core;
-using GardeRen.Core.BehaviourTree;
 using GardeRen.UI;
 using GardeRen.Utility;
 using static ResumePlease.Interview.InterviewManager;

@@ -1,7 +1,6 @@
 using ResumePlease.Statistic;
 using UnityEngine;
 using GardeRen.Core;
-using GardeRen.Core.BehaviourTree;
 using GardeRen.UI;
 
 namespace ResumePlease.UI.Start

@@ -1,0 +1,53 @@
+using System;
+using GardeRen.ConfigSo;
+
+namespace ResumePlease.DormSystem.Config
+{
+    /// <summary>
+    /// 宿舍商店的商品
+    /// </summary>
+    [Serializable]
+    public class CommodityConfig : BaseConfigSo
+    {
+        public string id;
+        public bool enable = true;
+
+        public string GetID()
+        {
+            return id;
+        }
+
+        public bool IsEnable()
+        {
+            return enable;
+        }
+    }
+
+    /// <summary>
+    /// 论坛用户
+    /// </summary>
+    [Serializable]
+    public class ForumUserConfig : BaseConfigSo
+    {
+        public string id;
+        public bool enable = true;
+
+        public string GetID()
+        {
+            return id;
+        }
+
+        public bool IsEnable()
+        {
+            return enable;
+        }
+    }
+
+    /// <summary>
+    /// 宿舍的操作键
+    /// </summary>
+    public enum CTRLType
+    {
+        None,
+    }
+}

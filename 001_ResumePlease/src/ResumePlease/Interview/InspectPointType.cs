@@ -1,0 +1,10 @@
+namespace ResumePlease.Interview
+{
+    /// <summary>
+    /// 质询点（找到的面试者问题）
+    /// </summary>
+    public enum InspectPointType
+    {
+        None = 0,
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+
+namespace GardeRen.UTrigger
+{
+    /// <summary>
+    /// 触发器完成时执行的奖励项
+    /// </summary>
+    [Serializable]
+    public abstract class UTriggerItem
+    {
+        public virtual string Label()
+        {
+            return GetType().Name;
+        }
+
+        public virtual void OnComplete()
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class UTriggerItemAttribute : Attribute
+    {
+        public enum ItemGroup
+        {
+            StandardItem,
+        }
+
+        public readonly string menuPath;
+        public readonly ItemGroup group;
+
+        public UTriggerItemAttribute(string menuPath, ItemGroup group)
+        {
+            this.menuPath = menuPath;
+            this.group = group;
+        }
+    }
+}

@@ -1,0 +1,137 @@
+// Stand-in for Unity's UnityWebRequest: real HTTP through HttpClient, sent on a worker and polled by the coroutine that yields it.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public abstract class UploadHandler : IDisposable
+    {
+        public byte[] data { get; protected set; }
+        public string contentType { get; set; }
+        public void Dispose() { }
+    }
+
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data) => this.data = data;
+    }
+
+    public abstract class DownloadHandler : IDisposable
+    {
+        public byte[] data { get; internal set; }
+        public string text => data == null ? null : Encoding.UTF8.GetString(data);
+        public bool isDone { get; internal set; }
+        public void Dispose() { }
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler { }
+
+    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        internal UnityWebRequestAsyncOperation() { }
+        public UnityWebRequest webRequest { get; internal set; }
+        internal void Finish() => Complete();
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbPOST = "POST";
+
+        private static readonly HttpClient Client = new HttpClient();
+        private readonly Dictionary<string, string> _headers = new Dictionary<string, string>();
+        private Task _task;
+        private UnityWebRequestAsyncOperation _op;
+
+        public UnityWebRequest() { }
+        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
+        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
+        {
+            this.downloadHandler = downloadHandler;
+            this.uploadHandler = uploadHandler;
+        }
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public int timeout { get; set; }
+        public UploadHandler uploadHandler { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public long responseCode { get; private set; }
+        public string error { get; private set; }
+        public Result result { get; private set; } = Result.InProgress;
+        public bool isDone => result != Result.InProgress;
+        public float downloadProgress => isDone ? 1f : 0f;
+
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+
+        public void SetRequestHeader(string name, string value) => _headers[name] = value;
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            _op = new UnityWebRequestAsyncOperation { webRequest = this };
+            _task = Task.Run(Send);
+            Player.onUpdate += Poll;
+            return _op;
+        }
+
+        private void Poll()
+        {
+            if (_task == null || !_task.IsCompleted) return;
+            Player.onUpdate -= Poll;
+            _op.Finish();
+        }
+
+        private async Task Send()
+        {
+            try
+            {
+                using var message = new HttpRequestMessage(new HttpMethod(method), url);
+                string contentType = null;
+                foreach (var h in _headers)
+                {
+                    if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) contentType = h.Value;
+                    else message.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                }
+                if (uploadHandler?.data != null)
+                {
+                    message.Content = new ByteArrayContent(uploadHandler.data);
+                    if (contentType != null) message.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+                }
+                using var cts = new System.Threading.CancellationTokenSource(timeout > 0 ? TimeSpan.FromSeconds(timeout) : TimeSpan.FromSeconds(100));
+                using var response = await Client.SendAsync(message, cts.Token);
+                responseCode = (long)response.StatusCode;
+                var bytes = await response.Content.ReadAsByteArrayAsync();
+                if (downloadHandler != null)
+                {
+                    downloadHandler.data = bytes;
+                    downloadHandler.isDone = true;
+                }
+                if (response.IsSuccessStatusCode) result = Result.Success;
+                else
+                {
+                    error = $"HTTP/1.1 {responseCode} {response.ReasonPhrase}";
+                    result = Result.ProtocolError;
+                }
+            }
+            catch (Exception e)
+            {
+                error = e is TaskCanceledException ? "Request timeout" : e.Message;
+                result = Result.ConnectionError;
+            }
+        }
+
+        public void Abort() { }
+
+        public void Dispose()
+        {
+            uploadHandler?.Dispose();
+            downloadHandler?.Dispose();
+        }
+    }
+}
