@@ -27,7 +27,7 @@ namespace GardeRen.Localization
     }
 
     /// <summary>
-    /// 多语言：当前语言（保存在PlayerPrefs）、各语言的文本表（Resources/Localization/&lt;语言&gt;，group → id → 文本）和字体
+    /// 多语言：当前语言（保存在PlayerPrefs）、各语言的文本表（Resources/Localization/&lt;语言&gt;/&lt;group&gt;，id → 文本）和字体
     /// </summary>
     public class GameLocalizationManager : SingletonEntity<GameLocalizationManager>
     {
@@ -88,14 +88,18 @@ namespace GardeRen.Localization
             Publish(new Event_LanguageChange { language = language });
         }
 
+        /// <summary>
+        /// A language's table: every file of its folder is one group (file name) of id → text.
+        /// </summary>
         private static Dictionary<string, Dictionary<string, string>> GetTable(Language language)
         {
             if (!_tables.TryGetValue(language, out var table))
             {
-                var asset = Resources.Load<TextAsset>("Localization/" + language);
-                table = asset == null
-                    ? new Dictionary<string, Dictionary<string, string>>()
-                    : JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(asset.text);
+                table = new Dictionary<string, Dictionary<string, string>>();
+                foreach (var asset in Resources.LoadAll<TextAsset>("Localization/" + language))
+                {
+                    table[asset.name] = JsonConvert.DeserializeObject<Dictionary<string, string>>(asset.text);
+                }
                 _tables[language] = table;
             }
             return table;
