@@ -19,7 +19,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
         [ThreadStatic] private static GameObject _buildingRoot;
 
-        /// <summary>The Resources folder: $GAME_RESOURCES_DIR, else found upwards from the program and the working directory.</summary>
+        /// <summary>The Resources folder: $GAME_RESOURCES_DIR, else found upwards from the program, the working directory or the checkout the stand-in was built in.</summary>
         public static string ResourcesRoot
         {
             get
@@ -27,7 +27,8 @@ namespace UnityEngine
                 if (_root != null) return _root;
                 var env = Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR");
                 if (!string.IsNullOrEmpty(env)) return _root = Path.GetFullPath(env);
-                foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                var built = typeof(AssetManifest).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().FirstOrDefault(a => a.Key == "RepositoryRoot")?.Value;
+                foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory(), built ?? "/" })
                 {
                     for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
                     {
