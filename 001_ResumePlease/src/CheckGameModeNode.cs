@@ -9,7 +9,7 @@ using XNode;
 [Node.NodeWidthAttribute(250)]
 public class CheckGameModeNode : Node
 {
-    public bool flag;
+    [Output] public bool flag;
 
     public override object GetValue(NodePort port)
     {

@@ -4,7 +4,8 @@ namespace BrabeLio
 {
     /// <summary>
     /// Behaviour that exists once for the whole run: the first one becomes Instance and survives scene
-    /// loads, later copies destroy themselves. Instance creates it on first use when none exists.
+    /// loads, later copies destroy themselves. Instance creates it on first use when none exists, from the
+    /// Resources prefab named after the type when there is one.
     /// </summary>
     public class SingletonGlobalBehaviour<T> : MonoBehaviour where T : MonoBehaviour
     {
@@ -19,7 +20,10 @@ namespace BrabeLio
                     _instance = FindObjectOfType<T>();
                     if (!_instance)
                     {
-                        new GameObject(typeof(T).Name).AddComponent<T>();
+                        // A prefab named after the type (its sources and settings) is used when there is one.
+                        var prefab = Resources.Load<T>(typeof(T).Name);
+                        if (prefab) Instantiate(prefab).name = typeof(T).Name;
+                        else new GameObject(typeof(T).Name).AddComponent<T>();
                     }
                 }
                 return _instance;

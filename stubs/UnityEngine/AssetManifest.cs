@@ -254,9 +254,11 @@ namespace UnityEngine
             }
             lock (_assets)
             {
-                if (_assets.TryGetValue((path, type), out var cached) && cached) return cached;
+                // One path is one asset, whatever type it is asked for as.
+                if (_assets.TryGetValue((path, null), out var cached) && cached && type.IsInstanceOfType(cached)) return cached;
+                if (_assets.TryGetValue((path, type), out cached) && cached) return cached;
                 var asset = CreateAsset(path, type);
-                if (asset != null) _assets[(path, type)] = asset;
+                if (asset != null) _assets[_assets.ContainsKey((path, null)) ? (path, type) : (path, null)] = asset;
                 return asset;
             }
         }

@@ -1,6 +1,9 @@
-// Stand-in for Unity's UnityEvent/UnityAction: runtime listeners, invoked in the order they were added.
+// Stand-in for Unity's UnityEvent/UnityAction: the persistent calls set in a prefab (m_PersistentCalls), then the runtime
+// listeners in the order they were added.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -12,15 +15,70 @@ namespace UnityEngine.Events
 
     public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
 
+    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
+
+    [Serializable]
+    public class ArgumentCache
+    {
+        public Object m_ObjectArgument;
+        public int m_IntArgument;
+        public float m_FloatArgument;
+        public string m_StringArgument;
+        public bool m_BoolArgument;
+    }
+
+    /// <summary>A call set in the inspector: a method of the target (a game object or one of its components) by name.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object m_Target;
+        public string m_MethodName;
+        public PersistentListenerMode m_Mode;
+        public ArgumentCache m_Arguments;
+
+        internal void Invoke(object[] eventArgs)
+        {
+            if (!m_Target || string.IsNullOrEmpty(m_MethodName)) return;
+            object arg = m_Mode switch
+            {
+                PersistentListenerMode.Object => m_Arguments?.m_ObjectArgument,
+                PersistentListenerMode.Int => m_Arguments?.m_IntArgument ?? 0,
+                PersistentListenerMode.Float => m_Arguments?.m_FloatArgument ?? 0f,
+                PersistentListenerMode.String => m_Arguments?.m_StringArgument,
+                PersistentListenerMode.Bool => m_Arguments?.m_BoolArgument ?? false,
+                _ => null,
+            };
+            object[] args = m_Mode == PersistentListenerMode.EventDefined ? eventArgs : m_Mode == PersistentListenerMode.Void ? new object[0] : new[] { arg };
+            var targets = new List<object> { m_Target };
+            if (m_Target is GameObject go) targets.AddRange(go.GetComponents<Component>());
+            foreach (var target in targets)
+            {
+                var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .FirstOrDefault(m => m.Name == m_MethodName && m.GetParameters().Length == args.Length);
+                if (method == null) continue;
+                method.Invoke(target, args);
+                return;
+            }
+            Debug.LogError($"Persistent call {m_MethodName} not found on {m_Target.name}");
+        }
+    }
+
+    [Serializable]
+    public class PersistentCallGroup
+    {
+        public List<PersistentCall> m_Calls = new List<PersistentCall>();
+    }
+
     [Serializable]
     public abstract class UnityEventBase
     {
         [NonSerialized] internal readonly List<Delegate> _listeners = new List<Delegate>();
+        [SerializeField] private PersistentCallGroup m_PersistentCalls = new PersistentCallGroup();
 
         public void RemoveAllListeners() => _listeners.Clear();
-        public int GetPersistentEventCount() => 0;
-        public string GetPersistentMethodName(int index) => null;
-        public Object GetPersistentTarget(int index) => null;
+        public int GetPersistentEventCount() => m_PersistentCalls?.m_Calls.Count ?? 0;
+        public string GetPersistentMethodName(int index) => m_PersistentCalls.m_Calls[index].m_MethodName;
+        public Object GetPersistentTarget(int index) => m_PersistentCalls.m_Calls[index].m_Target;
         public void SetPersistentListenerState(int index, UnityEventCallState state) { }
         internal int ListenerCount => _listeners.Count;
 
@@ -35,7 +93,12 @@ namespace UnityEngine.Events
             if (i >= 0) _listeners.RemoveAt(i);
         }
 
-        protected Delegate[] Snapshot() => _listeners.ToArray();
+        /// <summary>Runs the persistent calls, then gives the runtime listeners to call.</summary>
+        protected Delegate[] Snapshot(params object[] eventArgs)
+        {
+            foreach (var call in m_PersistentCalls?.m_Calls.ToArray() ?? new PersistentCall[0]) call.Invoke(eventArgs);
+            return _listeners.ToArray();
+        }
     }
 
     [Serializable]
@@ -56,7 +119,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> d in Snapshot()) d(arg0);
+            foreach (UnityAction<T0> d in Snapshot(arg0)) d(arg0);
         }
     }
 
@@ -67,7 +130,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1)
         {
-            foreach (UnityAction<T0, T1> d in Snapshot()) d(arg0, arg1);
+            foreach (UnityAction<T0, T1> d in Snapshot(arg0, arg1)) d(arg0, arg1);
         }
     }
 
@@ -78,7 +141,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
-            foreach (UnityAction<T0, T1, T2> d in Snapshot()) d(arg0, arg1, arg2);
+            foreach (UnityAction<T0, T1, T2> d in Snapshot(arg0, arg1, arg2)) d(arg0, arg1, arg2);
         }
     }
 }

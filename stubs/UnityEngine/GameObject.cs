@@ -93,6 +93,13 @@ namespace UnityEngine
                 transform = rect;
                 return rect;
             }
+            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (var required in require.types)
+                {
+                    if (GetComponent(required) == null) AddComponent(required);
+                }
+            }
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.Attach(this);
             _components.Add(c);

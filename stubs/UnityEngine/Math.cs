@@ -64,16 +64,41 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Seeded like Unity's: the same seed gives the same sequence (the sequence itself is not Unity's).</summary>
+    /// <summary>Xorshift128 seeded like Unity's: the same seed gives the same sequence, and the state can be saved and restored.</summary>
     public static class Random
     {
-        private static System.Random _random = new System.Random(0);
+        [Serializable]
+        public struct State
+        {
+            [SerializeField] internal uint s0, s1, s2, s3;
+        }
 
-        public static void InitState(int seed) => _random = new System.Random(seed);
-        public static int seed { set => InitState(value); }
-        public static float value => (float)_random.NextDouble();
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)_random.NextDouble() * (maxInclusive - minInclusive);
-        public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : _random.Next(minInclusive, maxExclusive);
+        private static State _state = Seeded(0);
+
+        private static State Seeded(int seed)
+        {
+            var st = new State { s0 = (uint)seed };
+            st.s1 = st.s0 * 1812433253u + 1;
+            st.s2 = st.s1 * 1812433253u + 1;
+            st.s3 = st.s2 * 1812433253u + 1;
+            return st;
+        }
+
+        private static uint Next()
+        {
+            uint t = _state.s0 ^ (_state.s0 << 11);
+            _state.s0 = _state.s1;
+            _state.s1 = _state.s2;
+            _state.s2 = _state.s3;
+            _state.s3 = _state.s3 ^ (_state.s3 >> 19) ^ t ^ (t >> 8);
+            return _state.s3;
+        }
+
+        public static State state { get => _state; set => _state = value; }
+        public static void InitState(int seed) => _state = Seeded(seed);
+        public static float value => (Next() & 0x7FFFFF) / (float)0x7FFFFF;
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + value * (maxInclusive - minInclusive);
+        public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : (int)(minInclusive + Next() % (uint)((long)maxExclusive - minInclusive));
         public static Vector2 insideUnitCircle { get { var a = value * Mathf.PI * 2; var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
     }
 

@@ -15,7 +15,8 @@ namespace Game.Tests
 
         public GameFixture()
         {
-            var dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            // Nested, so the demo-save folder beside it (<parent>/GameDemo) is this run's own.
+            var dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"), "Game");
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
             Application.logMessageReceived += (condition, stackTrace, type) =>
             {

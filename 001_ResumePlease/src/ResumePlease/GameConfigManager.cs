@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ResumePlease.DormSystem;
+using ResumePlease.Interview.Configs;
 using UnityEngine;
 using GardeRen.ConfigSo;
 using GardeRen.Core.Singletons;
@@ -18,6 +19,9 @@ namespace ResumePlease
 
         private readonly Dictionary<Type, Dictionary<string, BaseConfigSo>> _configs = new Dictionary<Type, Dictionary<string, BaseConfigSo>>();
 
+        public Dictionary<string, LevelConfig> levels;
+        public List<LevelConfig> levelList;
+        public List<InterviewCharacterConfig> characterList;
         public List<ItemToPayConfig> billList;
         public List<MailConfig> mailList;
 
@@ -35,6 +39,9 @@ namespace ResumePlease
                 }
                 dict[config.GetID() ?? so.name] = config;
             }
+            levels = GetConfigDict<LevelConfig>();
+            levelList = levels.Values.OrderBy(item => item.day).ToList();
+            characterList = GetConfigList<InterviewCharacterConfig>();
             billList = GetConfigList<ItemToPayConfig>();
             mailList = GetConfigList<MailConfig>();
         }

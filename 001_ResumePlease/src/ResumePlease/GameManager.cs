@@ -38,11 +38,15 @@ namespace ResumePlease
         }
 
         /// <summary>
-        /// 读取存档并进入存档所在的位置
+        /// 读取存档并进入存档所在的位置；存档文件丢失或读不出时留在原处
         /// </summary>
         public void LoadGame(string soltId)
         {
-            SingletonEntity<GameSaveManager>.Instance.LoadGameData(soltId);
+            if (SingletonEntity<GameSaveManager>.Instance.LoadGameData(soltId) == null)
+            {
+                UnityEngine.Debug.LogWarning("Save slot " + soltId + " could not be loaded");
+                return;
+            }
             EnterGame();
         }
 
@@ -59,8 +63,77 @@ namespace ResumePlease
         /// </summary>
         private void EnterGame()
         {
+            var gameData = SingletonEntity<GameSaveManager>.Instance.GameData;
+            SingletonEntity<GardeRen.UTrigger.UTriggerManager>.Instance.Setup(gameData.uTriggerSaveData, SingletonEntity<GameConfigManager>.Instance.GetConfigList<GardeRen.UTrigger.UTriggerConfig>());
             var state = SingletonEntity<GameSaveManager>.Instance.GameData.state;
-            SingletonEntity<GameSceneManager>.Instance.LoadScene(state == SaveTimingState.Dorm ? "DormScene" : "Game");
+            if (state == SaveTimingState.Dorm)
+            {
+                SingletonEntity<GameSceneManager>.Instance.LoadScene("DormScene");
+                return;
+            }
+            InterviewIn(GetDayLevelConfig());
+        }
+
+        public event System.Action<int> onBILevelChange;
+
+        private int _lastBILevel = -1;
+
+        /// <summary>
+        /// 当前BI所在的等级（GameConfig.bILevels中的序号，区间左闭右开）
+        /// </summary>
+        public int BILevel
+        {
+            get
+            {
+                float bi = SingletonEntity<GameSaveManager>.Instance.GameData.BI;
+                int level = setting.bILevels.FindIndex(item => bi >= item.min && bi < item.max);
+                return level < 0 ? (bi < 0 ? 0 : setting.bILevels.Count - 1) : level;
+            }
+        }
+
+        /// <summary>
+        /// BI变化后调用：等级变了就通知
+        /// </summary>
+        public void RefreshBILevel()
+        {
+            int level = BILevel;
+            if (level == _lastBILevel) return;
+            _lastBILevel = level;
+            onBILevelChange?.Invoke(level);
+        }
+
+        /// <summary>
+        /// 进入一天的面试（在Game场景里）
+        /// </summary>
+        public void InterviewIn(LevelConfig config)
+        {
+            SingletonEntity<GameSceneManager>.Instance.LoadScene("Game", () =>
+            {
+                Interview.InterviewManager.DestroyInstance();
+                Interview.InterviewManager.Instance.Setup(config);
+            });
+        }
+
+        /// <summary>
+        /// 存档当天的关卡
+        /// </summary>
+        public LevelConfig GetDayLevelConfig()
+        {
+            int day = SingletonEntity<GameSaveManager>.Instance.GameData.currentDay;
+            return SingletonEntity<GameConfigManager>.Instance.levelList.Find(item => item.day == day);
+        }
+
+        /// <summary>
+        /// 回到标题界面
+        /// </summary>
+        public void ToStart()
+        {
+            SingletonEntity<GameSceneManager>.Instance.LoadScene("Game", () =>
+            {
+                Interview.InterviewManager.DestroyInstance();
+                SingletonEntity<GameUIManager>.Instance.DisposeAllPanel();
+                SingletonEntity<GameUIManager>.Instance.PushPanel(UIPanelEnum.Start);
+            });
         }
     }
 }

@@ -108,12 +108,16 @@ namespace ResumePlease
         }
 
         /// <summary>
-        /// An unknown stored id makes Find return the default struct, whose format is null.
+        /// An unknown stored id falls back to the first format, as a missing one does.
         /// </summary>
         private void SetupDateTimeFormat()
         {
             int id = PlayerPrefs.GetInt("DateTimeFormat", 0);
             currentDateFormat = dateFormats.Find(item => item.id == id);
+            if (currentDateFormat.format == null)
+            {
+                currentDateFormat = dateFormats[0];
+            }
         }
 
         private void SetupResolution()

@@ -96,6 +96,8 @@ namespace VallaLio
                 return;
 
             SteamUserStats.ClearAchievement(achievement.steamIdentifier);
+            if (_cachedAchievements.Remove(achievement.steamIdentifier))
+                SaveCachedAchievements();
             _storeStats = true;
         }
 

@@ -9,12 +9,12 @@ namespace BrabeLio.DialogSystem
     public class DialogSystemPlaySubGraphNode : DialogSystemNode
     {
         // 输入端口，用于接收数据
-        public Empty last;
+        [Input] public Empty last;
 
-        public DialogSystemNodeGraph subGraph;
+        [Input] public DialogSystemNodeGraph subGraph;
 
         // 输出端口，用于发送数据
-        public Empty next;
+        [Output] public Empty next;
 
         void Reset()
         {

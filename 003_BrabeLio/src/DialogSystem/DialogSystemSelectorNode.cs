@@ -10,37 +10,37 @@ namespace BrabeLio.DialogSystem
     public class DialogSystemSelectorNode : DialogSystemBaseSelectorNode
     {
         // 输入端口，用于接收数据
-        public Empty last;
+        [Input] public Empty last;
 
         #region option
 
-        public bool option1;
+        [Input] public bool option1;
         public bool skipShowLabel1;
         public LocalizationLabel1 optionlabel1;
 
         // 输出端口，用于发送数据
-        public Empty next1;
+        [Output] public Empty next1;
 
-        public bool option2;
+        [Input] public bool option2;
         public bool skipShowLabel2;
         public LocalizationLabel1 optionlabel2;
 
         // 输出端口，用于发送数据
-        public Empty next2;
+        [Output] public Empty next2;
 
-        public bool option3;
+        [Input] public bool option3;
         public bool skipShowLabel3;
         public LocalizationLabel1 optionlabel3;
 
         // 输出端口，用于发送数据
-        public Empty next3;
+        [Output] public Empty next3;
 
-        public bool option4;
+        [Input] public bool option4;
         public bool skipShowLabel4;
         public LocalizationLabel1 optionlabel4;
 
         // 输出端口，用于发送数据
-        public Empty next4;
+        [Output] public Empty next4;
 
         #endregion
 

@@ -12,7 +12,7 @@ namespace BrabeLio.DialogSystem
     public class DialogSystemStartNode : DialogSystemNode
     {
         // 输出端口，用于发送数据
-        public Empty next;
+        [Output] public Empty next;
 
 
         // 获取输入或输出端口的值

@@ -5,7 +5,8 @@ namespace BrabeLio.UI
 {
     /// <summary>
     /// Panel component: the panel initializes it (OnCmpAwake), and from then on the Unity messages
-    /// are forwarded as OnCmpEnable, OnCmpUpdate and OnCmpDisable until the panel disposes it.
+    /// are forwarded as OnCmpEnable, OnCmpUpdate and OnCmpDisable until the panel disposes it. One
+    /// instantiated under a panel already shown initializes itself with that panel when it wakes.
     /// </summary>
     public class BaseUIComponentBhv<PanelEnum> : UIBehaviour, BaseComponent<PanelEnum> where PanelEnum : System.Enum
     {
@@ -15,6 +16,7 @@ namespace BrabeLio.UI
 
         public void Initialize(BasePanel<PanelEnum> panel)
         {
+            if (_panel == panel) return;
             _panel = panel;
             OnCmpAwake();
             if (isActiveAndEnabled)
@@ -48,6 +50,13 @@ namespace BrabeLio.UI
 
         public virtual void OnCmpDestroy()
         {
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            var panel = GetComponentInParent<BasePanel<PanelEnum>>(true);
+            if (_panel == null && panel != null && panel.Enable) Initialize(panel);
         }
 
         protected override void OnEnable()

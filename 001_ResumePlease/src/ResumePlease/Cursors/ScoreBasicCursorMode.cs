@@ -35,10 +35,6 @@ namespace ResumePlease.Cursors
                 _state = CursorState.Default;
             }
             
-            _state = UnityEngine.Input.GetMouseButton(0)
-                ? CursorState.Click
-                : CursorState.Default;
-            
             base.UpdateCursor();
         }
 

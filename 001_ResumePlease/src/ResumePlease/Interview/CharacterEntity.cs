@@ -2,18 +2,23 @@ using System.Collections.Generic;
 using ResumePlease.Interview.Character;
 using ResumePlease.Interview.Configs;
 using ResumePlease.Interview.Document;
+using ResumePlease.Interview.Document.Faults;
+using ResumePlease.Interview.Level;
 using GardeRen.Core;
 
 namespace ResumePlease.Interview
 {
     /// <summary>
-    /// 一位面试者：配置、生成的信息和他带来的材料
+    /// 一位面试者：配置、生成的信息、他带来的材料和他身上的问题
     /// </summary>
     public class CharacterEntity : Entity
     {
         public InterviewCharacterConfig Config;
         public Information information;
+        public CharacterFaultModel faultModel = new CharacterFaultModel();
         protected readonly List<CharacterDocument> documents = new List<CharacterDocument>();
+
+        public IReadOnlyList<CharacterDocument> Documents => documents;
 
         public override void Awake(params object[] initData)
         {
@@ -37,7 +42,7 @@ namespace ResumePlease.Interview
         }
 
         /// <summary>
-        /// 进入面试：出示所有带来的、不需要追问的材料
+        /// 进入面试：摆出所有带来的、主动出示的材料
         /// </summary>
         public virtual void InInterview()
         {
@@ -53,12 +58,13 @@ namespace ResumePlease.Interview
         }
 
         /// <summary>
-        /// 追问后出示之前没出示的材料
+        /// 被追问后拿出之前没出示的材料
         /// </summary>
         public virtual void ShowNotShowDocument(DocumentEnum checkDocuement)
         {
             foreach (var document in GetDocuments(checkDocuement))
             {
+                if (document.without) continue;
                 document.notShow = false;
                 document.GenerateUI();
             }
@@ -66,10 +72,11 @@ namespace ResumePlease.Interview
         }
 
         /// <summary>
-        /// 材料变化后重新计算面试者身上的问题
+        /// 材料变了以后，不再违反的招聘要求从问题里去掉
         /// </summary>
         public virtual void ResetFaultModel()
         {
+            faultModel.requirementList.RemoveAll(item => item.GetCheckResult(this));
         }
     }
 

@@ -6,5 +6,18 @@ namespace ResumePlease.Interview
     public enum InspectPointType
     {
         None = 0,
+        NameMismatch,
+        BirthDateMismatch,
+        SchoolMismatch,
+        GradTimeMismatch,
+        InternTimeMismatch,
+        TooOld,
+        NoInternship,
+        ExpiredID,
+        MentalUnstable,
+        QAWorkContent,
+        QAHistoryFeedback,
+        QATestScore,
+        QASkillQuestion,
     }
 }

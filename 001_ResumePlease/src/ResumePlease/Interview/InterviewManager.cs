@@ -1,12 +1,18 @@
 using System;
+using System.Linq;
 using BrabeLio.Localization;
 using DormSystem.DormGame.Map;
 using GardeRen.Core.Singletons;
+using ResumePlease.Interview.Configs;
+using ResumePlease.Interview.Level;
+using ResumePlease.Interview.QA;
+using ResumePlease.Interview.Document.Bhv;
+using UnityEngine;
 
 namespace ResumePlease.Interview
 {
     /// <summary>
-    /// 一天的面试
+    /// 一天的面试：设置关卡、叫面试者、质询、录用或拒绝、下班结算
     /// </summary>
     public class InterviewManager : SingletonEntity<InterviewManager>
     {
@@ -20,8 +26,16 @@ namespace ResumePlease.Interview
             public int totalCount;
             public int accurateCount;
             public int faultCount;
-            public int total;
+            /// <summary>
+            /// 正确率（0-100）
+            /// </summary>
+            public float accuracy;
             public SettlementRatingEnum rating;
+            public int score;
+            public int salary;
+            public int scoreSalary;
+            public int bonus;
+            public int total;
             public float addBi;
             public float faultAddBi;
             public LocalizationLabel1 biLabel;
@@ -32,6 +46,177 @@ namespace ResumePlease.Interview
             }
         }
 
+        public LevelManager levelManager;
+        public readonly ClickDetector clickDetector = new ClickDetector();
+        public int currentDay;
         public SettlementModel settlementModel;
+
+        public override void Awake(params object[] initData)
+        {
+            base.Awake(initData);
+            Subscribe<UIEvent_OnClickNextCharacter>(OnClickNextCharacter);
+        }
+
+        /// <summary>
+        /// The level manager is assigned before its Setup, because the handlers reach it through
+        /// LevelManager.Instance while they set up.
+        /// </summary>
+        public void Setup(LevelConfig config)
+        {
+            currentDay = config.day;
+            levelManager = CreateWithParent<LevelManager>(this);
+            CreateWithParent<ConversationManager>(this);
+            levelManager.Setup(config);
+            CreateWithParent<InspectManager>(this).Init();
+            SingletonEntity<GameUIManager>.Instance.PushPanel(UIPanelEnum.Interview);
+        }
+
+        /// <summary>
+        /// 上班：第一位面试者马上进来（面板接着会开始计时，而计时要求已经有面试者）
+        /// </summary>
+        public void ClockIn()
+        {
+            NextCharacter();
+        }
+
+        private void NextCharacter()
+        {
+            levelManager.currentInterviewCharacter?.EndInterview();
+            var character = levelManager.NextCharacter();
+            InspectManager.Instance.Clear();
+            clickDetector.Clear();
+            levelManager.Publish(new Event_InterviewCharacterIn { character = character });
+            character.InInterview();
+            ConversationManager.Instance.PlayHello();
+            // The clock that stayed stopped for the first applicant (tutorial) starts with the second.
+            if (levelManager.LevelConfig.stopTimeInFistOne && levelManager.interviewRecordQueue.Count == 2)
+            {
+                levelManager.StartClock();
+            }
+        }
+
+        private void OnClickNextCharacter(UIEvent_OnClickNextCharacter click)
+        {
+            if (!levelManager.DayEnd)
+            {
+                NextCharacter();
+            }
+        }
+
+        /// <summary>
+        /// 用选中的字段、要求或回答质询
+        /// </summary>
+        public bool Inspect()
+        {
+            var basic = InspectManager.Instance.BasicInspectController;
+            bool found;
+            var answer = clickDetector.Answer;
+            if (answer != null)
+            {
+                var before = InspectManager.Instance.waittingTriggerModel;
+                basic.TakeInspect(answer.QAItemEnum, levelManager.qARequirementHandler.GetQARequirement(answer.QAItemEnum));
+                found = InspectManager.Instance.waittingTriggerModel != before;
+            }
+            else
+            {
+                found = basic.TakeInspect(clickDetector.Fields, clickDetector.Requirement);
+            }
+            clickDetector.Clear();
+            return found;
+        }
+
+        /// <summary>
+        /// 问面试者一个问题；工作内容要拿着一份实习证明问
+        /// </summary>
+        public void AskQA(InterviewQAItemEnum item, IDocumentBhv document)
+        {
+            InspectManager.Instance.QAInspectController.TakeInspect(item, document);
+        }
+
+        /// <summary>
+        /// 录用或拒绝当前面试者：记下结果，说完话后才能叫下一位
+        /// </summary>
+        public void Decide(bool hire)
+        {
+            var record = levelManager.currentInterviewRecord;
+            if (record.inspectComplete) return;
+            var character = levelManager.currentInterviewCharacter;
+            // Faulty means some inspect point could be found on this applicant.
+            bool hasFault = InspectManager.Instance.BasicInspectController.GetWarningLabelId(character) != InspectPointType.None
+                            || !string.IsNullOrEmpty(InspectManager.Instance.QAInspectController.GetWarningLabelId());
+            var active = InspectManager.Instance.currentActiveTriggerModel;
+            if (hire)
+            {
+                record.resultType = hasFault ? InterviewRecord.ResultType.FaultHire : InterviewRecord.ResultType.PerfectionHire;
+            }
+            else if (!hasFault)
+            {
+                record.resultType = InterviewRecord.ResultType.PerfectionTrash;
+            }
+            else
+            {
+                // An active point is only ever one the inspection found real.
+                record.resultType = active != null ? InterviewRecord.ResultType.FaultTrashWithInspectPoint : InterviewRecord.ResultType.FaultTrash;
+            }
+            record.accurate = levelManager.CheckRecordIsAccurate(record);
+            record.inspectComplete = true;
+            levelManager.Publish(new Event_InterviewOperate { record = record });
+            Action done = () =>
+            {
+                levelManager.TryFinishPieceworkDay();
+                levelManager.Publish(new Event_UnlockNextButton());
+            };
+            if (hire) ConversationManager.Instance.PlayAccept(active != null, done);
+            else ConversationManager.Instance.PlayReject(active?.pointType ?? InspectPointType.None, done);
+        }
+
+        /// <summary>
+        /// 下班结算
+        /// </summary>
+        public void Settlement()
+        {
+            settlementModel = CreateSettlementModel();
+        }
+
+        /// <summary>
+        /// 由当天的记录算出结算：人数、正确率、评级、工资（基本、分数、奖励）和BI
+        /// </summary>
+        public SettlementModel CreateSettlementModel()
+        {
+            var setting = GameManager.Setting;
+            var records = levelManager.interviewRecordQueue.Where(item => item.inspectComplete && !item.skip).ToList();
+            var model = new SettlementModel
+            {
+                day = currentDay,
+                totalCount = records.Count,
+                accurateCount = records.Count(item => item.accurate),
+            };
+            model.faultCount = model.totalCount - model.accurateCount;
+            model.accuracy = model.totalCount == 0 ? 0 : model.accurateCount * 100f / model.totalCount;
+            // The rating list runs from the highest threshold down; the first one reached wins.
+            var ratings = setting.settlementRatingModel.OrderByDescending(item => item.ratingRatingThresholds).ToList();
+            var rating = ratings.FirstOrDefault(item => model.accuracy >= item.ratingRatingThresholds) ?? ratings.LastOrDefault();
+            model.rating = rating?.rating ?? default;
+            model.score = records.Sum(item => item.score);
+            model.salary = model.accurateCount * setting.bounds - model.faultCount * setting.penalty;
+            model.scoreSalary = setting.scoreConfig.scoreSalary.Where(item => item.score <= model.score).OrderByDescending(item => item.score).FirstOrDefault()?.salary ?? 0;
+            model.bonus = (rating?.ratingAward ?? 0) + (SingletonEntity<GameManager>.Instance.GameMode == GameModeEnum.Easy ? setting.easyModeConfig.bonus : 0);
+            model.total = model.salary + model.scoreSalary + model.bonus;
+            model.addBi = (currentDay >= setting.startAddBIDay ? setting.addBI : 0) + (levelManager.OT ? setting.otAddBI : 0);
+            model.faultAddBi = model.faultCount * setting.faultAddBI;
+            float dayBi = model.addBi + model.faultAddBi;
+            var conversation = setting.settlementConversation.Find(item => dayBi >= item.range.x && dayBi <= item.range.y);
+            if (conversation != null && conversation.labels.Count > 0)
+            {
+                model.biLabel = conversation.labels[UnityEngine.Random.Range(0, conversation.labels.Count)];
+            }
+            return model;
+        }
+
+        public override void Destroy()
+        {
+            base.Destroy();
+            levelManager?.currentInterviewCharacter?.EndInterview();
+        }
     }
 }

@@ -13,8 +13,12 @@ namespace ResumePlease.UI
     /// </summary>
     public enum CustomModeType
     {
+        NONE,
         Custom,
         Prob3Lines,
+        Mode1,
+        Mode2,
+        Mode3,
     }
     
     [System.Serializable]

@@ -123,15 +123,13 @@ namespace ResumePlease.UI
             }
 
             _inLabelNode = true;
-            talkText = label.Value;
+            talkText = label.ValueFormat(objParams);
             currentTalkCharacterIndex = characterIndex;
             talkCharacterText.text = characters[characterIndex].Name;
-            // History keeps the formatted text, while the typed line uses the raw label value
-            // without parameters.
             _sb.Append(characters[characterIndex].Name).Append(":").Append(label.ValueFormat(objParams)).Append("\n");
             nextButton.SetActive(false);
             // The next button stays hidden until typing ends or is skipped.
-            StartCoroutine(TypewriterEffect(label.Value));
+            StartCoroutine(TypewriterEffect(talkText));
         }
         
         private int _selectorIndex;
@@ -141,6 +139,8 @@ namespace ResumePlease.UI
             _selectorIndex++;
             
             _currentOptions = list;
+            // Shown first: the option texts are found only under an active panel.
+            optionButtonPanel.SetActive(true);
             for (int i = 0; i < optionButtons.Count; i++)
             {
                 if (i < list.Count)
@@ -159,8 +159,6 @@ namespace ResumePlease.UI
                     optionButtons[i].gameObject.SetActive(false);
                 }
             }
-            optionButtonPanel.SetActive(true);
-            
         }
 
         private string talkText;
@@ -196,12 +194,11 @@ namespace ResumePlease.UI
                 throw new Exception($"找不到选项索引: {index}");
             }
             Debug.Log("选择了选项: " + index);
-            // Matches on the option's own index field, not its position in the list.
-            var label = _currentOptions.Find(item => item.index == index);
+            var label = _currentOptions[index];
             _sb.Append(GardeRen.Localization.GameLocalizationManager.GetTranslation("UI", "UI_DemoAssessment_Dialog_01"))
                 .Append(label.label.Value).Append("\n");
             _selectedOptionIndex = index;
-            SingletonEntity<DialogSystemManager>.Instance.SelectOption(index);
+            SingletonEntity<DialogSystemManager>.Instance.SelectOptionByListIndex(index);
             foreach (var button in optionButtons)
             {
                 button.gameObject.SetActive(false); // 隐藏按钮

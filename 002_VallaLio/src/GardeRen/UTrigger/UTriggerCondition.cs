@@ -52,9 +52,12 @@ namespace GardeRen.UTrigger
         {
         }
 
+        /// <summary>
+        /// A component already destroyed (its trigger completed, or the save replaced) completes nothing.
+        /// </summary>
         public virtual void Complete()
         {
-            if (IsCompleted) return;
+            if (IsCompleted || IsDisposed) return;
             IsCompleted = true;
             onComplete?.Invoke(this);
         }

@@ -27,6 +27,7 @@ namespace ResumePlease.Interview.Character
             {
                 public Sprite sprite;
                 public HeadImgSpriteSoltType soltType;
+                public Sprite illegalSprite;
             }
 
             public LayerType layerType;
@@ -46,6 +47,6 @@ namespace ResumePlease.Interview.Character
     public enum HeadImgSpriteSoltType
     {
         None,
-        Mouth,
+        Mouse,
     }
 }

@@ -17,9 +17,7 @@ using GardeRen;
 using GardeRen.AttributeType;
 using GardeRen.Core;
 using GardeRen.Core.Singletons;
-using GardeRen.Extensions;
 using GardeRen.Utils;
-using GardeRen.Utils.ExportWrap;
 using BrabeLio;
 
 namespace ResumePlease.Interview.Level
@@ -306,16 +304,18 @@ namespace ResumePlease.Interview.Level
 
         public bool CheckRecordIsAccurate(InterviewRecord record)
         {
-            // Which result types count as accurate depends on disableWarning: with warnings off a
-            // plain FaultTrash is accurate, and with warnings on only FaultTrashWithInspectPoint
-            // is.
+            // Hiring a faultless applicant is always accurate. Which rejections count depends on
+            // disableWarning: with warnings off a plain FaultTrash is accurate, and with warnings on
+            // only FaultTrashWithInspectPoint is.
             if (_levelConfig.disableWarning)
             {
                 return record.resultType == InterviewRecord.ResultType.None ||
+                       record.resultType == InterviewRecord.ResultType.PerfectionHire ||
                        record.resultType == InterviewRecord.ResultType.FaultTrash;
             }
             
             return record.resultType == InterviewRecord.ResultType.None ||
+                   record.resultType == InterviewRecord.ResultType.PerfectionHire ||
                    record.resultType == InterviewRecord.ResultType.FaultTrashWithInspectPoint;
         }
         

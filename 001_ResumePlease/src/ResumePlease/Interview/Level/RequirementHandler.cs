@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ResumePlease.Interview.Character.Information.Fields;
 using ResumePlease.Interview.Configs;
 using ResumePlease.Interview.Level.Requirements;
 using GardeRen;

@@ -166,6 +166,8 @@ namespace ResumePlease.UI.Start
         public override void OnEnter(params object[] list)
         {
             base.OnEnter(list);
+            // Slots may have been deleted in the Load panel since OnStart.
+            InitButtons();
             GameLocalizationManager.Instance.Subscribe<Event_LanguageChange>(LanguageChange);
             GameAudioManager.Instance.SwitchBgm(BGMTagEnum.MainMenu, true);
             // Navigation and first selection wait 0.1 s so the panel is in place before a button

@@ -3,7 +3,6 @@ using ResumePlease.Interview.Configs;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using GardeRen.Core.Singletons;
-using GardeRen.ECS;
 using BrabeLio.DialogSystem;
 
 namespace ResumePlease.DormSystem.UI.Assistant

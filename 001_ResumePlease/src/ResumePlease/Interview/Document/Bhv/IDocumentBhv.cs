@@ -6,5 +6,7 @@ namespace ResumePlease.Interview.Document.Bhv
     public interface IDocumentBhv
     {
         CharacterDocument Document { get; }
+
+        void Bind(CharacterDocument document);
     }
 }

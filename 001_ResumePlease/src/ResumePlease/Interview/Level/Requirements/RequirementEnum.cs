@@ -1,3 +1,5 @@
+using Sirenix.OdinInspector;
+
 namespace ResumePlease.Interview.Level.Requirements
 {
     /// <summary>
@@ -6,5 +8,11 @@ namespace ResumePlease.Interview.Level.Requirements
     public enum RequirementEnum
     {
         None,
+        [LabelText("年龄上限")]
+        AgeLimit,
+        [LabelText("需要实习经历")]
+        InternshipRequired,
+        [LabelText("证件有效")]
+        ValidID,
     }
 }

@@ -1,4 +1,3 @@
-using ResumePlease.Interview.Character.Information.Fields;
 using ResumePlease.Interview.Configs;
 using ResumePlease.Interview.Document.Bhv;
 using GardeRen;

@@ -1,4 +1,3 @@
-using ResumePlease.Interview.Character.Information.Fields;
 using ResumePlease.Interview.Document.Bhv;
 using GardeRen;
 
@@ -10,7 +9,7 @@ namespace ResumePlease.Interview.Level.Score
         public override bool CanScore(IDocumentBhv documentBhv)
         {
             // Only the High performance level qualifies.
-            if (_owner.information.employeeSheet.performance == EmployeeSheetInformation.Performance.High)
+            if (_owner.information.employeeSheet.performance == Configs.EmployeeSheetPerformanceLevel.High)
             {
                 return true;
             }

@@ -1,5 +1,4 @@
 using System.Reflection;
-using ResumePlease.Interview.Character.Information.Fields;
 using ResumePlease.Interview.Configs;
 using ResumePlease.Interview.Document.Bhv;
 using GardeRen;

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GardeRen.Core;
 using BrabeLio.Localization;
+using Singletons = GardeRen.Core.Singletons;
 
 namespace ResumePlease.UI.Interview.Components
 {

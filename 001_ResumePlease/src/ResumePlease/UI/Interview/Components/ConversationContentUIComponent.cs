@@ -91,7 +91,7 @@ namespace ResumePlease.UI.Interview.Components
                 {
                     // Score lines take priority over inspectable lines when a line is marked as
                     // both.
-                    if (@event.line.scoreItem != ConversationLine.CoversationScoreItemEnum.None)
+                    if (@event.line.scoreItem != InterviewScoreItemEnum.None)
                     {
                         var newScoreBubble = Instantiate(InterviewerScoreBubble, content.transform);
                         newScoreBubble.Set(@event.line);

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GardeRen.Core;
 using Image = UnityEngine.UI.Image;
+using Singletons = GardeRen.Core.Singletons;
 
 namespace ResumePlease.UI.Interview.PopupWindows
 {

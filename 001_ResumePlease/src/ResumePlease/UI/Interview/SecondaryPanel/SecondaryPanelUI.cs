@@ -5,6 +5,7 @@ using ResumePlease.UI.SecondaryRight;
 using UnityEngine;
 using GardeRen.Core;
 using BrabeLio.Localization;
+using Singletons = GardeRen.Core.Singletons;
 
 namespace ResumePlease.UI.Interview.SecondaryPanel
 {

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using UnityEngine;
+using ResumePlease.Interview.Configs;
+
+namespace ResumePlease.Interview.Character
+{
+    /// <summary>
+    /// 从头像模板随机生成头像
+    /// </summary>
+    public static class HeadImgGenerator
+    {
+        private static Sprite Pick(List<Sprite> sprites)
+        {
+            return sprites == null || sprites.Count == 0 ? null : sprites[Random.Range(0, sprites.Count)];
+        }
+
+        private static void AddLayer(HeadImg headImg, HeadImg.LayerType layerType, Sprite sprite, HeadImgSpriteSoltType soltType)
+        {
+            if (sprite == null) return;
+            var layer = new HeadImg.LayerModel { layerType = layerType };
+            layer.sprites.Add(new HeadImg.LayerModel.SpriteModel { sprite = sprite, soltType = soltType });
+            headImg.layers.Add(layer);
+        }
+
+        /// <summary>
+        /// 每层随机一张图；书包和饰品按概率出现，违规头像戴违规饰品
+        /// </summary>
+        public static HeadImg Generator(SchoolConfig school, float satchelShow, float decoShow, HeadImgTempleteConfig template, bool illegal)
+        {
+            var headImg = new HeadImg
+            {
+                trashMouth = template.trashMouth,
+                isElectricReplaceHead = template.isElectricReplaceHead,
+                electricHead = template.electricHead,
+                electricMouth = template.electricMouth,
+            };
+            foreach (var layer in template.layers)
+            {
+                AddLayer(headImg, layer.layerType, Pick(layer.sprites), layer.soltType);
+            }
+            if (Random.value < satchelShow) AddLayer(headImg, HeadImg.LayerType.Custom, Pick(template.satchels), HeadImgSpriteSoltType.None);
+            if (illegal) AddLayer(headImg, HeadImg.LayerType.Custom, Pick(template.illegalDecos), HeadImgSpriteSoltType.None);
+            else if (Random.value < decoShow) AddLayer(headImg, HeadImg.LayerType.Custom, Pick(template.decos), HeadImgSpriteSoltType.None);
+            return headImg;
+        }
+
+        /// <summary>
+        /// 按面试者配置生成：指定模板优先，否则按权重选一个模板
+        /// </summary>
+        public static HeadImg GeneratorSpecial(InterviewCharacterConfig config, bool illegalHeader)
+        {
+            var image = config.generate.image;
+            HeadImgTempleteConfig template = null;
+            if (image.customTemplete && image.specialTemplate != null)
+            {
+                template = image.specialTemplate.config;
+            }
+            else if (image.templates.Count > 0)
+            {
+                int total = 0;
+                image.templates.ForEach(item => total += Mathf.Max(1, item.weight));
+                int roll = Random.Range(0, total);
+                foreach (var item in image.templates)
+                {
+                    roll -= Mathf.Max(1, item.weight);
+                    if (roll < 0)
+                    {
+                        template = item.template.config;
+                        break;
+                    }
+                }
+            }
+            return template == null ? new HeadImg() : Generator(null, image.satchelShow, image.decoShow, template, illegalHeader);
+        }
+    }
+}

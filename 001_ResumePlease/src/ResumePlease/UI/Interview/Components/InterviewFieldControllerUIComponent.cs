@@ -1,0 +1,46 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace ResumePlease.UI.Interview.Components
+{
+    /// <summary>
+    /// 让一个界面元素可以被点选：点击时发出onSelectAction，选中时显示高亮
+    /// </summary>
+    public class InterviewFieldControllerUIComponent : GameUIComponentBhv, IPointerClickHandler
+    {
+        [SerializeField] private GameObject selectedMark;
+
+        private bool _enabled = true;
+
+        public event Action onSelectAction;
+
+        public bool IsSelected => selectedMark.activeSelf;
+
+        public override void OnCmpAwake()
+        {
+            base.OnCmpAwake();
+            selectedMark.SetActive(false);
+        }
+
+        public void SetEnabled(bool enable)
+        {
+            _enabled = enable;
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (_enabled) onSelectAction?.Invoke();
+        }
+
+        public void Select()
+        {
+            selectedMark.SetActive(true);
+        }
+
+        public void DeSelect()
+        {
+            selectedMark.SetActive(false);
+        }
+    }
+}
