@@ -352,7 +352,10 @@ namespace UnityEngine.EventSystems
             data.eligibleForClick = true;
             data.pressPosition = data.position;
             data.pointerPressRaycast = data.pointerCurrentRaycast;
-            var pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            // As the input module does: the press goes to the first down handler up the hierarchy, the click to the
+            // first click handler, which need not be the same object.
+            var clickTarget = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            var pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? clickTarget;
             var selectable = ExecuteEvents.GetEventHandler<ISelectHandler>(target);
             if (EventSystem.current != null && selectable != EventSystem.current.currentSelectedGameObject) EventSystem.current.SetSelectedGameObject(null, data);
             data.pointerPress = pressed;
@@ -360,8 +363,7 @@ namespace UnityEngine.EventSystems
             data.clickCount = 1;
             data.clickTime = Time.unscaledTime;
             ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
-            var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
-            if (data.pointerPress == clickHandler && data.eligibleForClick) ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
+            if (clickTarget != null && data.eligibleForClick) ExecuteEvents.Execute(clickTarget, data, ExecuteEvents.pointerClickHandler);
             data.pointerPress = null;
             data.rawPointerPress = null;
         }

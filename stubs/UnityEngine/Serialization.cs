@@ -165,7 +165,8 @@ namespace UnityEngine
             root._isAsset = false;
             root.SetScene(Player.ActiveSceneHandle);
             if (parent != null) root.transform.SetParent(parent, worldPositionStays);
-            else if (root.activeInHierarchy) Player.Activate(root);
+            // A free root counts as active already, so parenting it does not wake it: wake it here.
+            if (root.activeInHierarchy) Player.Activate(root);
             return root;
         }
 

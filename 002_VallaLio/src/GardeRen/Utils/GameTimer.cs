@@ -3,16 +3,17 @@ using System;
 namespace GardeRen.Utils
 {
     /// <summary>
-    /// 计时器：创建后即开始计时，由调用方每帧传入时间推进
+    /// 计时器：创建后即开始计时，由调用方每帧传入时间推进；到时即结束，延长MaxTime后继续计时
     /// </summary>
     public class GameTimer
     {
         private float _time;
+        private bool _stopped;
 
         public GameTimer(float maxTime, bool paused = false)
         {
             MaxTime = maxTime;
-            IsRunning = !paused;
+            _stopped = paused;
         }
 
         public float MaxTime { get; set; }
@@ -23,22 +24,19 @@ namespace GardeRen.Utils
 
         public float Percent => MaxTime <= 0f ? 1f : Math.Min(1f, _time / MaxTime);
 
-        public bool IsRunning { get; private set; }
+        public bool IsRunning => !_stopped && !IsFinished;
 
-        public bool IsFinished { get; private set; }
+        public bool IsFinished => _time >= MaxTime;
 
         /// <summary>
-        /// 停止计时，参数决定是否记为已完成
+        /// 立即结束（isFinished为true时跳到终点，否则停在原处不再计时）
         /// </summary>
         public void Finsh(bool isFinished)
         {
-            IsRunning = false;
-            IsFinished = isFinished;
+            if (isFinished) _time = MaxTime;
+            else _stopped = true;
         }
 
-        /// <summary>
-        /// 到时后停止并回调一次
-        /// </summary>
         public void UpdateAsFinish(float deltaTime, Action onFinish)
         {
             if (!IsRunning) return;
@@ -46,17 +44,13 @@ namespace GardeRen.Utils
             if (_time >= MaxTime)
             {
                 _time = MaxTime;
-                Finsh(true);
                 onFinish?.Invoke();
             }
         }
 
-        /// <summary>
-        /// 每到一次时间回调一次，然后重新计时
-        /// </summary>
         public void UpdateAsRepeat(float deltaTime, Action onRepeat)
         {
-            if (!IsRunning) return;
+            if (_stopped) return;
             _time += deltaTime;
             while (MaxTime > 0f && _time >= MaxTime)
             {

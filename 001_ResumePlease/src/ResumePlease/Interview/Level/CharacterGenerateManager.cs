@@ -32,7 +32,7 @@ namespace ResumePlease.Interview.Level
             // A custom day uses its own seed; a story day is the same for the same slot and day.
             int seed = levelConfig.customRandomSeed
                 ? levelConfig.randomSeed
-                : (SingletonEntity<GameSaveManager>.Instance.GameData.id ?? "").GetHashCode() ^ levelConfig.day;
+                : (SingletonEntity<GameSaveManager>.Instance.GameData.id ?? "").Aggregate(17, (hash, c) => unchecked(hash * 31 + c)) ^ levelConfig.day;
             Random.InitState(seed);
         }
 

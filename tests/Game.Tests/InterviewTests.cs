@@ -1,0 +1,321 @@
+using System;
+using System.Linq;
+using GardeRen.Core.Singletons;
+using ResumePlease;
+using ResumePlease.Interview;
+using ResumePlease.Interview.Character;
+using ResumePlease.Interview.Configs;
+using ResumePlease.Interview.Document;
+using ResumePlease.Interview.Document.Bhv;
+using ResumePlease.Interview.Document.Fields;
+using ResumePlease.Interview.Level;
+using ResumePlease.Interview.Level.Score;
+using ResumePlease.UI.Interview.Components;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The working day, played on the Interview panel. Day 1 calls, in order: a clean graduate, one whose CV name differs,
+    /// one over the age limit, one who lies about reviews, and one who hides the internship certificate.
+    /// </summary>
+    [Collection("Game")]
+    public class InterviewTests : IDisposable
+    {
+        private static GameManager Game => SingletonEntity<GameManager>.Instance;
+        private static InterviewManager Interview => SingletonEntity<InterviewManager>.Instance;
+        private static LevelManager Level => LevelManager.Instance;
+        private static InterviewRecord Record => Level.currentInterviewRecord;
+
+        public void Dispose()
+        {
+            Game.ToStart();
+            Player.RunSeconds(2);
+            SingletonEntity<GameSaveManager>.Instance.NewGameData();
+        }
+
+        /// <summary>The last active object under the top panel whose path ends with the given path.</summary>
+        private static GameObject Find(string path)
+        {
+            var panel = SingletonEntity<GameUIManager>.Instance.GetTopmostPanel();
+            return panel.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Last(go => Player.PathOf(go).EndsWith("/" + path));
+        }
+
+        private static void Click(string path) => Click(Find(path));
+
+        private static void Click(GameObject go)
+        {
+            PointerSimulator.Click(go);
+            Player.Frame();
+        }
+
+        private static bool Interactable(string path) => Find(path).GetComponent<Button>().interactable;
+
+        private static string Text(string path) => Find(path).GetComponent<TextMeshProUGUI>().text;
+
+        /// <summary>A new game in the mode (entering day 1), on the given day, clocked in: the first applicant is in.</summary>
+        private static void StartDay(GameModeEnum mode, int day = 1)
+        {
+            Game.NewGame(mode, true, false);
+            if (day != 1)
+            {
+                SingletonEntity<GameSaveManager>.Instance.GameData.currentDay = day;
+                Game.InterviewIn(Game.GetDayLevelConfig());
+            }
+            Player.RunSeconds(2);
+            Click("EndToggle/button");
+            Player.RunSeconds(4);
+        }
+
+        /// <summary>Hire or reject, let the lines play, call the next applicant.</summary>
+        private static InterviewRecord Decide(bool hire)
+        {
+            var record = Record;
+            Click(hire ? "hireButton" : "rejectButton");
+            Player.RunSeconds(8);
+            Click("nextButton");
+            Player.RunSeconds(4);
+            return record;
+        }
+
+        /// <summary>Selects what the paths name, inspects, and shows the point found to the applicant.</summary>
+        private static bool Inspect(params GameObject[] selected)
+        {
+            foreach (var go in selected) Click(go);
+            var before = InspectManager.Instance.waittingTriggerModel;
+            Click("inspectButton");
+            if (InspectManager.Instance.waittingTriggerModel == before) return false;
+            Click("waitingButton");
+            Player.RunSeconds(6);
+            return true;
+        }
+
+        private static GameObject Requirement(int index) =>
+            SingletonEntity<GameUIManager>.Instance.GetTopmostPanel().GetComponentsInChildren<RequirementUIComponent>()[index].gameObject;
+
+        private static InspectPointType Active => InspectManager.Instance.currentActiveTriggerModel?.pointType ?? InspectPointType.None;
+
+        [Fact]
+        public void NewGameDayIsPlayedToItsSettlement()
+        {
+            var start = (ResumePlease.UI.Start.StartUIPanel)SingletonEntity<GameUIManager>.Instance.GetTopmostPanel();
+            Click(start.start.gameObject);
+            Click(Find("normalMode"));
+            Player.RunSeconds(2);
+            Assert.Equal("Clock in", Text("EndToggle/text"));
+            Click("EndToggle/button");
+            Player.RunSeconds(4);
+            Assert.Equal(5, Find("Documents").transform.childCount);
+            Assert.Equal(Level.currentInterviewCharacter.information.name, Text("CV(Clone)/Name/text"));
+
+            Assert.Equal(InterviewRecord.ResultType.PerfectionHire, Decide(true).resultType);
+            Assert.True(Inspect(Find("CV(Clone)/Name"), Find("GradCert(Clone)/Name")));
+            Assert.Contains("The names on your papers do not match.", Find("Conversation").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text));
+            Assert.Equal(InterviewRecord.ResultType.FaultTrashWithInspectPoint, Decide(false).resultType);
+            Assert.Equal(InterviewRecord.ResultType.FaultHire, Decide(true).resultType);
+
+            Player.RunSeconds(300);
+            Assert.True(Level.DayEnd);
+            Decide(true);
+            Assert.True(Interactable("EndToggle/button"));
+            Click("EndToggle/button");
+
+            var model = Interview.settlementModel;
+            var records = Level.interviewRecordQueue.Where(r => r.inspectComplete).ToList();
+            Assert.Equal(records.Count, model.totalCount);
+            Assert.Equal(records.Count(r => r.accurate), model.accurateCount);
+            Assert.Equal(model.accurateCount * 100f / model.totalCount, model.accuracy);
+            var setting = GameManager.Setting;
+            var rating = setting.settlementRatingModel.OrderByDescending(r => r.ratingRatingThresholds).First(r => model.accuracy >= r.ratingRatingThresholds);
+            Assert.Equal(rating.rating, model.rating);
+            Assert.Equal(model.accurateCount * setting.bounds - model.faultCount * setting.penalty + model.scoreSalary + rating.ratingAward, model.total);
+        }
+
+        [Fact]
+        public void InspectBranchesFindOrRefuseThePointsAndPieceworkEndsAtItsTarget()
+        {
+            StartDay(GameModeEnum.Piecework);
+            // Piecework has no clock.
+            Player.RunSeconds(400);
+            Assert.False(Level.DayEnd);
+            // A clean applicant: agreeing fields, fields of two kinds and a passed requirement find nothing and warn.
+            Assert.False(Inspect(Find("CV(Clone)/Name"), Find("GradCert(Clone)/Name")));
+            Assert.Equal("Nothing wrong with that.", Text("warningTip"));
+            Assert.False(Inspect(Find("CV(Clone)/Name"), Find("CV(Clone)/BirthDate")));
+            Assert.False(Inspect(Find("IDCard(Clone)/BirthDate"), Requirement(0)));
+            // A custom point: one stress score over the standard.
+            Level.currentInterviewCharacter.GetDocument(DocumentEnum.MentalCert).GetField<MentalBIField>().SetRightValue(900);
+            Assert.True(Inspect(Find("MentalCert(Clone)/MentalBI")));
+            Assert.Equal(InspectPointType.MentalUnstable, Active);
+            Assert.True(Decide(false).accurate);
+
+            Assert.True(Inspect(Find("CV(Clone)/Name"), Find("GradCert(Clone)/Name")));
+            Decide(false);
+            // A field against the broken requirement.
+            Assert.True(Inspect(Find("IDCard(Clone)/BirthDate"), Requirement(0)));
+            Assert.Equal(InspectPointType.TooOld, Active);
+            Decide(false);
+
+            // A QA answer: ask, select the answer, inspect.
+            Click("HistoryFeedback");
+            Player.RunSeconds(5);
+            var answer = Find("Conversation").GetComponentsInChildren<ConversationBubbleUIComponent>().Last();
+            Assert.Equal("Everyone said I was the best ever.", answer.GetComponentInChildren<TextMeshProUGUI>().text);
+            Assert.True(Inspect(answer.gameObject));
+            Assert.Equal(InspectPointType.QAHistoryFeedback, Active);
+            Decide(false);
+
+            // A requirement alone, against a certificate not handed in: asking for it shows it, and no point stays.
+            Assert.DoesNotContain(Level.currentInterviewCharacter.GetDocuments(DocumentEnum.InternCret), d => d.documentBhv != null);
+            Assert.True(Inspect(Requirement(1)));
+            Assert.Equal(InspectPointType.None, Active);
+            Assert.Equal("Internship certificate", Text("InternCret(Clone)/Title"));
+            Assert.False(Level.DayEnd);
+            Assert.Equal(InterviewRecord.ResultType.PerfectionHire, Decide(true).resultType);
+            Assert.All(Level.interviewRecordQueue, r => Assert.True(r.accurate));
+            Assert.True(Level.DayEnd);
+        }
+
+        [Fact]
+        public void GlobalPointTakesTheFieldWithItsRequirementOnDayTwo()
+        {
+            StartDay(GameModeEnum.Normal, 2);
+            Decide(true);
+            Assert.True(Level.currentInterviewCharacter.GetDocument(DocumentEnum.IDCard).GetField<IDExpiryDateField>().Value < Level.CurrentDate);
+            Assert.True(Inspect(Find("IDCard(Clone)/IDExpiryDate"), Requirement(0)));
+            Assert.Equal(InspectPointType.ExpiredID, Active);
+        }
+
+        [Fact]
+        public void ThirdFaultEndsTheDayAndEveryDecisionIsRecorded()
+        {
+            StartDay(GameModeEnum.Normal);
+            var records = new[] { Decide(false), Decide(false), Decide(true) };
+            Assert.Equal(new[] { InterviewRecord.ResultType.PerfectionTrash, InterviewRecord.ResultType.FaultTrash, InterviewRecord.ResultType.FaultHire },
+                records.Select(r => r.resultType));
+            Assert.All(records, r => Assert.False(r.accurate));
+            Assert.True(Level.DayEnd);
+            Assert.Equal(3, Level.interviewRecordQueue.Count);
+        }
+
+        [Fact]
+        public void OvertimeIsOfferedOnceAndAddsItsHour()
+        {
+            StartDay(GameModeEnum.Normal);
+            Player.RunSeconds(310);
+            Decide(true);
+            Assert.True(Interactable("ContinueWork/button"));
+            float max = Level.officeTimer.MaxTime;
+            Click("ContinueWork/button");
+            Assert.True(Level.OT);
+            Assert.False(Level.DayEnd);
+            // One hour of a 9-18 day lasting five minutes.
+            Assert.Equal(max + 5 * 60 / 9f, Level.officeTimer.MaxTime, 2);
+            Click("nextButton");
+            Player.RunSeconds(40);
+            Decide(true);
+            Assert.True(Level.DayEnd);
+            Assert.False(Interactable("ContinueWork/button"));
+            Assert.True(Interactable("EndToggle/button"));
+        }
+
+        [Fact]
+        public void EasyDayIsLongerAndItsClockWaitsOnASlowApplicant()
+        {
+            StartDay(GameModeEnum.Easy);
+            Assert.Equal(Level.LevelConfig.easyModeOfficeTime * 60f, Level.officeTimer.MaxTime);
+            Player.RunSeconds(200);
+            // The clock stops once one applicant took longer than the single limit (one minute).
+            Assert.InRange(Level.officeTimer.Time, 59f, 61f);
+        }
+
+        [Fact]
+        public void GenerationGivesEachFaultKindAndTheSameApplicantsForTheSameSlot()
+        {
+            StartDay(GameModeEnum.Normal);
+            var basic = InspectManager.Instance.BasicInspectController;
+            var qa = InspectManager.Instance.QAInspectController;
+            var found = new System.Collections.Generic.List<string>();
+            var names = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 4; i++)
+            {
+                var character = Level.currentInterviewCharacter;
+                names.Add(character.information.name);
+                found.Add(basic.GetWarningLabelId(character) + "/" + qa.GetWarningLabelId());
+                Interview.Publish(new UIEvent_OnClickNextCharacter());
+            }
+            Assert.Equal("None/", found[0]);
+            Assert.Equal("NameMismatch/", found[1]);
+            Assert.StartsWith("TooOld/", found[2]);
+            Assert.Equal("None/QA_HistoryFeedback", found[3]);
+            Assert.True(Level.interviewRecordQueue.ElementAt(2).character.information.birthDate < Level.CurrentDate.AddYears(-30));
+
+            var id = SingletonEntity<GameSaveManager>.Instance.GameData.id;
+            Game.InterviewIn(Game.GetDayLevelConfig());
+            Player.RunSeconds(2);
+            Assert.Equal(id, SingletonEntity<GameSaveManager>.Instance.GameData.id);
+            Click("EndToggle/button");
+            Player.RunSeconds(4);
+            Assert.Equal(names[0], Level.currentInterviewCharacter.information.name);
+        }
+
+        [Fact]
+        public void ScoreItemsFollowTheApplicantInFront()
+        {
+            StartDay(GameModeEnum.Normal);
+            var information = Level.currentInterviewCharacter.information;
+            var schools = SingletonEntity<GameConfigManager>.Instance.GetConfigList<SchoolConfig>();
+            var internBhv = Level.currentInterviewCharacter.GetDocument(DocumentEnum.InternCret).documentBhv;
+            var cvBhv = Level.currentInterviewCharacter.GetDocument(DocumentEnum.CV).documentBhv;
+            var intern = ((InternCretDocumentBhv)internBhv).document;
+            information.personality = new Information.PersonalityInformation();
+            information.employeeSheet = new Information.EmployeeSheetInformation();
+
+            bool Scores<T>(IDocumentBhv bhv = null) where T : ScoreRequirement, new() => new T().CanScore(bhv);
+
+            information.school = schools.Find(s => s.GetID() == "Harbor");
+            Assert.True(Scores<S10010ScoreRequirement>());
+            information.school = schools.Find(s => s.GetID() == "North");
+            Assert.False(Scores<S10010ScoreRequirement>());
+
+            intern.GetField<InternTimeField>().SetRightValue(36);
+            Assert.True(Scores<S10020ScoreRequirement>(internBhv));
+            Assert.False(Scores<S10020ScoreRequirement>(cvBhv));
+            intern.GetField<InternTimeField>().SetRightValue(35);
+            Assert.False(Scores<S10020ScoreRequirement>(internBhv));
+
+            information.department = new DepartmentConfig { id = "SIT" };
+            Assert.True(Scores<S10030ScoreRequirement>());
+            information.department = new DepartmentConfig { id = "sit" };
+            Assert.False(Scores<S10030ScoreRequirement>());
+
+            intern.InternInformation.company.SetCompanyId("PAC");
+            intern.InternInformation.company.SetDepartmentId("2");
+            Assert.True(Scores<S10060ScoreRequirement>(internBhv));
+            intern.InternInformation.company.SetDepartmentId("1");
+            Assert.False(Scores<S10060ScoreRequirement>(internBhv));
+
+            information.personality.extroversion = 0.5f;
+            Assert.False(Scores<S10070ScoreRequirement>());
+            information.personality.extroversion = 0.6f;
+            Assert.True(Scores<S10070ScoreRequirement>());
+
+            information.temporary = true;
+            Assert.False(Scores<S10080ScoreRequirement>());
+
+            information.employeeSheet.entryDate = 2063;
+            Assert.True(Scores<S10090ScoreRequirement>());
+            information.employeeSheet.entryDate = 2064;
+            Assert.False(Scores<S10090ScoreRequirement>());
+
+            information.employeeSheet.performance = EmployeeSheetPerformanceLevel.High;
+            Assert.True(Scores<S10100ScoreRequirement>());
+            information.employeeSheet.performance = EmployeeSheetPerformanceLevel.Medium;
+            Assert.False(Scores<S10100ScoreRequirement>());
+        }
+    }
+}
