@@ -45,9 +45,16 @@ internal static class Program
                 Console.Write(Screen());
                 break;
             case "click":
+            {
+                // The button goes down on one frame and the click comes with its release on the next, as with a real mouse.
+                var target = Find(arg);
+                EventSystem.PointerTargets.Clear();
+                EventSystem.PointerTargets.Add(target);
                 Input.Press(KeyCode.Mouse0);
-                PointerSimulator.Click(Find(arg));
+                Player.Frame();
+                PointerSimulator.Click(target);
                 break;
+            }
             case "key":
                 Input.Press(Input.Parse(arg));
                 break;
@@ -182,6 +189,9 @@ internal static class Program
                     break;
                 case Dropdown d:
                     details.Add("dropdown " + (d.options.Count > 0 ? "\"" + d.options[d.value].text + "\"" : "(empty)") + (d.IsInteractable() ? "" : ", not interactable"));
+                    break;
+                case RawImage r when r.texture != null:
+                    details.Add("picture " + r.texture.name);
                     break;
                 case TMP_InputField f:
                     details.Add("input \"" + f.text + "\"" + (f.IsInteractable() ? "" : ", not interactable"));

@@ -12,7 +12,6 @@ using GardeRen.Core.Singletons;
 using GardeRen.Localization;
 using GardeRen.UI;
 using BrabeLio;
-using XDLibrary;
 
 /// <summary>
 /// Collects a player name and posts it to the forum with the Steam ID and current language; each

@@ -1,3 +1,4 @@
+using ResumePlease;
 using ResumePlease.DormSystem;
 using ResumePlease.UI.Start;
 using ResumePlease.Utils;
@@ -7,11 +8,9 @@ using UnityEngine.UI;
 using GardeRen;
 using GardeRen.Core.Singletons;
 using GardeRen.Localization;
-using GardeRen.Network.Steam;
 using GardeRen.UI;
 using BrabeLio;
 using BrabeLio.UI;
-using XDLibrary;
 
 /// <summary>
 /// While this menu is active, game time is frozen and gameplay input is off. Resume runs whenever
@@ -56,11 +55,11 @@ public class DormPauseUI : MenuUI
             // input disabled.
             Resume();
             GameSceneManager.Instance.LoadScene(
-                GameSceneManager.Scenes.Game, onSuccess: () =>
+                "Game", loadCompleteCallBack: () =>
                 {
                     GameUIManager.Instance.PushPanel(UIPanelEnum.Start);
                 },
-                onStart: () =>
+                readyLoadCallBack: () =>
                 {
                     // Runs when loading starts, so the panels and dorm state are gone before the
                     // start panel is pushed on success.

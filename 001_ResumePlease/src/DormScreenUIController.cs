@@ -40,6 +40,12 @@ public class DormScreenUIController : MonoBehaviour
     private GameObject forumTopicUIPanel;
     [SerializeField]
     private GameObject forumDetailUIPanel;
+
+    [Header("账单、商店和邮件列表")]
+    [SerializeField] private Transform payItemParent;
+    [SerializeField] private ScreenPayItem payItemPrefab;
+    [SerializeField] private Transform mailParent;
+    [SerializeField] private MailButton mailButtonPrefab;
     
     
     private void Awake()
@@ -50,6 +56,7 @@ public class DormScreenUIController : MonoBehaviour
         EventManager.Instance.StartListening("OnMoneyChange", RefreshMoneyUI);
         EventManager.Instance.StartListening("OnBIChange", RefreshBIUI);
         EventManager.Instance.StartListening("OnPaySuccess", RefreshScreenUI); // 对应监听shop引起的变化
+        EventManager.Instance.StartListening("OnClickPayBill", OnClickPayBill);
     }
 
     private void OnDestroy()
@@ -59,6 +66,7 @@ public class DormScreenUIController : MonoBehaviour
         EventManager.Instance?.StopListening("OnMoneyChange", RefreshMoneyUI);
         EventManager.Instance?.StopListening("OnBIChange", RefreshBIUI);
         EventManager.Instance?.StopListening("OnPaySuccess", RefreshScreenUI);
+        EventManager.Instance?.StopListening("OnClickPayBill", OnClickPayBill);
     }
 
     void Start()
@@ -112,6 +120,11 @@ public class DormScreenUIController : MonoBehaviour
         moneyText.text = $"{SingletonEntity<GameSaveManager>.Instance.GameData.money}";
     }
 
+    void OnClickPayBill(Dictionary<string, object> message)
+    {
+        SingletonEntity<DormBillContext>.Instance.Pay(((ScreenPayItem)message["ToPayItem"]).itemToPayConfig);
+    }
+
     void OnPaySuccess(Dictionary<string, object> message)
     {
         RefreshMoneyUI(null);
@@ -152,27 +165,97 @@ public class DormScreenUIController : MonoBehaviour
     {
         Debug.Log("RefreshScreenUI");
 
-        // Bill and Shop both send OnDormScreenStateChange with itemCount 0. Mail and Forum send
-        // nothing.
+        // Bill and Shop send OnDormScreenStateChange with the number of rows listed. Mail and Forum
+        // send nothing.
         int itemCount = 0;
         var message = new Dictionary<string, object>();
+        var bills = SingletonEntity<DormBillContext>.Instance;
         switch (dormScreenState)
         {
             case DormScreenState.Bill:
+                itemCount = RefreshPayItems(bills.Bills);
                 message["itemCount"] = itemCount;
                 EventManager.Instance.TriggerEvent("OnDormScreenStateChange", message);
                 break;
             case DormScreenState.Shop:
+                var shopItems = bills.ShopItems;
+                shopItems.Sort((a, b) => GetManualSortIndex(a).CompareTo(GetManualSortIndex(b)));
+                itemCount = RefreshPayItems(shopItems);
                 message["itemCount"] = itemCount;
                 EventManager.Instance.TriggerEvent("OnDormScreenStateChange", message);
                 break;
             case DormScreenState.Mail:
+                RefreshMails();
                 break;
             case DormScreenState.Forum:
+                RefreshForum();
                 break;
             default:
                 Debug.LogError("The Dorm State is Wrong,Please Check Again");
                 break;
+        }
+    }
+
+    /// <summary>
+    /// 账单或商品一行一个；付不了的（已付、已买）显示为已付
+    /// </summary>
+    private int RefreshPayItems(List<ItemToPayConfig> items)
+    {
+        ClearChildren(payItemParent);
+        foreach (var item in items)
+        {
+            var row = Instantiate(payItemPrefab, payItemParent);
+            row.ItemSetUp(item);
+            if (!SingletonEntity<DormBillContext>.Instance.CanPay(item))
+            {
+                row.AfterPaidItemUIChange();
+            }
+        }
+        return items.Count;
+    }
+
+    /// <summary>
+    /// 收到的邮件，一封一个按钮，按钮上是标题
+    /// </summary>
+    private void RefreshMails()
+    {
+        ClearChildren(mailParent);
+        var mailList = SingletonEntity<GameConfigManager>.Instance.mailList;
+        foreach (var mailSaveData in SingletonEntity<GameSaveManager>.Instance.GameData.mailModels)
+        {
+            var mail = mailList.Find(item => item.id == mailSaveData.mailConfigID);
+            var button = Instantiate(mailButtonPrefab, mailParent);
+            button.MailPanelSetup(mail);
+            button.GetComponentInChildren<TMP_Text>(true).text = mail.title.Value;
+        }
+    }
+
+    /// <summary>
+    /// 到今天为止出现的话题；点一个打开它的详情
+    /// </summary>
+    private void RefreshForum()
+    {
+        ClearChildren(forumTopicParent);
+        int day = SingletonEntity<GameSaveManager>.Instance.GameData.currentDay;
+        var topics = SingletonEntity<GameConfigManager>.Instance.GetConfigList<ForumItemConfig>().FindAll(item => item.day <= day);
+        forumTopicUIPanel.SetActive(true);
+        forumDetailUIPanel.SetActive(false);
+        for (int i = 0; i < topics.Count; i++)
+        {
+            Instantiate(forumTopicPrefabUI, forumTopicParent).GetComponent<ForumTopicItem>().ForumTopicItemSetup(i, topics[i], (_, topic) =>
+            {
+                forumTopicUIPanel.SetActive(false);
+                forumDetailUIPanel.SetActive(true);
+                forumDetailUIPanel.GetComponent<ForumDetailUI>().ForumDetailSetup(topic);
+            });
+        }
+    }
+
+    private static void ClearChildren(Transform parent)
+    {
+        foreach (Transform child in parent)
+        {
+            Destroy(child.gameObject);
         }
     }
 

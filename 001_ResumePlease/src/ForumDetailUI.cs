@@ -2,6 +2,8 @@ using ResumePlease.Table;
 using ResumePlease.Utils;
 using TMPro;
 using UnityEngine;
+using ResumePlease;
+using GardeRen.Core.Singletons;
 
 public class ForumDetailUI : MonoBehaviour
 {
@@ -61,5 +63,14 @@ public class ForumDetailUI : MonoBehaviour
             }
         }
        
+    }
+
+    /// <summary>
+    /// 给这个话题投票（赞或踩），记在今天看这个话题的记录里
+    /// </summary>
+    public void Vote(bool upVote)
+    {
+        var gameData = SingletonEntity<GameSaveManager>.Instance.GameData;
+        gameData.forumItemsDailyList.GetRecordsByDay(gameData.currentDay).Find(item => item.configID == forumItemConfig.id).SetVoteRecord(0, upVote);
     }
 }

@@ -42,7 +42,7 @@ public class HeadImgTestUI : MonoBehaviour
         {
             // Every listed head image shows the same generated result, for side-by-side
             // comparison.
-            headImgUI.SetHeadImg(headImg, isExpanded: true, isActiveTrue: true);
+            headImgUI.SetHeadImg(headImg, playAnimation: true);
         }
     }
 }

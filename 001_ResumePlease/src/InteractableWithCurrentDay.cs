@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GardeRen.Core.Singletons;
+using ResumePlease;
 
 public class InteractableWithCurrentDay : MonoBehaviour
 {

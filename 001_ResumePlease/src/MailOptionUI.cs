@@ -3,6 +3,8 @@ using ResumePlease.Table;
 using ResumePlease.Utils;
 using TMPro;
 using UnityEngine;
+using ResumePlease.DormSystem;
+using GardeRen.Core.Singletons;
 
 public class MailOptionUI : MonoBehaviour
 {
@@ -26,16 +28,18 @@ public class MailOptionUI : MonoBehaviour
     public void MailOptionSetup(MailOption mailOptionInput)
     {
         mailOption = mailOptionInput;
+        optionText = mailOption.optionText;
         optionTextUI.text = optionText;
     }
 
     /// <summary>
-    /// mailOption must be set by MailOptionSetup before a click, since its event list is read here.
+    /// mailOption must be set by MailOptionSetup before a click; each of its mail events is fired.
     /// </summary>
     public void OnMailOptionClick()
     {
         foreach (var optionClickEvent in mailOption.optionOnClickEvent)
         {
+            SingletonEntity<DormMailContext>.Instance.TriggerMailEvent(optionClickEvent);
         }
         
         // Every click shows the same "mail sent" notification under the NotificationText key.

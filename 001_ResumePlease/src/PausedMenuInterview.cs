@@ -2,7 +2,6 @@ using Sirenix.OdinInspector;
 using Sirenix.Utilities;
 using System.Collections.Generic;
 using ResumePlease;
-using ResumePlease.Event;
 using ResumePlease.Interview;
 using ResumePlease.Interview.Level;
 using ResumePlease.UI;

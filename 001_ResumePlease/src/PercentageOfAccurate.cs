@@ -49,9 +49,7 @@ public class PercentageOfAccurate : MonoBehaviour
                 StopCoroutine(scrollCoroutine);
             }
 
-            // The skip path writes the number with no "%" sign, unlike the final text the
-            // coroutine writes.
-            numberText.text = targetValue.ToString();
+            numberText.text = $"{targetValue}%";
             GameAudioManager.Instance.PlaySoundEffect(AudioTagEnum.Settle_SalaryEnd);
             Next();
             isScrolling = false;

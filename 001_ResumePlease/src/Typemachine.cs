@@ -67,7 +67,6 @@ public class Typemachine : MonoBehaviour
     /// </summary>
     public void SkipTyping()
     {
-        // Only the idle branch activates OVER.
         if (isActive)
         {
             // 直接显示完整文字
@@ -181,6 +180,7 @@ public class Typemachine : MonoBehaviour
         isActive = false;
         timer = 0;
         currentPos = 0;
+        OVER.SetActive(true);
     }
 
     void SetupAutoShrink()

@@ -377,9 +377,10 @@ namespace UnityEngine.EventSystems
             data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(target);
             if (data.pointerDrag != null) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
             data.dragging = true;
+            // The drag begins where the pointer went down, then moves by the delta.
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
             data.delta = delta;
             data.position += delta;
-            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
             ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
             ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dropHandler);

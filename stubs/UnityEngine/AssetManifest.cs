@@ -141,7 +141,15 @@ namespace UnityEngine
             {
                 var typeName = entry.Type == JTokenType.String ? (string)entry : (string)entry["type"];
                 var type = FindType(typeName) ?? throw new InvalidOperationException($"Manifest component type '{typeName}' not found");
-                if (typeof(Transform).IsAssignableFrom(type)) continue;
+                if (typeof(Transform).IsAssignableFrom(type))
+                {
+                    // A RectTransform's layout: its position and size.
+                    var layout = (entry as JObject)?["values"];
+                    var rect = (RectTransform)go.transform;
+                    if (layout?["anchoredPosition"] != null) rect.anchoredPosition = layout["anchoredPosition"].ToObject<Vector2>();
+                    if (layout?["sizeDelta"] != null) rect.sizeDelta = layout["sizeDelta"].ToObject<Vector2>();
+                    continue;
+                }
                 var comp = (Component)Activator.CreateInstance(type, true);
                 go.AddComponentSilently(comp);
                 if (entry is JObject e && e["enabled"]?.Value<bool>() == false && comp is Behaviour b) b._enabled = false;

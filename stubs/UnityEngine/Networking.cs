@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityWebRequest: real HTTP through HttpClient, sent on a worker and polled by the coroutine that yields it.
+// Stand-in for Unity's UnityWebRequest: real HTTP through HttpClient, sent on a worker; the answer is there on the next frame.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -44,6 +44,15 @@ namespace UnityEngine.Networking
         public const string kHttpVerbPOST = "POST";
 
         private static readonly HttpClient Client = new HttpClient();
+
+        /// <summary>
+        /// Stand-in setting: a URL start sent to another address instead, for a game server that has a stand-in on this
+        /// machine (the forum's host goes to ForumServer's loopback server).
+        /// </summary>
+        public static readonly Dictionary<string, Func<string>> redirects = new Dictionary<string, Func<string>>
+        {
+            ["https://forum-api.example"] = () => ForumServer.ForumServerStandIn.Address,
+        };
         private readonly Dictionary<string, string> _headers = new Dictionary<string, string>();
         private Task _task;
         private UnityWebRequestAsyncOperation _op;
@@ -80,9 +89,10 @@ namespace UnityEngine.Networking
             return _op;
         }
 
+        /// <summary>The answer is waited for on the next frame, so a run repeats exactly whatever the network's speed.</summary>
         private void Poll()
         {
-            if (_task == null || !_task.IsCompleted) return;
+            _task.Wait();
             Player.onUpdate -= Poll;
             _op.Finish();
         }
@@ -91,7 +101,12 @@ namespace UnityEngine.Networking
         {
             try
             {
-                using var message = new HttpRequestMessage(new HttpMethod(method), url);
+                string target = url;
+                foreach (var redirect in redirects)
+                {
+                    if (target.StartsWith(redirect.Key)) target = redirect.Value() + target.Substring(redirect.Key.Length);
+                }
+                using var message = new HttpRequestMessage(new HttpMethod(method), target);
                 string contentType = null;
                 foreach (var h in _headers)
                 {

@@ -212,7 +212,8 @@ namespace UnityEngine
         {
             foreach (var f in SerializationRules.SerializedFields(src.GetType()))
             {
-                if (!f.IsDefined(typeof(SerializeReference)) && !SerializationRules.IsUnitySerializable(f.FieldType)) continue;
+                // Odin's serialized behaviours also keep what Unity's serializer does not (dictionaries).
+                if (!f.IsDefined(typeof(SerializeReference)) && !SerializationRules.IsUnitySerializable(f.FieldType) && !(src is Sirenix.OdinInspector.SerializedMonoBehaviour)) continue;
                 f.SetValue(dst, CloneValue(f.GetValue(src), map, depth + 1));
             }
         }

@@ -80,9 +80,9 @@ namespace Game.Tests
                 Assert.Equal("C89: Anything I should know?", Line());
                 Advance();
                 Press(KeyCode.Space);
-                Assert.Equal("A02: Nothing new. All bills are paid.", Line());
+                Assert.Equal("A02: Some bills are still unpaid.", Line());
                 Click(dialog.showHistoryButton.gameObject);
-                Assert.Contains("You: Anything I should know?\nC89:Anything I should know?\nA02:Nothing new. All bills are paid.", dialog.dialogHistoryText.text);
+                Assert.Contains("You: Anything I should know?\nC89:Anything I should know?\nA02:Some bills are still unpaid.", dialog.dialogHistoryText.text);
                 Advance();
                 Assert.False(assistant.dialogComponent.gameObject.activeSelf);
 

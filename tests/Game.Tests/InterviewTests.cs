@@ -31,11 +31,19 @@ namespace Game.Tests
         private static LevelManager Level => LevelManager.Instance;
         private static InterviewRecord Record => Level.currentInterviewRecord;
 
+        private static GameSaveManager Save => SingletonEntity<GameSaveManager>.Instance;
+        private readonly System.Collections.Generic.Dictionary<string, int> _statistics = new System.Collections.Generic.Dictionary<string, int>(Save.PlayerData.statisticData.statisticData);
+
+        /// <summary>Back to the title, without the slot the settlement autosaved or the statistics it wrote.</summary>
         public void Dispose()
         {
+            Save.DeleteSolt(Save.GameData.id);
+            Save.PlayerData.statisticData.statisticData.Clear();
+            foreach (var item in _statistics) Save.PlayerData.statisticData.statisticData[item.Key] = item.Value;
+            Save.SavePlayerData();
             Game.ToStart();
             Player.RunSeconds(2);
-            SingletonEntity<GameSaveManager>.Instance.NewGameData();
+            Save.NewGameData();
         }
 
         /// <summary>The last active object under the top panel whose path ends with the given path.</summary>
@@ -63,7 +71,7 @@ namespace Game.Tests
             Game.NewGame(mode, true, false);
             if (day != 1)
             {
-                SingletonEntity<GameSaveManager>.Instance.GameData.currentDay = day;
+                Save.GameData.currentDay = day;
                 Game.InterviewIn(Game.GetDayLevelConfig());
             }
             Player.RunSeconds(2);
@@ -254,10 +262,10 @@ namespace Game.Tests
             Assert.Equal("None/QA_HistoryFeedback", found[3]);
             Assert.True(Level.interviewRecordQueue.ElementAt(2).character.information.birthDate < Level.CurrentDate.AddYears(-30));
 
-            var id = SingletonEntity<GameSaveManager>.Instance.GameData.id;
+            var id = Save.GameData.id;
             Game.InterviewIn(Game.GetDayLevelConfig());
             Player.RunSeconds(2);
-            Assert.Equal(id, SingletonEntity<GameSaveManager>.Instance.GameData.id);
+            Assert.Equal(id, Save.GameData.id);
             Click("EndToggle/button");
             Player.RunSeconds(4);
             Assert.Equal(names[0], Level.currentInterviewCharacter.information.name);

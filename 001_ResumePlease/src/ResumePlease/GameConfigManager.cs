@@ -24,6 +24,9 @@ namespace ResumePlease
         public List<InterviewCharacterConfig> characterList;
         public List<ItemToPayConfig> billList;
         public List<MailConfig> mailList;
+        public List<DormSystem.Config.CommodityConfig> decorationList;
+        public List<WikiConfig> wikiList;
+        public Dictionary<string, DormSystem.Config.CommodityConfig> commodityDict;
 
         public override void Awake(params object[] initData)
         {
@@ -44,6 +47,9 @@ namespace ResumePlease
             characterList = GetConfigList<InterviewCharacterConfig>();
             billList = GetConfigList<ItemToPayConfig>();
             mailList = GetConfigList<MailConfig>();
+            decorationList = GetConfigList<DormSystem.Config.CommodityConfig>();
+            wikiList = GetConfigList<WikiConfig>();
+            commodityDict = GetConfigDict<DormSystem.Config.CommodityConfig>();
         }
 
         public Dictionary<string, T> GetConfigDict<T>() where T : BaseConfigSo

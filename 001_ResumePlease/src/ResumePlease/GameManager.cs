@@ -124,6 +124,15 @@ namespace ResumePlease
         }
 
         /// <summary>
+        /// 存下当前存档再回到标题界面
+        /// </summary>
+        public void ToMainMenu()
+        {
+            SingletonEntity<GameSaveManager>.Instance.CoverCurrentSolt();
+            ToStart();
+        }
+
+        /// <summary>
         /// 回到标题界面
         /// </summary>
         public void ToStart()

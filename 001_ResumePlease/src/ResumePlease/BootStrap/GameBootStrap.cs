@@ -43,6 +43,7 @@ namespace ResumePlease.BootStrap
             SingletonEntity<GameResourceManager>.CreateInstance();
             SingletonEntity<GameUIManager>.Instance.Setup();
             SingletonEntity<GameSceneManager>.Instance.Setup();
+            SingletonEntity<GameDebugManager>.CreateInstance();
             SingletonEntity<GameStatisticManager>.CreateInstance();
         }
 

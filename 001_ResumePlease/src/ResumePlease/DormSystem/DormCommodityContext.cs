@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using ResumePlease.DormSystem.Config;
 using GardeRen.Core.Singletons;
 
 namespace ResumePlease.DormSystem
@@ -17,6 +20,20 @@ namespace ResumePlease.DormSystem
         public int GetNeedVerifyCount()
         {
             return SaveData.readyGotList.Count;
+        }
+
+        public bool Owns(string commodityId)
+        {
+            return SaveData.storage.Contains(commodityId);
+        }
+
+        /// <summary>
+        /// 已拥有的这种皮肤，按得到的顺序
+        /// </summary>
+        public IEnumerable<CommodityConfig> GetSkinStorageCommdities(CommoditySkinType skinType)
+        {
+            var configs = SingletonEntity<GameConfigManager>.Instance.GetConfigDict<CommodityConfig>();
+            return SaveData.storage.Where(configs.ContainsKey).Select(id => configs[id]).Where(config => config.skinType == skinType);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using ResumePlease.Interview;
 using GardeRen.Core.Singletons;
 
@@ -19,7 +20,14 @@ namespace ResumePlease.DormSystem
     {
         public DormWeatherEnum currentWeather;
 
+        /// <summary>
+        /// 进宿舍的准备（Setup）已做完
+        /// </summary>
+        public bool init;
+
         private static GameData GameData => SingletonEntity<GameSaveManager>.Instance.GameData;
+
+        public static DormStateSaveData SaveData => GameData.dormStateSaveData;
 
         public int currentDay => GameData.currentDay;
 
@@ -32,10 +40,33 @@ namespace ResumePlease.DormSystem
             GameData.settlementHistories.Find(item => item.day == GameData.currentDay);
 
         /// <summary>
-        /// 结束宿舍的一天：进入下一天的面试
+        /// 进入宿舍：收下今天的邮件，结算到期的任务，按电费来电或停电
+        /// </summary>
+        public void Setup()
+        {
+            GameData.state = SaveTimingState.Dorm;
+            SingletonEntity<DormMailContext>.Instance.UpdateDay(currentDay);
+            RefreshElectricity();
+            init = true;
+        }
+
+        /// <summary>
+        /// 拖欠着带"Electricity"效果的账单时停电，付清后来电
+        /// </summary>
+        public void RefreshElectricity()
+        {
+            bool electricity = !GameData.delayPayItems.Any(item => item.GetItemToPayConfig()?.afterPayEffectName.Contains("Electricity") == true);
+            if (SaveData.electricity == electricity) return;
+            SaveData.electricity = electricity;
+            Publish(new Event_Dorm_ElectricityChange { electricity = electricity });
+        }
+
+        /// <summary>
+        /// 结束宿舍的一天：没付的账单记为拖欠，进入下一天的面试
         /// </summary>
         public void EndDay()
         {
+            SingletonEntity<DormBillContext>.Instance.DelayUnpaidBills();
             GameData.currentDay++;
             GameData.state = SaveTimingState.Interview;
             var gameManager = SingletonEntity<GameManager>.Instance;

@@ -20,4 +20,30 @@ namespace ResumePlease.DormSystem
     public class Event_Dorm_MaillEventTrigger
     {
     }
+
+    /// <summary>
+    /// 停电或来电（在DormContext上发布）
+    /// </summary>
+    public class Event_Dorm_ElectricityChange
+    {
+        public bool electricity;
+    }
+
+    /// <summary>
+    /// BI变化（在DormContext上发布）
+    /// </summary>
+    public class Event_Dorm_BIChange
+    {
+    }
+
+    /// <summary>
+    /// 宿舍电脑的页面
+    /// </summary>
+    public enum DormScreenState
+    {
+        Bill,
+        Shop,
+        Mail,
+        Forum,
+    }
 }

@@ -9,6 +9,10 @@ namespace ResumePlease.DormSystem
     [Serializable]
     public class DormStateSaveData
     {
+        /// <summary>
+        /// 有电；电费拖欠时停电
+        /// </summary>
+        public bool electricity = true;
     }
 
     /// <summary>

@@ -19,5 +19,6 @@ namespace ResumePlease.Interview
         QAHistoryFeedback,
         QATestScore,
         QASkillQuestion,
+        NoMentalCert,
     }
 }

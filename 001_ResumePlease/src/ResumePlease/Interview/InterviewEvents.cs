@@ -46,6 +46,7 @@ namespace ResumePlease.Interview
     /// </summary>
     public class UIEvent_SecondaryRightPanelSetState
     {
+        public bool toShow;
     }
 
     /// <summary>

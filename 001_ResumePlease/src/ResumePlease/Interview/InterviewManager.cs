@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BrabeLio.Localization;
 using DormSystem.DormGame.Map;
 using GardeRen.Core.Singletons;
+using ResumePlease.DormSystem;
 using ResumePlease.Interview.Configs;
+using ResumePlease.Interview.Helpers;
 using ResumePlease.Interview.Level;
 using ResumePlease.Interview.QA;
 using ResumePlease.Interview.Document.Bhv;
+using ResumePlease.Statistic;
 using UnityEngine;
 
 namespace ResumePlease.Interview
@@ -171,12 +175,57 @@ namespace ResumePlease.Interview
         }
 
         /// <summary>
-        /// 下班结算
+        /// 下班结算：记进存档（钱、BI、经验和等级、历史、统计、连续加班），考核日评级，自动存档，
+        /// 再发布结算让界面显示结算画面
         /// </summary>
         public void Settlement()
         {
             settlementModel = CreateSettlementModel();
+            var customModeType = levelManager.LevelConfig.customModeType;
+            if (customModeType != UI.CustomModeType.NONE)
+            {
+                // 自定义模式不进存档：只记下该模式的最高分（正确人数），显示自定义结算
+                var maxScore = SingletonEntity<GameSaveManager>.Instance.PlayerData.statisticData.customModeMaxScore;
+                maxScore.TryGetValue(customModeType, out int best);
+                maxScore[customModeType] = Math.Max(best, settlementModel.accurateCount);
+                SingletonEntity<GameSaveManager>.Instance.SavePlayerData();
+                ((UI.Settlement.CustomSettlementPanel)SingletonEntity<GameUIManager>.Instance.PushPanel(UIPanelEnum.CustomSettlementPanel)).ShowSettlement(settlementModel);
+                return;
+            }
+            var setting = GameManager.Setting;
+            var data = SingletonEntity<GameSaveManager>.Instance.GameData;
+            data.money += settlementModel.total;
+            // From the first day that adds BI on, BI stops at the day's limit.
+            float bi = data.BI + settlementModel.addBi + settlementModel.faultAddBi;
+            data.BI = currentDay < setting.startAddBIDay || BIHelper.DayBIInLimit(currentDay, bi) ? bi : BIHelper.GetDayBILimitValue(currentDay);
+            data.BIHistories.Add(new BIHistory { day = currentDay, BI = data.BI });
+            data.exp += settlementModel.accurateCount;
+            PlayerLevelConfig.LevelUpRequirement next;
+            while ((next = setting.playerLevelConfig.levelUpRequirements.Find(item => item.level == data.level)) != null && data.exp >= next.requiredExp)
+            {
+                data.exp -= next.requiredExp;
+                data.level++;
+            }
+            data.settlementHistories.Add(settlementModel);
+            data.recordsHistories.AddRange(DayRecords);
+            data.statistics.totalInterviewCount += settlementModel.totalCount;
+            data.statistics.totalAccurateInterviewCount += settlementModel.accurateCount;
+            data.statistics.totalFaultInterviewCount += settlementModel.faultCount;
+            data.consecutiveOTDays = levelManager.OT ? data.consecutiveOTDays + 1 : 0;
+            data.state = SaveTimingState.Dorm;
+            var statistic = SingletonEntity<GameStatisticManager>.Instance;
+            statistic.SetDayStatistic(currentDay, settlementModel.totalCount, settlementModel.total);
+            var rating = levelManager.LevelConfig.assessment ? data.statistics.GetRating() : null;
+            if (rating != null) statistic.SetRating(rating);
+            SingletonEntity<GameManager>.Instance.RefreshBILevel();
+            SingletonEntity<GameSaveManager>.Instance.CoverCurrentSolt();
+            Publish(settlementModel);
         }
+
+        /// <summary>
+        /// 当天问完的面试（跳过的不算）
+        /// </summary>
+        private List<InterviewRecord> DayRecords => levelManager.interviewRecordQueue.Where(item => item.inspectComplete && !item.skip).ToList();
 
         /// <summary>
         /// 由当天的记录算出结算：人数、正确率、评级、工资（基本、分数、奖励）和BI
@@ -184,7 +233,7 @@ namespace ResumePlease.Interview
         public SettlementModel CreateSettlementModel()
         {
             var setting = GameManager.Setting;
-            var records = levelManager.interviewRecordQueue.Where(item => item.inspectComplete && !item.skip).ToList();
+            var records = DayRecords;
             var model = new SettlementModel
             {
                 day = currentDay,

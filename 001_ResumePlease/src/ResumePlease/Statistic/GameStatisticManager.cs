@@ -108,6 +108,11 @@ namespace ResumePlease.Statistic
                 case GameStatisticType.PlayExpScoreModeCount:
                 case GameStatisticType.HighestScoreInScriptScoreMode:
                 case GameStatisticType.HighestScoreInExpScoreMode:
+
+                case GameStatisticType.EndA:
+                case GameStatisticType.EndB:
+                case GameStatisticType.EndC:
+                case GameStatisticType.EndD:
                     if (_playerStatisticData.statisticData.ContainsKey(type.ToString()))
                     {
                         // Only a higher value replaces the stored one, and a save happens only
@@ -161,8 +166,7 @@ namespace ResumePlease.Statistic
             switch (ratingConfig.ratingLevel)
             {
                 case Statistics.RatingLevel.A:
-                    // Each rating is written as 1 through SetStatistic. Whether it is kept depends
-                    // on the switch there.
+                    // Each rating is written as 1 through SetStatistic, kept as a maximum.
                     SetStatistic(GameStatisticType.EndA, 1);
                     break;
                 case Statistics.RatingLevel.B:

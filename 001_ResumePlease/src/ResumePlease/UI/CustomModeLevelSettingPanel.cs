@@ -100,12 +100,12 @@ namespace ResumePlease.UI
         }
         
         /// <summary>
-        /// Candidate requires the IDCard and Social requires the PermanentID; every other document
+        /// Graduate requires the IDCard and Social requires the PermanentID; every other document
         /// is released.
         /// </summary>
         private void RefreshRequiredDocumentToggles()
         {
-            bool hasCandidate = _characterTypeToggles.Exists((characterTypeToggle) => characterTypeToggle.CharacterType == CustomModeCharacterType.Candidate && characterTypeToggle.isOn);
+            bool hasCandidate = _characterTypeToggles.Exists((characterTypeToggle) => characterTypeToggle.CharacterType == CustomModeCharacterType.Graduate && characterTypeToggle.isOn);
             bool hasSocial = _characterTypeToggles.Exists((characterTypeToggle) => characterTypeToggle.CharacterType == CustomModeCharacterType.Social && characterTypeToggle.isOn);
             
             foreach (var documentToggle in _documentToggles)

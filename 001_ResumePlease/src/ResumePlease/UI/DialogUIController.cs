@@ -76,7 +76,10 @@ namespace ResumePlease.UI
             base.OnCmpDisable();
         }
         
-        public void StartDialog(DialogSystemNodeGraph graph, Action onComplete = null)
+        /// <summary>
+        /// start为false时只接上别处已经开始的对话
+        /// </summary>
+        public void StartDialog(DialogSystemNodeGraph graph, Action onComplete = null, bool start = true)
         {
             onDialogComplete = onComplete;
 
@@ -92,7 +95,7 @@ namespace ResumePlease.UI
             _sb = new StringBuilder();
             talkText = "";
             currentTalkCharacterIndex = -1;
-            SingletonEntity<DialogSystemManager>.Instance.StartDialog(graph, true);
+            if (start) SingletonEntity<DialogSystemManager>.Instance.StartDialog(graph, true);
         }
         
         private Action onDialogComplete;

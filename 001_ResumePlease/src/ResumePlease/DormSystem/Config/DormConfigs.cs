@@ -11,6 +11,13 @@ namespace ResumePlease.DormSystem.Config
     {
         public string id;
         public bool enable = true;
+        public CommoditySkinType skinType;
+        public UnityEngine.Sprite icon;
+        public BrabeLio.Localization.LocalizationLabel1 name;
+        /// <summary>
+        /// 在宿舍里点它时的说明
+        /// </summary>
+        public BrabeLio.Localization.LocalizationLabel1 description;
 
         public string GetID()
         {
@@ -41,6 +48,16 @@ namespace ResumePlease.DormSystem.Config
         {
             return enable;
         }
+    }
+
+    /// <summary>
+    /// 商品作为哪种皮肤使用
+    /// </summary>
+    public enum CommoditySkinType
+    {
+        None,
+        Wallpaper,
+        ScreenWallpaper,
     }
 
     /// <summary>

@@ -61,7 +61,7 @@ namespace ResumePlease.Interview.Configs
         public List<LevelScoreItemConfig> scoreItemConfigs = new List<LevelScoreItemConfig>();
         public List<LevelCharacterGenerateConfig> characters = new List<LevelCharacterGenerateConfig>();
         public List<NewsConfig> news = new List<NewsConfig>();
-        public LocalizationLabel1 reqLabel;
+        public LocalizationLabel1 reqLabel = new LocalizationLabel1();
 
         public string GetID()
         {

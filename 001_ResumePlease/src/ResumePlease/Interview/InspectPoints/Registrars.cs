@@ -42,6 +42,11 @@ namespace ResumePlease.Interview.InspectPoints
             {
                 yield return new RequirementTriggerModel { pointType = InspectPointType.NoInternship, requirement = internship, needShowDocument = DocumentEnum.InternCret };
             }
+            var mentalCert = level.GetRequirement<MentalCertRequiredRequirement>();
+            if (mentalCert != null)
+            {
+                yield return new RequirementTriggerModel { pointType = InspectPointType.NoMentalCert, requirement = mentalCert, needShowDocument = DocumentEnum.MentalCert };
+            }
             var validID = level.GetRequirement<ValidIDRequirement>();
             if (validID != null)
             {

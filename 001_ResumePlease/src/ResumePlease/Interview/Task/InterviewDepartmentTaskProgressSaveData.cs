@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace ResumePlease.Interview.Task
 {
@@ -8,5 +9,9 @@ namespace ResumePlease.Interview.Task
     [Serializable]
     public class InterviewDepartmentTaskProgressSaveData
     {
+        /// <summary>
+        /// 已结算过任务的邮件
+        /// </summary>
+        public List<string> finishedMailIds = new List<string>();
     }
 }

@@ -30,6 +30,9 @@ namespace ResumePlease.UI.Interview
         [SerializeField] private Button rejectButton;
         [SerializeField] private Button nextButton;
         [SerializeField] private TextMeshProUGUI warningTip;
+        [SerializeField] private GameObject warningLight;
+        [SerializeField] private Button rightPanelButton;
+        [SerializeField] private GameObject ecg;
 
         private LevelManager _boundLevel;
         private readonly List<GameObject> _created = new List<GameObject>();
@@ -41,6 +44,12 @@ namespace ResumePlease.UI.Interview
             hireButton.onClick.AddListener(() => SingletonEntity<InterviewManager>.Instance.Decide(true));
             rejectButton.onClick.AddListener(() => SingletonEntity<InterviewManager>.Instance.Decide(false));
             nextButton.onClick.AddListener(() => SingletonEntity<InterviewManager>.Instance.Publish(new UIEvent_OnClickNextCharacter()));
+            // 左侧（上班/下班）显示时不开右侧，开右侧会把左侧收起
+            var secondaryPanel = GetComponentInChildren<SecondaryPanel.SecondaryPanelUI>(true);
+            rightPanelButton.onClick.AddListener(() =>
+            {
+                if (!secondaryPanel.IsLeftPanelShowing()) SingletonEntity<InterviewManager>.Instance.Publish(new UIEvent_SecondaryRightPanelSetState { toShow = true });
+            });
         }
 
         public override void OnEnter(params object[] list)
@@ -76,6 +85,7 @@ namespace ResumePlease.UI.Interview
                 }
             }
             level.currentInterviewCharacterHeadImg.BindBhv(headImg);
+            ecg.SetActive(level.LevelConfig.enableElectricButton);
             level.Subscribe<Event_InterviewCharacterIn>(_ => SetDeciding(true));
             level.Subscribe<Event_InterviewOperate>(_ => SetDeciding(false));
             level.Subscribe<Event_UnlockNextButton>(_ => nextButton.interactable = true);
@@ -93,6 +103,11 @@ namespace ResumePlease.UI.Interview
             rejectButton.interactable = deciding;
             if (deciding) nextButton.interactable = false;
             warningTip.text = "";
+            // 红灯：面试者身上有可质询的问题（关卡关闭提示时不亮）
+            var character = LevelManager.Instance.currentInterviewCharacter;
+            warningLight.SetActive(deciding && !LevelManager.Instance.LevelConfig.disableWarning
+                && (InspectManager.Instance.BasicInspectController.GetWarningLabelId(character) != InspectPointType.None
+                    || !string.IsNullOrEmpty(InspectManager.Instance.QAInspectController.GetWarningLabelId())));
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace ResumePlease.UI.SecondaryRight
                 var commodityId = config.commoditySo.config.GetID();
                 bool inReady = SingletonEntity<GameSaveManager>.Instance.GameData.commoditySaveData.readyGotList.Contains(commodityId);
                 bool inStorage = SingletonEntity<GameSaveManager>.Instance.GameData.commoditySaveData.storage
-                    .Find(item => item.id == commodityId) != null;
+                    .Contains(commodityId);
                 collected = inReady || inStorage;
             }
 

@@ -59,8 +59,8 @@ namespace ResumePlease.UI.SecondaryRight
 
             foreach (var config in sortedList)
             {
-                var btnObj = Instantiate(btnPrefab, btnContentParent);
-                var toggle = btnObj.GetComponent<WikiEntryToggle>();
+                // Created through the panel, so each entry is set up (its toggle listened to) before the list opens.
+                var toggle = (WikiEntryToggle)Panel.CreateComponent(btnPrefab, btnContentParent);
 
                 toggle.Setup(config, SelectedConfig, _toggleGroup);
             }
@@ -83,15 +83,14 @@ namespace ResumePlease.UI.SecondaryRight
             {
                 _toggleGroup.RegisterToggle(t);
             }
-            // Turning all toggles off first ensures the next NotifyToggleOn actually changes state
+            // Turning all toggles off first ensures the switch-on below actually changes state
             // and fires selection.
             _toggleGroup.SetAllTogglesOff();
-            // When everything is off, GetFirstActiveToggle can return null, which leaves the views
-            // hidden.
-            var first = _toggleGroup.GetFirstActiveToggle();
+            // Everything is off now, so the first entry is switched on to show it.
+            var first = allToggles.Length > 0 ? allToggles[0] : null;
             if (first != null)
             {
-                _toggleGroup.NotifyToggleOn(first);
+                first.isOn = true;
             }
 
             // 列表布局可能在 Toggle 刷新后稍微抖动，这里统一校正一次 Content 高度和滚动位置。

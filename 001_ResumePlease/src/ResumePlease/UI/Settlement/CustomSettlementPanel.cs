@@ -5,7 +5,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using GardeRen.Core;
-using GardeRen.Data;
 using GardeRen.UI;
 using static ResumePlease.Interview.InterviewManager;
 

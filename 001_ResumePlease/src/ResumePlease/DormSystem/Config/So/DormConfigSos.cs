@@ -1,6 +1,7 @@
 using UnityEngine;
 using GardeRen.ConfigSo;
 using GardeRen.SaveSystem;
+using ResumePlease.Table;
 
 namespace ResumePlease.DormSystem.Config.So
 {
@@ -20,11 +21,19 @@ namespace ResumePlease.DormSystem.Config.So
         public ForumUserConfig config = new ForumUserConfig();
     }
 
-    [CreateAssetMenu(fileName = "ItemToPay", menuName = "ResumePlease/ItemToPay")]
-    public class ItemToPaySo : GameScriptableObject
+    [CreateAssetMenu(fileName = "Mail", menuName = "ResumePlease/Mail")]
+    public class MailSo : GameScriptableObject
     {
         public override BaseConfigSo Config => config;
 
-        public ItemToPayConfig config = new ItemToPayConfig();
+        public MailConfig config = new MailConfig();
+    }
+
+    [CreateAssetMenu(fileName = "ForumItem", menuName = "ResumePlease/ForumItem")]
+    public class ForumItemSo : GameScriptableObject
+    {
+        public override BaseConfigSo Config => config;
+
+        public ForumItemConfig config = new ForumItemConfig();
     }
 }

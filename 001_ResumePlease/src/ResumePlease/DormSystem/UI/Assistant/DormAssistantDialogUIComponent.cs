@@ -1,6 +1,7 @@
 using System;
 using ResumePlease.UI;
 using BrabeLio.DialogSystem;
+using GardeRen.Core.Singletons;
 
 namespace ResumePlease.DormSystem.UI.Assistant
 {
@@ -18,6 +19,15 @@ namespace ResumePlease.DormSystem.UI.Assistant
         {
             gameObject.SetActive(true);
             dialogUIController.StartDialog(graph, hideOnComplete ? Hide : (Action)null);
+        }
+
+        /// <summary>
+        /// 显示对话框，播放别处已经开始的对话（下班场景）
+        /// </summary>
+        public void Show()
+        {
+            gameObject.SetActive(true);
+            dialogUIController.StartDialog(SingletonEntity<DialogSystemManager>.Instance.graph, null, false);
         }
 
         public void Hide()

@@ -14,5 +14,7 @@ namespace ResumePlease.Interview.Level.Requirements
         InternshipRequired,
         [LabelText("证件有效")]
         ValidID,
+        [LabelText("需要心理健康报告")]
+        MentalCertRequired,
     }
 }

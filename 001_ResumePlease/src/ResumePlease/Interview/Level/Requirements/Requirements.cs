@@ -52,6 +52,23 @@ namespace ResumePlease.Interview.Level.Requirements
     }
 
     /// <summary>
+    /// 出示了心理健康报告（没出示的要追问才会拿出来）
+    /// </summary>
+    [Requirement(RequirementEnum.MentalCertRequired, DocumentEnum.MentalCert)]
+    public class MentalCertRequiredRequirement : BaseRequirement
+    {
+        public override bool GetCheckResult(CharacterEntity character)
+        {
+            return character.GetDocuments(DocumentEnum.MentalCert).Exists(item => !item.without && !item.notShow);
+        }
+
+        public override void MakeFault(CharacterEntity character)
+        {
+            character.GetDocuments(DocumentEnum.MentalCert).ForEach(item => item.notShow = true);
+        }
+    }
+
+    /// <summary>
     /// 身份证件在面试当天还有效
     /// </summary>
     [Requirement(RequirementEnum.ValidID, DocumentEnum.IDCard)]
