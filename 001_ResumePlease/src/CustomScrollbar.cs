@@ -17,7 +17,6 @@ public class CustomScrollbar : MonoBehaviour
             return;
         }
 
-        // The hard-coded 0.05 is what applies, not fixedSize.
-        scrollbar.size = 0.05f; // 强制将手柄大小设置为固定值
+        scrollbar.size = fixedSize; // 强制将手柄大小设置为固定值
     }
 }

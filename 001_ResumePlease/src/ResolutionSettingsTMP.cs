@@ -17,6 +17,7 @@ public class ResolutionSettingsTMP : MonoBehaviour
         new Resolution { width = 960, height = 540 },
         new Resolution { width = 800, height = 600 }
     };
+    private List<Resolution> resolutions;
 
     /// <summary>
     /// Rebuilt on every enable, so option 0 reflects the screen size at that moment.
@@ -37,7 +38,7 @@ public class ResolutionSettingsTMP : MonoBehaviour
             height = Screen.height
         };
 
-        List<Resolution> resolutions = new List<Resolution>(customResolutions);
+        resolutions = new List<Resolution>(customResolutions);
         // Removing the current size keeps it from being listed twice.
         resolutions.RemoveAll(res => res.width == currentGameResolution.width && res.height == currentGameResolution.height);
         resolutions.Insert(0, currentGameResolution);
@@ -59,10 +60,8 @@ public class ResolutionSettingsTMP : MonoBehaviour
 
     public void SetResolution(int resolutionIndex)
     {
-        // Index 0 keeps the current size. Any other index reads customResolutions at index - 1.
-        Resolution resolution = resolutionIndex == 0
-            ? new Resolution { width = Screen.width, height = Screen.height }
-            : customResolutions[resolutionIndex - 1];
+        // Index 0 keeps the current size; the others are the listed presets.
+        Resolution resolution = resolutions[resolutionIndex];
 
         // Keeps the current full-screen state.
         Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreen);

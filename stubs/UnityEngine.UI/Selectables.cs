@@ -371,7 +371,7 @@ namespace UnityEngine.UI
             }
             set => Set(value, true);
         }
-        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
+        public float size { get => m_Size; set { m_Size = Mathf.Clamp01(value); UpdateVisuals(); } }
         public int numberOfSteps { get => m_NumberOfSteps; set => m_NumberOfSteps = value; }
         public Direction direction { get => m_Direction; set => m_Direction = value; }
         public RectTransform handleRect { get => m_HandleRect; set => m_HandleRect = value; }
@@ -383,8 +383,24 @@ namespace UnityEngine.UI
         {
             float old = m_Value;
             m_Value = Mathf.Clamp01(input);
+            UpdateVisuals();
             if (old == value) return;
             if (sendCallback) m_OnValueChanged.Invoke(value);
+        }
+
+        /// <summary>Sets the handle's anchors as Unity does, and its size and position in its parent to match them.</summary>
+        private void UpdateVisuals()
+        {
+            if (m_HandleRect == null || !(m_HandleRect.parent is RectTransform area)) return;
+            int axis = m_Direction == Direction.BottomToTop || m_Direction == Direction.TopToBottom ? 1 : 0;
+            float movement = value * (1 - m_Size);
+            Vector2 min = Vector2.zero, max = Vector2.one;
+            min[axis] = m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom ? 1 - movement - m_Size : movement;
+            max[axis] = min[axis] + m_Size;
+            m_HandleRect.anchorMin = min;
+            m_HandleRect.anchorMax = max;
+            m_HandleRect.sizeDelta = Vector2.Scale(max - min, area.sizeDelta);
+            m_HandleRect.anchoredPosition = Vector2.Scale((min + max) * 0.5f - area.pivot, area.sizeDelta);
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData) { }
@@ -455,6 +471,13 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition { get => _normalized.y; set => normalizedPosition = new Vector2(_normalized.x, value); }
 
         public void StopMovement() => velocity = Vector2.zero;
+
+        /// <summary>The scrollbars show the position from the start, as Unity's ScrollRect updates them.</summary>
+        protected override void OnEnable()
+        {
+            m_HorizontalScrollbar?.SetValueWithoutNotify(_normalized.x);
+            m_VerticalScrollbar?.SetValueWithoutNotify(_normalized.y);
+        }
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) => velocity = Vector2.zero;
         public virtual void OnBeginDrag(PointerEventData eventData) { }

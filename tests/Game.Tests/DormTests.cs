@@ -10,6 +10,7 @@ using ResumePlease;
 using ResumePlease.DormSystem;
 using ResumePlease.DormSystem.UI;
 using ResumePlease.Interview;
+using ResumePlease.Interview.Tutorials;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -43,11 +44,12 @@ namespace Game.Tests
             SingletonEntity<GameSaveManager>.Instance.NewGameData();
         }
 
-        /// <summary>A new slot with 100 money after day 1 (rated A, score 60), changed by setup, then the DormScene.</summary>
+        /// <summary>A new slot with 100 money after day 1 (rated A, score 60, tutorial seen), changed by setup, then the DormScene.</summary>
         private static DormPanelUI EnterDorm(Action<GameData> setup = null)
         {
             var data = SingletonEntity<GameSaveManager>.Instance.NewGameData();
             data.money = 100;
+            data.hasSetUpDorm = true;
             data.settlementHistories.Add(new InterviewManager.SettlementModel { day = 1, score = 60, rating = DormSystem.DormGame.Map.SettlementRatingEnum.A });
             setup?.Invoke(data);
             SingletonEntity<UTriggerManager>.Instance.Setup(data.uTriggerSaveData, SingletonEntity<GameConfigManager>.Instance.GetConfigList<UTriggerConfig>());
@@ -150,7 +152,7 @@ namespace Game.Tests
         [Fact]
         public void PayingTakesTheMoneyRecordsItAndRefusesWhatItCannotAfford()
         {
-            var room = EnterDorm(data => data.money = 35);
+            var room = EnterDorm(data => data.money = 12);
             var fired = new List<string>();
             Action<Dictionary<string, object>> onPaid = _ => fired.Add("paid"), onMoney = _ => fired.Add("money");
             EventManager.Instance.StartListening("OnPaySuccess", onPaid);
@@ -160,14 +162,14 @@ namespace Game.Tests
                 Click("screenObject/triggerRange");
                 Click("billButton");
                 Click(Row("payPage/list", "itemNameText", "Rent").transform.Find("pay").gameObject);
-                Assert.Equal(5, Data.money);
+                Assert.Equal(2, Data.money);
                 Assert.Equal(new[] { "money", "paid" }, fired);
                 Assert.Equal(("Rent", 1, 1), Data.paidItemsDailyList.Select(p => (p.itemToPayConfigID, p.itemOriginalDay, p.itemPaidDay)).Single());
                 Assert.False(Row("payPage/list", "itemNameText", "Rent").transform.Find("pay").GetComponent<Button>().interactable);
 
-                // 10 for electricity is more than the 5 left: nothing is paid and the room says why.
+                // 5 for electricity is more than the 2 left: nothing is paid and the room says why.
                 Click(Row("payPage/list", "itemNameText", "Electricity").transform.Find("pay").gameObject);
-                Assert.Equal(5, Data.money);
+                Assert.Equal(2, Data.money);
                 Assert.True(Bills.CheckAnyBillNotPaid());
                 Player.RunSeconds(1);
                 Assert.Equal("Not enough money.", Text(room.notificationUI.transform.Find("notificationPanel/text").gameObject));
@@ -175,7 +177,7 @@ namespace Game.Tests
                 Data.money = 100;
                 var wallpaper = Bills.ShopItems.Single(item => item.id == "Shop_Wallpaper_Sea");
                 Assert.True(Bills.Pay(wallpaper));
-                Assert.Equal(60, Data.money);
+                Assert.Equal(95, Data.money);
                 Assert.Equal(new[] { "Wallpaper_Sea" }, Data.commoditySaveData.storage);
                 Assert.False(Bills.CanPay(wallpaper));
             }
@@ -208,7 +210,7 @@ namespace Game.Tests
             Assert.True(Bills.CanPay(electricity));
             Assert.True(Bills.Pay(electricity));
             Assert.False(Bills.CanPay(electricity));
-            Assert.Equal(80, Data.money);
+            Assert.Equal(90, Data.money);
         }
 
         [Fact]
@@ -337,6 +339,41 @@ namespace Game.Tests
             Assert.True(PlayerPrefs.HasKey("isDormInviteNameSubmitted"));
             // The refusals were logged as the game logs them.
             Assert.Equal(3, _game.Errors.RemoveAll(error => error.StartsWith("Submi")));
+        }
+
+        /// <summary>A click where the mask covers an object: Unity's raycast finds the mask on top and the object beneath.</summary>
+        private static void ClickThrough(Component mask, GameObject under)
+        {
+            EventSystem.PointerTargets.Clear();
+            EventSystem.PointerTargets.AddRange(new[] { mask.gameObject, under });
+            ExecuteEvents.Execute(mask.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Player.Frame();
+        }
+
+        [Fact]
+        public void DayOneTutorialWaitsForTheScreenThenWalksThroughTheComputer()
+        {
+            var room = EnterDorm(data => data.hasSetUpDorm = false);
+            Assert.True(room.tutorialWindowUIComponent.gameObject.activeSelf && room.tutorialMaskUIComponent.gameObject.activeSelf);
+            ClickThrough(room.tutorialMaskUIComponent, room.windowObject.triggerRange);
+            Assert.Same(room, Ui.GetTopmostPanel());
+            ClickThrough(room.tutorialMaskUIComponent, room.screenObject.triggerRange);
+            var screen = (DormScreenPanelUI)Ui.GetTopmostPanel();
+            Assert.False(room.tutorialMaskUIComponent.gameObject.activeSelf);
+            Assert.True(screen.tutorial2.gameObject.activeSelf && screen.mask.gameObject.activeSelf);
+            Click(screen.tutorial2.nextButton.gameObject);
+            Click(screen.tutorial3.nextButton.gameObject);
+            ClickThrough(screen.mask, screen.dormHomeBtnList[0].btn.gameObject);
+            Assert.True(screen.transform.Find("payPage").gameObject.activeSelf);
+            Assert.True(screen.tutorial5.gameObject.activeSelf);
+            for (int step = 5; step <= 13; step++)
+            {
+                Click(screen.GetComponentsInChildren<TutorialWindowUIComponent>().Single().nextButton.gameObject);
+            }
+            Assert.False(Data.hasSetUpDorm);
+            Click(screen.tutorial17.nextButton.gameObject);
+            Assert.True(Data.hasSetUpDorm);
+            Assert.False(screen.mask.gameObject.activeSelf);
         }
 
         [Fact]

@@ -37,6 +37,7 @@ namespace ResumePlease
         None,
         JobHop,
         NoJob,
+        Regular,
     }
 
     /// <summary>

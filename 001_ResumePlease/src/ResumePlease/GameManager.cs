@@ -107,6 +107,12 @@ namespace ResumePlease
         /// </summary>
         public void InterviewIn(LevelConfig config)
         {
+            // 最后一个配置的故事日之后没有关卡了：这一轮走到结局
+            if (config == null)
+            {
+                ToFinalEnd();
+                return;
+            }
             SingletonEntity<GameSceneManager>.Instance.LoadScene("Game", () =>
             {
                 Interview.InterviewManager.DestroyInstance();
@@ -129,6 +135,53 @@ namespace ResumePlease
         public void ToMainMenu()
         {
             SingletonEntity<GameSaveManager>.Instance.CoverCurrentSolt();
+            ToStart();
+        }
+
+        /// <summary>
+        /// 故事日都过完了：考核评级最低（D）是失败结局（没有工作），否则转正
+        /// </summary>
+        public void ToFinalEnd()
+        {
+            var rating = SingletonEntity<GameSaveManager>.Instance.GameData.statistics.GetRating();
+            ToFinalEnd(rating?.ratingLevel == Statistics.RatingLevel.D ? GameEndingEnum.NoJob : GameEndingEnum.Regular);
+        }
+
+        public void ToFinalEnd_JobHop()
+        {
+            ToFinalEnd(GameEndingEnum.JobHop);
+        }
+
+        /// <summary>
+        /// 记下结局（不是失败结局就算通关，记下通关时的等级），再进结局配置的场景；没有配场景就回标题
+        /// </summary>
+        public void ToFinalEnd(GameEndingEnum ending)
+        {
+            var config = setting.GetEndSceneConfig(ending);
+            var playerData = SingletonEntity<GameSaveManager>.Instance.PlayerData;
+            if (config != null && !config.failed)
+            {
+                playerData.hasClearedGame = true;
+                playerData.clearedMaxLevel = System.Math.Max(playerData.clearedMaxLevel, SingletonEntity<GameSaveManager>.Instance.GameData.level);
+            }
+            SingletonEntity<Statistic.GameStatisticManager>.Instance.AddEndingData(ending);
+            if (string.IsNullOrEmpty(config?.sceneName))
+            {
+                ToStart();
+                return;
+            }
+            SingletonEntity<GameSceneManager>.Instance.LoadScene(config.sceneName, null, () =>
+            {
+                SingletonEntity<GameUIManager>.Instance.DisposeAllPanel();
+                Interview.InterviewManager.DestroyInstance();
+            });
+        }
+
+        /// <summary>
+        /// 结局对话看完：这一轮面试结束，回到标题界面
+        /// </summary>
+        public void ToEndInterview()
+        {
             ToStart();
         }
 

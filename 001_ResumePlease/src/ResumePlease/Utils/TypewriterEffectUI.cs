@@ -13,20 +13,45 @@ namespace ResumePlease.Utils
     {
         public float charInterval = 0.03f;
 
+        public bool IsTyping { get; private set; }
+
+        private string _text;
+        private Action _onDone;
+
         public void PlayText(string text, Action onDone = null)
         {
-            StopAllCoroutines();
-            StartCoroutine(Type(GetComponent<TMP_Text>(), text, onDone));
+            StopTyping();
+            _text = text;
+            _onDone = onDone;
+            IsTyping = true;
+            StartCoroutine(Type(GetComponent<TMP_Text>()));
         }
 
-        private IEnumerator Type(TMP_Text label, string text, Action onDone)
+        public void StopTyping()
         {
-            for (int i = 1; i <= text.Length; i++)
+            StopAllCoroutines();
+            IsTyping = false;
+        }
+
+        /// <summary>
+        /// 打字中点一下：直接显示全文
+        /// </summary>
+        public void ShowFullText()
+        {
+            StopTyping();
+            GetComponent<TMP_Text>().text = _text;
+            _onDone?.Invoke();
+        }
+
+        private IEnumerator Type(TMP_Text label)
+        {
+            for (int i = 1; i <= _text.Length; i++)
             {
-                label.text = text.Substring(0, i);
+                label.text = _text.Substring(0, i);
                 yield return new WaitForSeconds(charInterval);
             }
-            onDone?.Invoke();
+            IsTyping = false;
+            _onDone?.Invoke();
         }
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Basic;
 using ResumePlease.DormSystem.UI.Assistant;
+using ResumePlease.Interview.Tutorials;
 using UnityEngine;
 using GardeRen.Core.Singletons;
 using BrabeLio.DialogSystem;
@@ -9,7 +10,7 @@ using BrabeLio.DialogSystem;
 namespace ResumePlease.DormSystem.UI
 {
     /// <summary>
-    /// 宿舍房间：点屏幕、窗户、日历、门各自打开电脑、窗外、日历和结束一天的对话；房间里的通知也显示在这里
+    /// 宿舍房间：点屏幕、窗户、日历、门各自打开电脑、窗外、日历和结束一天的对话；房间里的通知和第一天的教程也显示在这里
     /// </summary>
     public class DormPanelUI : GameUIPanelBhv
     {
@@ -23,6 +24,8 @@ namespace ResumePlease.DormSystem.UI
         public DormAssistantDialogUIComponent dialogComponent;
         public DialogSystemNodeGraph endDayDialog;
         public DormPauseUI pauseUI;
+        public TutorialWindowUIComponent tutorialWindowUIComponent;
+        public TutorialMaskUIComponent tutorialMaskUIComponent;
 
         private Dictionary<string, Action<Dictionary<string, object>>> _listeners;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using GardeRen.Core;
 using GardeRen.UI;
-using GardeRen.Utility;
 using static ResumePlease.Interview.InterviewManager;
 
 namespace ResumePlease.UI.Settlement
