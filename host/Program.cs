@@ -125,15 +125,7 @@ internal static class Program
 
     private static void Type(GameObject go, string text)
     {
-        var tmp = go.GetComponentInChildren<TMP_InputField>();
-        if (tmp != null)
-        {
-            tmp.ActivateInputField();
-            tmp.text = text;
-            tmp.DeactivateInputField();
-            return;
-        }
-        var field = go.GetComponentInChildren<InputField>() ?? throw new ArgumentException(go.name + " has no input field");
+        var field = go.GetComponentInChildren<TMP_InputField>() ?? throw new ArgumentException(go.name + " has no input field");
         field.ActivateInputField();
         field.text = text;
         field.DeactivateInputField();
@@ -141,14 +133,7 @@ internal static class Program
 
     private static void Choose(GameObject go, int index)
     {
-        var tmp = go.GetComponentInChildren<TMP_Dropdown>();
-        if (tmp != null)
-        {
-            tmp.value = index;
-            tmp.Hide();
-            return;
-        }
-        var dropdown = go.GetComponentInChildren<Dropdown>() ?? throw new ArgumentException(go.name + " has no dropdown");
+        var dropdown = go.GetComponentInChildren<TMP_Dropdown>() ?? throw new ArgumentException(go.name + " has no dropdown");
         dropdown.value = index;
         dropdown.Hide();
     }
@@ -187,16 +172,10 @@ internal static class Program
                 case TMP_Dropdown d:
                     details.Add("dropdown " + (d.options.Count > 0 ? "\"" + d.options[d.value].text + "\"" : "(empty)") + (d.IsInteractable() ? "" : ", not interactable"));
                     break;
-                case Dropdown d:
-                    details.Add("dropdown " + (d.options.Count > 0 ? "\"" + d.options[d.value].text + "\"" : "(empty)") + (d.IsInteractable() ? "" : ", not interactable"));
-                    break;
                 case RawImage r when r.texture != null:
                     details.Add("picture " + r.texture.name);
                     break;
                 case TMP_InputField f:
-                    details.Add("input \"" + f.text + "\"" + (f.IsInteractable() ? "" : ", not interactable"));
-                    break;
-                case InputField f:
                     details.Add("input \"" + f.text + "\"" + (f.IsInteractable() ? "" : ", not interactable"));
                     break;
                 case Scrollbar s:
