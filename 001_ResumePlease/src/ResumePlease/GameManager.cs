@@ -178,10 +178,11 @@ namespace ResumePlease
         }
 
         /// <summary>
-        /// 结局对话看完：这一轮面试结束，回到标题界面
+        /// 结束结局：还在放的结局对话就此结束，回到标题界面
         /// </summary>
         public void ToEndInterview()
         {
+            SingletonEntity<BrabeLio.DialogSystem.DialogSystemManager>.Instance.ForceEndDialog();
             ToStart();
         }
 

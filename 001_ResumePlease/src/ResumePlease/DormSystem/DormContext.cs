@@ -67,6 +67,8 @@ namespace ResumePlease.DormSystem
         public void EndDay()
         {
             SingletonEntity<DormBillContext>.Instance.DelayUnpaidBills();
+            // 宿舍面板先关掉：换场景的途中它不该按新的一天再动作（如第二天的助手对话）
+            SingletonEntity<GameUIManager>.Instance.DisposeAllPanel();
             GameData.currentDay++;
             GameData.state = SaveTimingState.Interview;
             var gameManager = SingletonEntity<GameManager>.Instance;
