@@ -97,7 +97,14 @@ namespace Game.Tests
             Assert.Same(room, Ui.GetTopmostPanel());
             Click("windowObject/triggerRange");
             Assert.Equal(UIPanelEnum.DormWindows, Ui.GetTopmostPanel().PanelType);
+            // The view follows the pointer at the left edge and its sky scrolls; closing puts it back.
+            var view = Find("view").GetComponent<RawImage>();
+            Input.mousePosition = new Vector3(100, 540, 0);
+            Player.RunSeconds(1);
+            Input.mousePosition = new Vector3(960, 540, 0);
+            Assert.True(view.rectTransform.anchoredPosition.x > 30 && view.uvRect.x > 0.05f);
             Click("closeButton");
+            Assert.Equal(0, view.rectTransform.anchoredPosition.x);
             Click("sheetObject/triggerRange");
             Player.RunSeconds(1);
             Assert.True(room.calendar.activeSelf);
