@@ -100,27 +100,10 @@ internal static class Program
     /// <summary>The active object whose name or /-separated path ends with the given path; the last one when several do.</summary>
     private static GameObject Find(string path)
     {
-        var matches = Active().Where(go => go.name == path || Player.PathOf(go).EndsWith("/" + path.TrimStart('/')) || Player.PathOf(go) == path).ToList();
+        var matches = Player.RootObjects().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+            .Where(go => go.name == path || Player.PathOf(go).EndsWith("/" + path.TrimStart('/')) || Player.PathOf(go) == path).ToList();
         if (matches.Count == 0) throw new ArgumentException("no active object named " + path);
         return matches[matches.Count - 1];
-    }
-
-    private static IEnumerable<GameObject> Active()
-    {
-        foreach (var root in Player.RootObjects())
-        {
-            foreach (var go in Walk(root)) yield return go;
-        }
-    }
-
-    private static IEnumerable<GameObject> Walk(GameObject go)
-    {
-        if (!go.activeInHierarchy) yield break;
-        yield return go;
-        foreach (Transform child in go.transform)
-        {
-            foreach (var g in Walk(child.gameObject)) yield return g;
-        }
     }
 
     private static void Type(GameObject go, string text)

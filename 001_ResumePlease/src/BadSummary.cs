@@ -30,8 +30,8 @@ public class BadSummary : MonoBehaviour
         charsPerSecond = Mathf.Max(0.1f, charsPerSecond);
         myText.text = "";
         words = Comment.faultTextBuilder.ToString();
-        // Empty or blank text counts as no text, so OVER is shown at once.
-        if (!string.IsNullOrWhiteSpace(words))
+        // A single space counts as no text, so OVER is shown at once.
+        if (words != " ")
             isActive = true;
         else OVER.SetActive(true);
     }

@@ -14,9 +14,6 @@ public class CursorManager : SingletonGlobalBehaviour<CursorManager>
     private readonly Dictionary<InspectState, RsCursorMode> _cursorModes = new Dictionary<InspectState, RsCursorMode>();
     private InspectState _inspectState;
     private Texture2D _appliedCursor;
-    private bool _vimCursorEnabled;
-
-    public bool VimCursorEnabled => _vimCursorEnabled;
 
     protected override void DoAwake()
     {
@@ -43,7 +40,6 @@ public class CursorManager : SingletonGlobalBehaviour<CursorManager>
 
     public void SetVimCursorState(bool enable)
     {
-        _vimCursorEnabled = enable;
         Cursor.visible = !enable;
     }
 

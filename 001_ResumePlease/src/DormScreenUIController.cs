@@ -8,6 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
 using GardeRen.Core.Singletons;
+using BrabeLio.Extensions;
 
 /// <summary>
 /// Phone screen. It fills the top bar with money, BI and date, and broadcasts the current screen
@@ -201,7 +202,7 @@ public class DormScreenUIController : MonoBehaviour
     /// </summary>
     private int RefreshPayItems(List<ItemToPayConfig> items)
     {
-        ClearChildren(payItemParent);
+        payItemParent.DestroyChildren();
         foreach (var item in items)
         {
             var row = Instantiate(payItemPrefab, payItemParent);
@@ -219,7 +220,7 @@ public class DormScreenUIController : MonoBehaviour
     /// </summary>
     private void RefreshMails()
     {
-        ClearChildren(mailParent);
+        mailParent.DestroyChildren();
         var mailList = SingletonEntity<GameConfigManager>.Instance.mailList;
         foreach (var mailSaveData in SingletonEntity<GameSaveManager>.Instance.GameData.mailModels)
         {
@@ -235,7 +236,7 @@ public class DormScreenUIController : MonoBehaviour
     /// </summary>
     private void RefreshForum()
     {
-        ClearChildren(forumTopicParent);
+        forumTopicParent.DestroyChildren();
         int day = SingletonEntity<GameSaveManager>.Instance.GameData.currentDay;
         var topics = SingletonEntity<GameConfigManager>.Instance.GetConfigList<ForumItemConfig>().FindAll(item => item.day <= day);
         forumTopicUIPanel.SetActive(true);
@@ -248,14 +249,6 @@ public class DormScreenUIController : MonoBehaviour
                 forumDetailUIPanel.SetActive(true);
                 forumDetailUIPanel.GetComponent<ForumDetailUI>().ForumDetailSetup(topic);
             });
-        }
-    }
-
-    private static void ClearChildren(Transform parent)
-    {
-        foreach (Transform child in parent)
-        {
-            Destroy(child.gameObject);
         }
     }
 

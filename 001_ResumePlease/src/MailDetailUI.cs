@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GardeRen.Core.Singletons;
 using BrabeLio.Localization;
+using BrabeLio.Extensions;
 
 /// <summary>
 /// 邮件正文和回复选项：点邮件列表里的一封邮件时打开；回复过的邮件不再有选项
@@ -40,7 +41,7 @@ public class MailDetailUI : MonoBehaviour
         detail.SetActive(true);
         titleTextUI.text = mail.title.Value;
         contentTextUI.text = mail.content.Value;
-        ClearOptions();
+        optionsParent.DestroyChildren();
         if (saveData.isReply) return;
 
         // A task mail is answered by accepting or rejecting it; a plain mail by one of its replies.
@@ -55,16 +56,8 @@ public class MailDetailUI : MonoBehaviour
             option.GetComponent<Button>().onClick.AddListener(() =>
             {
                 SingletonEntity<DormMailContext>.Instance.Reply(mail, replyIndex);
-                ClearOptions();
+                optionsParent.DestroyChildren();
             });
-        }
-    }
-
-    private void ClearOptions()
-    {
-        foreach (Transform child in optionsParent)
-        {
-            Destroy(child.gameObject);
         }
     }
 }

@@ -30,9 +30,9 @@ public class SummaryTypeMachine : MonoBehaviour
         // The text is captured when enabled. Changes to the builder afterwards are not typed,
         // although a skip shows the builder's current contents.
         words = Comment.successTextBuilder.ToString();
-        // Empty or blank text counts as "no feedback". In that case OVER is shown right away and
+        // Only a single space counts as "no feedback". In that case OVER is shown right away and
         // nothing is typed.
-        if (!string.IsNullOrWhiteSpace(words))
+        if (words != " ")
         {
             isActive=true;
             

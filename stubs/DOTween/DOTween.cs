@@ -1,103 +1,59 @@
-// Stand-in for DOTween (DG.Tweening): the DOTween entry class, the enums and the callback and getter/setter delegates.
-using System;
-using System.Linq;
-using DG.Tweening.Core;
-using UnityEngine;
+// Stand-in for DOTween (DG.Tweening): the DOTween entry class, the callback delegate and the extension methods the game calls.
+using UnityEngine.UI;
 
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public delegate void TweenCallback<in T>(T value);
-
-    public enum Ease
-    {
-        Unset, Linear,
-        InSine, OutSine, InOutSine,
-        InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint,
-        InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce,
-        Flash, InFlash, OutFlash, InOutFlash,
-    }
-
-    public enum LoopType
-    {
-        Restart,
-        Yoyo,
-        Incremental,
-    }
-
-    public enum UpdateType
-    {
-        Normal,
-        Late,
-        Fixed,
-        Manual,
-    }
-
-    /// <summary>
-    /// Creates sequences and generic tweens and controls tweens by target or id.
-    /// </summary>
     public static class DOTween
     {
-        /// <summary>The ease a new tweener gets (sequences start Linear).</summary>
-        public static Ease defaultEaseType = Ease.OutQuad;
+        public static Sequence Sequence() => TweenRunner.Add(new Sequence());
+    }
 
-        public static Sequence Sequence()
+    public static class TweenSettingsExtensions
+    {
+        /// <summary>Replaces the OnComplete set before.</summary>
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
-            var s = new Sequence();
-            TweenRunner.Add(s);
+            t.onComplete = action;
+            return t;
+        }
+
+        /// <summary>Adds the tween at the end of the sequence; from then on it belongs to the sequence.</summary>
+        public static Sequence Append(this Sequence s, Tween t)
+        {
+            s.Add(t.duration, t, null);
             return s;
         }
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => Tweener.Create(getter, setter, endValue, duration, Mathf.LerpUnclamped, (a, b) => a + b);
-
-        public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-            => Tweener.Create(getter, setter, endValue, duration, Vector2.LerpUnclamped, (a, b) => a + b);
-
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-            => Tweener.Create(getter, setter, endValue, duration, Vector3.LerpUnclamped, (a, b) => a + b);
-
-        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-            => Tweener.Create(getter, setter, endValue, duration, Tweener.LerpColor, (a, b) => a + b);
-
-        /// <summary>Kills the tweens whose target or id is <paramref name="targetOrId"/>; returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
+        public static Sequence AppendInterval(this Sequence s, float interval)
         {
-            var found = TweenRunner.Find(targetOrId);
-            foreach (var t in found) t.Kill(complete);
-            return found.Count;
+            s.Add(interval, null, null);
+            return s;
         }
 
-        public static int KillAll(bool complete = false)
+        public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
-            var all = TweenRunner.Find(null);
-            foreach (var t in all) t.Kill(complete);
-            return all.Count;
+            s.Add(0f, null, callback);
+            return s;
         }
-
-        public static int Complete(object targetOrId, bool withCallbacks = false)
-        {
-            var found = TweenRunner.Find(targetOrId);
-            foreach (var t in found) t.Complete(withCallbacks);
-            return found.Count;
-        }
-
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-            => TweenRunner.Find(targetOrId).Any(t => !alsoCheckIfIsPlaying || t.IsPlaying());
     }
-}
 
-namespace DG.Tweening.Core
-{
-    public delegate T DOGetter<out T>();
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween where it is; its OnComplete never fires.</summary>
+        public static void Kill(this Tween t) => TweenRunner.Remove(t);
+    }
 
-    public delegate void DOSetter<in T>(T pNewValue);
+    public static class DOTweenModuleUI
+    {
+        /// <summary>Tweens the alpha of the color (Image, Text, RawImage...).</summary>
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+            => TweenRunner.Add(new Tweener(target, () => target.color.a, a =>
+            {
+                var c = target.color;
+                c.a = a;
+                target.color = c;
+            }, endValue, duration));
+    }
 }

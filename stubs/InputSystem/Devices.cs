@@ -1,182 +1,159 @@
-// Stand-in for Unity's Input System devices: InputDevice, Keyboard, Pointer, Mouse (read from the legacy Input state) and Gamepad (never attached).
+// Stand-in for Unity's Input System devices and controls: Keyboard and Mouse (read from the legacy Input state), Gamepad
+// (never attached), their buttons and pointer values, and the control paths ("<Keyboard>/escape", "/Mouse/leftButton") that name them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.InputSystem.Controls;
-using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputDeviceChange
+    /// <summary>One control of a device (a key, a button, the pointer position...); its path is "/Device/control".</summary>
+    public abstract class InputControl
     {
-        Added,
-        Removed,
-        Disconnected,
-        Reconnected,
-        Enabled,
-        Disabled,
-        UsageChanged,
-        ConfigurationChanged,
-        SoftReset,
-        HardReset,
-    }
+        internal InputControl(string name, InputDevice device, string displayText)
+        {
+            this.name = name;
+            this.device = device ?? (InputDevice)this;
+            this.displayText = displayText ?? KeyMap.DisplayName(name);
+        }
 
-    /// <summary>What the device reported about itself when it was added.</summary>
-    public struct InputDeviceDescription
-    {
-        public string interfaceName { get; set; }
-        public string deviceClass { get; set; }
-        public string manufacturer { get; set; }
-        public string product { get; set; }
-        public string serial { get; set; }
-        public string version { get; set; }
-        public string capabilities { get; set; }
-        public bool empty => string.IsNullOrEmpty(interfaceName) && string.IsNullOrEmpty(deviceClass) && string.IsNullOrEmpty(product);
+        public string name { get; }
+        public InputDevice device { get; }
+        public string path => device == this ? "/" + name : device.path + "/" + name;
 
-        public override string ToString() => string.IsNullOrEmpty(product) ? deviceClass ?? "" : product;
+        /// <summary>What a binding to it shows: its short name where it has one ("LMB"), else its name made readable ("Left Arrow").</summary>
+        internal string displayText { get; }
     }
 
     public class InputDevice : InputControl
     {
-        internal readonly List<InputControl> _controls = new List<InputControl>();
-        private readonly string[] _layouts;
+        /// <summary>The buttons a binding path can name.</summary>
+        internal readonly List<ButtonControl> _buttons = new List<ButtonControl>();
 
-        /// <param name="layouts">The device's layout, then the layouts it is based on ("Mouse", "Pointer").</param>
-        internal InputDevice(string name, int deviceId, params string[] layouts)
-            : base(name, layouts[0], null, name, null)
+        internal InputDevice(string name)
+            : base(name, null, null)
         {
-            _layouts = layouts;
-            this.deviceId = deviceId;
-            description = new InputDeviceDescription { interfaceName = "HID", deviceClass = layouts[0], product = name };
         }
 
-        public InputDeviceDescription description { get; }
-        public int deviceId { get; }
-        public bool added => true;
-        public bool enabled => true;
-        public ReadOnlyArray<InputControl> allControls => _controls.ToArray();
-
-        /// <summary>True when a control of the device changed in this frame.</summary>
-        public virtual bool wasUpdatedThisFrame => false;
-
-        public override object ReadValueAsObject() => null;
-
-        internal T Add<T>(T control) where T : InputControl
+        internal ButtonControl Add(string name, string displayText, params KeyCode[] codes)
         {
-            _controls.Add(control);
-            return control;
+            var button = new ButtonControl(name, this, displayText, codes);
+            _buttons.Add(button);
+            return button;
         }
-
-        /// <summary>Whether "&lt;layout&gt;" in a control path names this device (its own layout or one it is based on).</summary>
-        internal bool HasLayout(string layout) => _layouts.Any(l => string.Equals(l, layout, StringComparison.OrdinalIgnoreCase));
-
-        /// <summary>The control at a path below the device ("space", "leftButton"), or null.</summary>
-        internal InputControl FindControl(string relativePath) =>
-            _controls.FirstOrDefault(c => string.Equals(c.name, relativePath, StringComparison.OrdinalIgnoreCase));
     }
 
     public class Keyboard : InputDevice
     {
-        private readonly KeyControl[] _keys;
-
         internal Keyboard()
-            : base("Keyboard", 1, "Keyboard")
+            : base("Keyboard")
         {
-            _keys = Enum.GetValues(typeof(Key)).Cast<Key>().Where(k => k != Key.None).Select(k => Add(new KeyControl(k, this))).ToArray();
-            anyKey = Add(new AnyKeyControl(this));
+            var keys = Enum.GetValues(typeof(Key)).Cast<Key>().Where(k => k != Key.None).ToList();
+            foreach (var key in keys) Add(KeyMap.ControlName(key), null, KeyMap.ToKeyCode(key));
+            anyKey = new ButtonControl("anyKey", this, null, keys.Select(KeyMap.ToKeyCode).ToArray());
         }
 
         public static Keyboard current => InputSystem.keyboard;
 
-        public AnyKeyControl anyKey { get; }
-        public ReadOnlyArray<KeyControl> allKeys => _keys;
+        /// <summary>Pressed when any key of the keyboard is.</summary>
+        public ButtonControl anyKey { get; }
 
-        public KeyControl this[Key key]
-        {
-            get
-            {
-                if (key <= Key.None || (int)key > _keys.Length) throw new ArgumentOutOfRangeException(nameof(key));
-                return _keys[(int)key - 1];
-            }
-        }
-
-        public KeyControl escapeKey => this[Key.Escape];
-        public KeyControl spaceKey => this[Key.Space];
-        public KeyControl enterKey => this[Key.Enter];
-        public KeyControl tabKey => this[Key.Tab];
-        public KeyControl backspaceKey => this[Key.Backspace];
-        public KeyControl upArrowKey => this[Key.UpArrow];
-        public KeyControl downArrowKey => this[Key.DownArrow];
-        public KeyControl leftArrowKey => this[Key.LeftArrow];
-        public KeyControl rightArrowKey => this[Key.RightArrow];
-
-        public override bool wasUpdatedThisFrame => _keys.Any(k => k.wasPressedThisFrame || k.wasReleasedThisFrame);
+        public ButtonControl this[Key key] => _buttons[(int)key - 1];
     }
 
-    public class Pointer : InputDevice
+    public class Mouse : InputDevice
     {
         internal Vector2 _delta;
 
-        internal Pointer(string name, int deviceId, params string[] layouts)
-            : base(name, deviceId, layouts)
-        {
-            position = Add(new Vector2Control("position", this, () => Input.mousePosition));
-            delta = Add(new Vector2Control("delta", this, () => _delta, "Delta"));
-        }
-
-        public Vector2Control position { get; }
-        public Vector2Control delta { get; }
-    }
-
-    public class Mouse : Pointer
-    {
         internal Mouse()
-            : base("Mouse", 2, "Mouse", "Pointer")
+            : base("Mouse")
         {
-            leftButton = Add(new ButtonControl("leftButton", this, KeyCode.Mouse0, "Left Button", "LMB"));
-            rightButton = Add(new ButtonControl("rightButton", this, KeyCode.Mouse1, "Right Button", "RMB"));
-            middleButton = Add(new ButtonControl("middleButton", this, KeyCode.Mouse2, "Middle Button", "MMB"));
-            scroll = Add(new Vector2Control("scroll", this, () => Input.mouseScrollDelta, "Delta"));
+            position = new Vector2Control("position", this, () => Input.mousePosition);
+            delta = new Vector2Control("delta", this, () => _delta);
+            leftButton = Add("leftButton", "LMB", KeyCode.Mouse0);
+            rightButton = Add("rightButton", "RMB", KeyCode.Mouse1);
+            Add("middleButton", "MMB", KeyCode.Mouse2);
         }
 
         public static Mouse current => InputSystem.mouse;
 
+        public Vector2Control position { get; }
+        /// <summary>How far the pointer moved since the last frame.</summary>
+        public Vector2Control delta { get; }
         public ButtonControl leftButton { get; }
         public ButtonControl rightButton { get; }
-        public ButtonControl middleButton { get; }
-        public Vector2Control scroll { get; }
-
-        public override bool wasUpdatedThisFrame =>
-            _delta != Vector2.zero || scroll.ReadValue() != Vector2.zero
-            || _controls.OfType<ButtonControl>().Any(b => b.wasPressedThisFrame || b.wasReleasedThisFrame);
     }
 
-    /// <summary>No pad is ever attached here: <see cref="current"/> is null and <see cref="all"/> is empty.</summary>
+    /// <summary>No pad is ever attached here: <see cref="current"/> is null. An unattached one names the controls of gamepad bindings.</summary>
     public class Gamepad : InputDevice
     {
         internal Gamepad()
-            : base("Gamepad", 3, "Gamepad")
+            : base("Gamepad")
         {
-            buttonSouth = Add(new ButtonControl("buttonSouth", this, KeyCode.None, "Button South", "A"));
-            buttonEast = Add(new ButtonControl("buttonEast", this, KeyCode.None, "Button East", "B"));
-            buttonWest = Add(new ButtonControl("buttonWest", this, KeyCode.None, "Button West", "X"));
-            buttonNorth = Add(new ButtonControl("buttonNorth", this, KeyCode.None, "Button North", "Y"));
-            leftShoulder = Add(new ButtonControl("leftShoulder", this, KeyCode.None, "Left Shoulder", "LB"));
-            rightShoulder = Add(new ButtonControl("rightShoulder", this, KeyCode.None, "Right Shoulder", "RB"));
-            startButton = Add(new ButtonControl("start", this, KeyCode.None, "Start", null));
-            selectButton = Add(new ButtonControl("select", this, KeyCode.None, "Select", null));
+            buttonSouth = Add("buttonSouth", "A");
+            Add("buttonEast", "B");
+            Add("buttonNorth", "Y");
+            Add("leftShoulder", "LB");
+            Add("rightShoulder", "RB");
+            startButton = Add("start", null);
         }
 
         public static Gamepad current => null;
-        public static ReadOnlyArray<Gamepad> all => new Gamepad[0];
 
         public ButtonControl buttonSouth { get; }
-        public ButtonControl buttonEast { get; }
-        public ButtonControl buttonWest { get; }
-        public ButtonControl buttonNorth { get; }
-        public ButtonControl leftShoulder { get; }
-        public ButtonControl rightShoulder { get; }
         public ButtonControl startButton { get; }
-        public ButtonControl selectButton { get; }
+    }
+
+    /// <summary>Control paths: "&lt;Keyboard&gt;/escape" (by layout) or "/Keyboard/escape" (by device name); the two are the same here.</summary>
+    internal static class InputControlPath
+    {
+        private static readonly Gamepad _unattachedGamepad = new Gamepad();
+
+        /// <summary>The button the path names on one of the devices, or null.</summary>
+        internal static ButtonControl Find(string path, IEnumerable<InputDevice> devices)
+        {
+            var parts = (path ?? "").Trim('/').Split('/', 2);
+            if (parts.Length < 2) return null;
+            return devices.Where(d => Same(d.name, parts[0].Trim('<', '>'))).SelectMany(d => d._buttons).FirstOrDefault(b => Same(b.name, parts[1]));
+        }
+
+        internal static bool Matches(string path, ButtonControl button) => Find(path, new[] { button.device }) == button;
+
+        /// <summary>"&lt;Keyboard&gt;/escape" -> "Escape", "&lt;Mouse&gt;/leftButton" -> "LMB", "&lt;Gamepad&gt;/buttonEast" -> "B".</summary>
+        internal static string ToHumanReadableString(string path) =>
+            Find(path, InputSystem.devices.Append(_unattachedGamepad))?.displayText ?? path;
+
+        private static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+    }
+}
+
+namespace UnityEngine.InputSystem.Controls
+{
+    /// <summary>A button held through legacy KeyCodes (any of them): pressed, and just pressed in the frame the host presses it.</summary>
+    public class ButtonControl : InputControl
+    {
+        private readonly KeyCode[] _codes;
+
+        internal ButtonControl(string name, InputDevice device, string displayText, KeyCode[] codes)
+            : base(name, device, displayText)
+        {
+            _codes = codes;
+        }
+
+        public bool isPressed => _codes.Any(Input.GetKey);
+        public bool wasPressedThisFrame => _codes.Any(Input.GetKeyDown);
+    }
+
+    public class Vector2Control : InputControl
+    {
+        private readonly Func<Vector2> _read;
+
+        internal Vector2Control(string name, InputDevice device, Func<Vector2> read)
+            : base(name, device, null)
+        {
+            _read = read;
+        }
+
+        public Vector2 ReadValue() => _read();
     }
 }

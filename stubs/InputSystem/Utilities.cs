@@ -1,5 +1,4 @@
 // Stand-in for Unity's Input System: ReadOnlyArray, the read-only list type its collections hand out.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,28 +9,16 @@ namespace UnityEngine.InputSystem.Utilities
     {
         private readonly TValue[] _array;
 
-        public ReadOnlyArray(TValue[] array)
+        private ReadOnlyArray(TValue[] array)
         {
             _array = array;
         }
 
-        public int Count => _array?.Length ?? 0;
+        public int Count => _array.Length;
 
-        public TValue this[int index]
-        {
-            get
-            {
-                if (index < 0 || index >= Count) throw new ArgumentOutOfRangeException(nameof(index));
-                return _array[index];
-            }
-        }
+        public TValue this[int index] => _array[index];
 
-        public TValue[] ToArray() => _array == null ? new TValue[0] : (TValue[])_array.Clone();
-
-        public IEnumerator<TValue> GetEnumerator()
-        {
-            for (int i = 0; i < Count; i++) yield return _array[i];
-        }
+        public IEnumerator<TValue> GetEnumerator() => ((IEnumerable<TValue>)_array).GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 

@@ -1,7 +1,6 @@
 // Stand-in for Odin Inspector (Sirenix): the serialized base classes (their extra fields are read by the stand-in's JSON
 // loader) and the attributes the game uses; the inspector attributes carry no behaviour.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Sirenix.OdinInspector
@@ -13,7 +12,6 @@ namespace Sirenix.OdinInspector
     public class LabelTextAttribute : Attribute
     {
         public LabelTextAttribute(string text) { }
-        public LabelTextAttribute(string text, bool nicifyText) { }
     }
 }
 
@@ -25,12 +23,6 @@ namespace Sirenix.Serialization
 
 namespace Sirenix.Utilities
 {
-    public static class LinqExtensions
-    {
-        public static IEnumerable<T> ForEach<T>(this IEnumerable<T> source, Action<T> action)
-        {
-            foreach (var item in source) action(item);
-            return source;
-        }
-    }
+    /// <summary>Here only so the namespace the game's usings name exists; nothing in it is called.</summary>
+    public static class LinqExtensions { }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace Steamworks
@@ -62,24 +63,14 @@ namespace Steamworks
         /// <summary>Spacewar, Valve's test app id; the game ships no steam_appid.txt.</summary>
         internal const uint AppID = 480;
 
-        private const int ImageSide = 64;
-
         public static AppId_t GetAppID() => new AppId_t(AppID);
 
         public static bool IsSteamRunningOnSteamDeck() => false;
 
-        public static bool GetImageSize(int iImage, out uint pnWidth, out uint pnHeight)
-        {
-            bool known = iImage == SteamFriends.AvatarImage;
-            pnWidth = known ? ImageSide : 0u;
-            pnHeight = known ? ImageSide : 0u;
-            return known;
-        }
-
         /// <summary>The avatar is a blank (all zero) 64x64 RGBA image; fails for another handle or a smaller buffer.</summary>
         public static bool GetImageRGBA(int iImage, byte[] pubDest, int nDestBufferSize)
         {
-            int size = ImageSide * ImageSide * 4;
+            int size = 64 * 64 * 4;
             if (iImage != SteamFriends.AvatarImage || nDestBufferSize < size || pubDest.Length < size)
             {
                 return false;
@@ -118,21 +109,18 @@ namespace Steamworks
     /// </summary>
     public static class SteamUserStats
     {
-        private const string FileName = "steam_stats.json";
-
-        private static readonly object _lock = new object();
         private static StatsFile _store;
-        private static readonly List<string> _achievementNames = new List<string>();
         /// <summary>Achievements unlocked since the last StoreStats; each gets a UserAchievementStored_t when stored.</summary>
         private static readonly List<string> _unlockedSinceStore = new List<string>();
 
         private sealed class StatsFile
         {
+            /// <summary>In the order they were first set (nothing is ever taken out).</summary>
             public Dictionary<string, bool> achievements = new Dictionary<string, bool>();
             public Dictionary<string, int> stats = new Dictionary<string, int>();
         }
 
-        private static string FilePath => Path.Combine(UnityEngine.Application.persistentDataPath, FileName);
+        private static string FilePath => Path.Combine(UnityEngine.Application.persistentDataPath, "steam_stats.json");
 
         private static StatsFile Store
         {
@@ -140,12 +128,7 @@ namespace Steamworks
             {
                 if (_store == null)
                 {
-                    _store = File.Exists(FilePath) ? JsonConvert.DeserializeObject<StatsFile>(File.ReadAllText(FilePath)) : null;
-                    _store ??= new StatsFile();
-                    _store.achievements ??= new Dictionary<string, bool>();
-                    _store.stats ??= new Dictionary<string, int>();
-                    _achievementNames.Clear();
-                    _achievementNames.AddRange(_store.achievements.Keys);
+                    _store = File.Exists(FilePath) ? JsonConvert.DeserializeObject<StatsFile>(File.ReadAllText(FilePath)) : new StatsFile();
                     _unlockedSinceStore.Clear();
                 }
                 return _store;
@@ -153,29 +136,14 @@ namespace Steamworks
         }
 
         /// <summary>Forgets the values in memory, so the next use reads the file again.</summary>
-        internal static void Reload()
-        {
-            lock (_lock)
-            {
-                _store = null;
-            }
-        }
+        internal static void Reload() => _store = null;
 
-        internal static void Save()
-        {
-            lock (_lock)
-            {
-                File.WriteAllText(FilePath, JsonConvert.SerializeObject(Store, Formatting.Indented));
-            }
-        }
+        internal static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Store, Formatting.Indented));
 
         /// <summary>Queues UserStatsReceived_t for this app with k_EResultOK.</summary>
         public static bool RequestCurrentStats()
         {
-            lock (_lock)
-            {
-                _ = Store;
-            }
+            _ = Store;
             CallbackDispatcher.Post(new UserStatsReceived_t { m_nGameID = SteamUtils.AppID, m_eResult = EResult.k_EResultOK });
             return true;
         }
@@ -183,92 +151,51 @@ namespace Steamworks
         /// <summary>Writes the file, then queues UserAchievementStored_t per achievement unlocked since the last store and UserStatsStored_t.</summary>
         public static bool StoreStats()
         {
-            string[] unlocked;
-            lock (_lock)
-            {
-                Save();
-                unlocked = _unlockedSinceStore.ToArray();
-                _unlockedSinceStore.Clear();
-            }
-            foreach (var name in unlocked)
+            Save();
+            foreach (var name in _unlockedSinceStore)
             {
                 CallbackDispatcher.Post(new UserAchievementStored_t { m_nGameID = SteamUtils.AppID, m_rgchAchievementName = name });
             }
+            _unlockedSinceStore.Clear();
             CallbackDispatcher.Post(new UserStatsStored_t { m_nGameID = SteamUtils.AppID, m_eResult = EResult.k_EResultOK });
             return true;
         }
 
-        private static void SetAchieved(string pchName, bool achieved)
+        private static bool SetAchieved(string pchName, bool achieved)
         {
-            if (!Store.achievements.TryGetValue(pchName, out bool was))
+            if (string.IsNullOrEmpty(pchName))
             {
-                _achievementNames.Add(pchName);
+                return false;
             }
+            Store.achievements.TryGetValue(pchName, out bool was);
             Store.achievements[pchName] = achieved;
-            if (achieved && !was && !_unlockedSinceStore.Contains(pchName))
-            {
-                _unlockedSinceStore.Add(pchName);
-            }
             if (!achieved)
             {
                 _unlockedSinceStore.Remove(pchName);
             }
-        }
-
-        public static bool SetAchievement(string pchName)
-        {
-            if (string.IsNullOrEmpty(pchName))
+            else if (!was)
             {
-                return false;
-            }
-            lock (_lock)
-            {
-                SetAchieved(pchName, true);
+                _unlockedSinceStore.Add(pchName);
             }
             return true;
         }
 
-        public static bool ClearAchievement(string pchName)
-        {
-            if (string.IsNullOrEmpty(pchName))
-            {
-                return false;
-            }
-            lock (_lock)
-            {
-                SetAchieved(pchName, false);
-            }
-            return true;
-        }
+        public static bool SetAchievement(string pchName) => SetAchieved(pchName, true);
+
+        public static bool ClearAchievement(string pchName) => SetAchieved(pchName, false);
 
         /// <summary>False (and not achieved) for a name never set.</summary>
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            lock (_lock)
-            {
-                pbAchieved = false;
-                return pchName != null && Store.achievements.TryGetValue(pchName, out pbAchieved);
-            }
+            pbAchieved = false;
+            return pchName != null && Store.achievements.TryGetValue(pchName, out pbAchieved);
         }
 
-        public static uint GetNumAchievements()
-        {
-            lock (_lock)
-            {
-                _ = Store;
-                return (uint)_achievementNames.Count;
-            }
-        }
+        public static uint GetNumAchievements() => (uint)Store.achievements.Count;
 
         /// <summary>The names in the order they were first set; "" past the end.</summary>
-        public static string GetAchievementName(uint iAchievement)
-        {
-            lock (_lock)
-            {
-                _ = Store;
-                return iAchievement < _achievementNames.Count ? _achievementNames[(int)iAchievement] : "";
-            }
-        }
+        public static string GetAchievementName(uint iAchievement) =>
+            iAchievement < Store.achievements.Count ? Store.achievements.Keys.ElementAt((int)iAchievement) : "";
 
         public static bool SetStat(string pchName, int nData)
         {
@@ -276,21 +203,15 @@ namespace Steamworks
             {
                 return false;
             }
-            lock (_lock)
-            {
-                Store.stats[pchName] = nData;
-            }
+            Store.stats[pchName] = nData;
             return true;
         }
 
         /// <summary>False (and 0) for a stat never set.</summary>
         public static bool GetStat(string pchName, out int pData)
         {
-            lock (_lock)
-            {
-                pData = 0;
-                return pchName != null && Store.stats.TryGetValue(pchName, out pData);
-            }
+            pData = 0;
+            return pchName != null && Store.stats.TryGetValue(pchName, out pData);
         }
 
         /// <summary>Queues GlobalStatsReceived_t for this app with k_EResultOK.</summary>

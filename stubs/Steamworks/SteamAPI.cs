@@ -41,7 +41,7 @@ namespace Steamworks
                 return;
             }
             SteamUserStats.Save();
-            CallbackDispatcher.Clear();
+            CallbackDispatcher.Queue.Clear();
             Initialized = false;
         }
 
@@ -54,76 +54,26 @@ namespace Steamworks
         void Deliver(object param);
     }
 
-    /// <summary>The queue of posted callbacks and the handlers registered per callback struct type.</summary>
+    /// <summary>The queue of posted callbacks and the registered handlers (each takes the callback structs of its type).</summary>
     internal static class CallbackDispatcher
     {
-        private static readonly object _lock = new object();
-        private static readonly Queue<object> _queue = new Queue<object>();
-        private static readonly Dictionary<Type, List<ICallback>> _handlers = new Dictionary<Type, List<ICallback>>();
+        internal static readonly Queue<object> Queue = new Queue<object>();
+        internal static readonly List<ICallback> Handlers = new List<ICallback>();
 
-        public static void Post<T>(T param) where T : struct
-        {
-            lock (_lock)
-            {
-                _queue.Enqueue(param);
-            }
-        }
+        public static void Post<T>(T param) where T : struct => Queue.Enqueue(param);
 
-        public static void Register(Type type, ICallback callback)
-        {
-            lock (_lock)
-            {
-                if (!_handlers.TryGetValue(type, out var list))
-                {
-                    list = new List<ICallback>();
-                    _handlers[type] = list;
-                }
-                list.Add(callback);
-            }
-        }
-
-        public static void Unregister(Type type, ICallback callback)
-        {
-            lock (_lock)
-            {
-                if (_handlers.TryGetValue(type, out var list))
-                {
-                    list.Remove(callback);
-                }
-            }
-        }
-
-        public static void Clear()
-        {
-            lock (_lock)
-            {
-                _queue.Clear();
-            }
-        }
-
+        /// <summary>Delivers the callbacks queued before this call; the ones their handlers post wait for the next call.</summary>
         public static void Run()
         {
-            int count;
-            lock (_lock)
+            for (int count = Queue.Count; count > 0 && Queue.Count > 0; count--)
             {
-                count = _queue.Count;
-            }
-            for (int i = 0; i < count; i++)
-            {
-                object param;
-                ICallback[] targets;
-                lock (_lock)
+                var param = Queue.Dequeue();
+                foreach (var handler in Handlers.ToArray())
                 {
-                    if (_queue.Count == 0)
+                    if (Handlers.Contains(handler))
                     {
-                        return;
+                        handler.Deliver(param);
                     }
-                    param = _queue.Dequeue();
-                    targets = _handlers.TryGetValue(param.GetType(), out var list) ? list.ToArray() : Array.Empty<ICallback>();
-                }
-                foreach (var target in targets)
-                {
-                    target.Deliver(param);
                 }
             }
         }
@@ -133,36 +83,34 @@ namespace Steamworks
     {
         public delegate void DispatchDelegate(T param);
 
-        private DispatchDelegate _func;
+        private readonly DispatchDelegate _func;
 
         private Callback(DispatchDelegate func)
         {
             _func = func;
-            CallbackDispatcher.Register(typeof(T), this);
+            CallbackDispatcher.Handlers.Add(this);
         }
 
         /// <summary>Registers the handler; it receives every T delivered by RunCallbacks until Dispose.</summary>
         public static Callback<T> Create(DispatchDelegate func) => new Callback<T>(func);
 
-        public void Dispose()
-        {
-            if (_func == null)
-            {
-                return;
-            }
-            CallbackDispatcher.Unregister(typeof(T), this);
-            _func = null;
-        }
+        public void Dispose() => CallbackDispatcher.Handlers.Remove(this);
 
-        void ICallback.Deliver(object param) => _func?.Invoke((T)param);
+        void ICallback.Deliver(object param)
+        {
+            if (param is T value)
+            {
+                _func(value);
+            }
+        }
     }
 
     public static class SteamClient
     {
-        internal static SteamAPIWarningMessageHook_t WarningMessageHook { get; private set; }
-
-        /// <summary>Kept only; the local client has no warnings to send.</summary>
-        public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction) => WarningMessageHook = pFunction;
+        /// <summary>The local client has no warnings to send.</summary>
+        public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction)
+        {
+        }
     }
 }
 

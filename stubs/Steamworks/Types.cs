@@ -13,8 +13,6 @@ namespace Steamworks
         {
             m_AppId = value;
         }
-
-        public override string ToString() => m_AppId.ToString();
     }
 
     public struct CSteamID
@@ -38,13 +36,10 @@ namespace Steamworks
         {
             m_HAuthTicket = value;
         }
-
-        public override string ToString() => m_HAuthTicket.ToString();
     }
 
     public enum EResult
     {
-        k_EResultNone = 0,
         k_EResultOK = 1,
     }
 

@@ -46,20 +46,11 @@ namespace UnityEngine
 
         public static int SceneCount => ScenesArray.Count;
 
-        internal static (string name, int index)? SceneAt(int index) => index >= 0 && index < SceneCount ? ((string)ScenesArray[index]["name"], index) : ((string, int)?)null;
-
-        internal static (string name, int index)? FindScene(string name)
-        {
-            for (int i = 0; i < SceneCount; i++)
-            {
-                if ((string)ScenesArray[i]["name"] == name) return (name, i);
-            }
-            return null;
-        }
+        /// <summary>The scene's name, given its name or its build index; null when the manifest has no such scene.</summary>
+        internal static string SceneName(string name, int index) =>
+            name != null ? ScenesArray.Select(s => (string)s["name"]).FirstOrDefault(n => n == name) : index >= 0 && index < SceneCount ? (string)ScenesArray[index]["name"] : null;
 
         public static bool HasPrefab(string key) => Manifest["prefabs"]?[key] != null;
-
-        public static IEnumerable<string> PrefabKeys => ((JObject)Manifest["prefabs"])?.Properties().Select(p => p.Name) ?? Enumerable.Empty<string>();
 
         /// <summary>A type by full name, or by its name when that is unique among the loaded assemblies.</summary>
         public static Type FindType(string name)
@@ -187,7 +178,7 @@ namespace UnityEngine
                         f.SetValue(comp, existing);
                         continue;
                     }
-                    if (t.IsAbstract || t.IsGenericTypeDefinition || path.Contains(t) || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) continue;
+                    if (t.IsAbstract || t.IsGenericTypeDefinition || path.Contains(t) || !SerializationRules.HasDefaultConstructor(t)) continue;
                     var child = named ?? BlankChild(comp, f.Name);
                     Component added;
                     if (t == typeof(Transform) || t == typeof(RectTransform)) added = child;
@@ -218,7 +209,7 @@ namespace UnityEngine
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
             if (t == typeof(string) || t.IsValueType || t.IsAbstract || t.IsInterface || depth > 5 || !t.IsDefined(typeof(SerializableAttribute), false)) return t == typeof(string) ? "" : null;
-            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            if (!SerializationRules.HasDefaultConstructor(t)) return null;
             var instance = Activator.CreateInstance(t, true);
             foreach (var f in SerializationRules.SerializedFields(t))
             {
@@ -298,14 +289,8 @@ namespace UnityEngine
                 return art;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Object)) return null;
-            if (type == typeof(Sprite)) return Sprite.Placeholder(path);
-            var ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (ctor == null)
-            {
-                if (type == typeof(Texture2D)) return new Texture2D(1, 1) { name = path };
-                return null;
-            }
-            var placeholder = (Object)ctor.Invoke(null);
+            if (type != typeof(Texture2D) && !SerializationRules.HasDefaultConstructor(type)) return null;
+            var placeholder = type == typeof(Texture2D) ? new Texture2D(1, 1) : (Object)Activator.CreateInstance(type, true);
             placeholder.name = path;
             return placeholder;
         }
@@ -330,28 +315,7 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance) => AssetManifest.LoadAsset(path, systemTypeInstance);
         public static T[] LoadAll<T>(string path) where T : Object => AssetManifest.LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path, Type systemTypeInstance) => AssetManifest.LoadAll(path, systemTypeInstance);
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(ScriptableObject));
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var request = new ResourceRequest { _asset = Load(path, type) };
-            request.Complete();
-            return request;
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
     }
 }

@@ -13,10 +13,7 @@ namespace UnityEngine.Audio
             return true;
         }
         public bool GetFloat(string name, out float value) => _values.TryGetValue(name, out value);
-        public AudioMixerGroup[] FindMatchingGroups(string subPath) => new[] { new AudioMixerGroup { name = subPath } };
     }
-
-    public class AudioMixerGroup : Object { }
 }
 
 namespace UnityEngine
@@ -26,30 +23,19 @@ namespace UnityEngine
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_PlayOnAwake = true;
         private bool _playing;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch { get; set; } = 1f;
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-        public float time { get; set; }
-        public float spatialBlend { get; set; }
-        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         /// <summary>Playing lasts as long as the clip: a blank clip stops at once unless it loops.</summary>
         public bool isPlaying => _playing && m_Clip != null && (m_Loop || m_Clip.length > 0);
         public AudioClip LastOneShot { get; private set; }
 
-        public void Play() { _playing = true; time = 0; }
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-        public void Stop() { _playing = false; time = 0; }
+        public void Play() => _playing = true;
+        public void Stop() => _playing = false;
         public void Pause() => _playing = false;
         public void UnPause() => _playing = m_Clip != null;
         public void PlayOneShot(AudioClip clip) => LastOneShot = clip;
-        public void PlayOneShot(AudioClip clip, float volumeScale) => LastOneShot = clip;
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
 }

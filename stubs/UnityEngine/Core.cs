@@ -13,22 +13,16 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static double realtimeSinceStartupAsDouble => realtimeSinceStartup;
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
-        public static float smoothDeltaTime => deltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
         private static readonly object _lock = new object();
-        public static bool isDebugBuild => false;
 
         private static void Write(LogType type, object message)
         {
@@ -48,52 +42,28 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
-        public static void Break() { }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, OSXPlayer = 1, LinuxPlayer = 13, WindowsEditor = 7, OSXEditor = 0, LinuxEditor = 16 }
-
-    public enum SystemLanguage { ChineseSimplified = 40, ChineseTraditional = 41, Chinese = 6, English = 10, Japanese = 22, Korean = 23, French = 14, German = 15, Spanish = 34, Portuguese = 28, Russian = 30, Unknown = 43 }
-
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English, Japanese, Korean }
 
     public static class Application
     {
-        public const string CompanyName = "DefaultCompany";
         private static string _persistentDataPath;
 
         public static string productName => "Game";
-        public static string companyName => CompanyName;
         public static string version => "1.0.0";
-        public static string identifier => "com." + CompanyName + "." + productName;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isFocused => true;
-        public static bool isBatchMode => false;
-        public static bool runInBackground { get; set; }
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
         public static event Func<bool> wantsToQuit;
 
         /// <summary>$GAME_DATA_DIR when set, else Unity's Linux default (~/.config/unity3d/company/product).</summary>
@@ -106,21 +76,15 @@ namespace UnityEngine
                     var env = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
                     _persistentDataPath = !string.IsNullOrEmpty(env)
                         ? Path.GetFullPath(env)
-                        : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "unity3d", CompanyName, productName);
+                        : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "unity3d", "DefaultCompany", productName);
                     Directory.CreateDirectory(_persistentDataPath);
                 }
                 return _persistentDataPath;
             }
         }
 
-        public static string dataPath => AssetManifest.ResourcesRoot;
-        public static string streamingAssetsPath => Path.Combine(AssetManifest.ResourcesRoot, "StreamingAssets");
-        public static string temporaryCachePath => Path.Combine(persistentDataPath, "Cache");
-
         /// <summary>Ends the host's loop; never ends the process.</summary>
-        public static void Quit() => Quit(0);
-
-        public static void Quit(int exitCode)
+        public static void Quit()
         {
             if (wantsToQuit != null && !wantsToQuit()) return;
             Player.QuitRequested = true;
@@ -128,24 +92,14 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Debug.Log("[OpenURL] " + url);
 
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
-        }
-
-        internal static void RaiseQuitting() => quitting?.Invoke();
+        internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }
-
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
     [Serializable]
     public struct Resolution
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
-        public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
     }
 
     public static class Screen
@@ -155,22 +109,7 @@ namespace UnityEngine
 
         public static int width => _width;
         public static int height => _height;
-        public static float dpi => 96f;
         public static bool fullScreen { get => _fullScreen; set => _fullScreen = value; }
-        public static FullScreenMode fullScreenMode
-        {
-            get => _fullScreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
-            set => _fullScreen = value != FullScreenMode.Windowed;
-        }
-        public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-        public static Rect safeArea => new Rect(0, 0, _width, _height);
-
-        public static Resolution[] resolutions => new[]
-        {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
-        };
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -178,9 +117,6 @@ namespace UnityEngine
             _height = height;
             _fullScreen = fullscreen;
         }
-
-        public static void SetResolution(int width, int height, FullScreenMode mode) => SetResolution(width, height, mode != FullScreenMode.Windowed);
-        public static void SetResolution(int width, int height, FullScreenMode mode, int refreshRate) => SetResolution(width, height, mode);
     }
 
     public static class QualitySettings
@@ -188,13 +124,11 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         public static Texture2D current { get; private set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => current = texture;
     }
@@ -238,12 +172,6 @@ namespace UnityEngine
             if (Values.Remove(key)) Save();
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             lock (Values)
@@ -261,25 +189,11 @@ namespace UnityEngine
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, SerializationRules.UnitySettings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, SerializationRules.UnitySettings);
-        public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, SerializationRules.UnitySettings);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, SerializationRules.UnitySettings);
     }
 }
 
 namespace UnityEngine.Assertions
 {
-    /// <summary>Unity's assertions: a failed one throws AssertionException.</summary>
-    public static class Assert
-    {
-        public static void IsTrue(bool condition, string message = null) { if (!condition) throw new AssertionException(message ?? "Assertion failed"); }
-        public static void IsFalse(bool condition, string message = null) => IsTrue(!condition, message);
-        public static void IsNotNull(object value, string message = null) => IsTrue(value != null && !(value is Object o && !o), message);
-        public static void IsNull(object value, string message = null) => IsTrue(value == null || value is Object o && !o, message);
-        public static void AreEqual<T>(T expected, T actual, string message = null) => IsTrue(Equals(expected, actual), message ?? $"Expected {expected}, got {actual}");
-    }
-
-    public class AssertionException : System.Exception
-    {
-        public AssertionException(string message) : base(message) { }
-    }
+    /// <summary>The game's files name this namespace (using) but call none of its assertions.</summary>
+    public static class Assert { }
 }

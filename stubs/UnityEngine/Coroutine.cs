@@ -10,8 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int yieldFrame;
@@ -27,8 +25,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -39,16 +35,16 @@ namespace UnityEngine
 
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
+        private readonly float _time;
         private float _end = -1;
-        public float waitTime { get; set; }
 
-        public WaitForSecondsRealtime(float time) => waitTime = time;
+        public WaitForSecondsRealtime(float time) => _time = time;
 
         public override bool keepWaiting
         {
             get
             {
-                if (_end < 0) _end = Time.realtimeSinceStartup + waitTime - Player.FrameTime;
+                if (_end < 0) _end = Time.realtimeSinceStartup + _time - Player.FrameTime;
                 if (Time.realtimeSinceStartup < _end - 1e-5f) return true;
                 _end = -1;
                 return false;
@@ -74,33 +70,7 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        private Action<AsyncOperation> _completed;
-
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (isDone) value(this);
-                else _completed += value;
-            }
-            remove => _completed -= value;
-        }
-
-        internal void Complete()
-        {
-            isDone = true;
-            _completed?.Invoke(this);
-        }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object _asset;
-        public Object asset => _asset;
+        internal void Complete() => isDone = true;
     }
 }

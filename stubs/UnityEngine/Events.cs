@@ -9,21 +9,13 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
-
-    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
+    public enum PersistentListenerMode { EventDefined, Void, Int, Bool }
 
     [Serializable]
     public class ArgumentCache
     {
-        public Object m_ObjectArgument;
         public int m_IntArgument;
-        public float m_FloatArgument;
-        public string m_StringArgument;
         public bool m_BoolArgument;
     }
 
@@ -41,10 +33,7 @@ namespace UnityEngine.Events
             if (!m_Target || string.IsNullOrEmpty(m_MethodName)) return;
             object arg = m_Mode switch
             {
-                PersistentListenerMode.Object => m_Arguments?.m_ObjectArgument,
                 PersistentListenerMode.Int => m_Arguments?.m_IntArgument ?? 0,
-                PersistentListenerMode.Float => m_Arguments?.m_FloatArgument ?? 0f,
-                PersistentListenerMode.String => m_Arguments?.m_StringArgument,
                 PersistentListenerMode.Bool => m_Arguments?.m_BoolArgument ?? false,
                 _ => null,
             };
@@ -76,11 +65,6 @@ namespace UnityEngine.Events
         [SerializeField] private PersistentCallGroup m_PersistentCalls = new PersistentCallGroup();
 
         public void RemoveAllListeners() => _listeners.Clear();
-        public int GetPersistentEventCount() => m_PersistentCalls?.m_Calls.Count ?? 0;
-        public string GetPersistentMethodName(int index) => m_PersistentCalls.m_Calls[index].m_MethodName;
-        public Object GetPersistentTarget(int index) => m_PersistentCalls.m_Calls[index].m_Target;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
-        internal int ListenerCount => _listeners.Count;
 
         protected void Add(Delegate d)
         {
@@ -116,32 +100,9 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> d in Snapshot(arg0)) d(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (UnityAction<T0, T1> d in Snapshot(arg0, arg1)) d(arg0, arg1);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            foreach (UnityAction<T0, T1, T2> d in Snapshot(arg0, arg1, arg2)) d(arg0, arg1, arg2);
         }
     }
 }

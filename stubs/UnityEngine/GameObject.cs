@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -18,7 +17,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public GameObject() : this("New Game Object") { }
 
@@ -39,15 +37,6 @@ namespace UnityEngine
                 if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
             }
         }
-
-        internal static GameObject CreateAsset(string name)
-        {
-            var go = new GameObject(name);
-            go._isAsset = true;
-            return go;
-        }
-
-        public Scene scene => new Scene(transform.root.gameObject._scene);
 
         internal void SetScene(int handle)
         {
@@ -126,8 +115,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type) => _components.FirstOrDefault(c => c.GetType().Name == type);
-
         public bool TryGetComponent<T>(out T component)
         {
             component = GetComponent<T>();
@@ -135,8 +122,6 @@ namespace UnityEngine
         }
 
         public T[] GetComponents<T>() => _components.Where(c => !IsNull(c) && c is T).Cast<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-        public Component[] GetComponents(Type type) => _components.Where(c => !IsNull(c) && type.IsInstanceOfType(c)).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -149,14 +134,6 @@ namespace UnityEngine
             CollectInChildren(this, includeInactive, result);
             return result.ToArray();
         }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            CollectInChildren(this, includeInactive, results);
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
 
         private static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> result)
         {
@@ -188,26 +165,7 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            for (var t = transform; t != null; t = t.parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                result.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return result.ToArray();
-        }
-
         public bool CompareTag(string tag) => this.tag == tag;
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var c in ComponentsSnapshot())
-            {
-                if (c is MonoBehaviour mb) Player.InvokeMessage(mb, methodName, value);
-            }
-        }
 
         public static GameObject Find(string name)
         {
@@ -218,11 +176,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => Player.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Player.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

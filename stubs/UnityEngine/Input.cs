@@ -9,21 +9,11 @@ namespace UnityEngine
         None = 0,
         Backspace = 8,
         Tab = 9,
-        Clear = 12,
         Return = 13,
         Pause = 19,
         Escape = 27,
         Space = 32,
-        Exclaim = 33,
-        DoubleQuote = 34,
-        Hash = 35,
-        Dollar = 36,
-        Ampersand = 38,
         Quote = 39,
-        LeftParen = 40,
-        RightParen = 41,
-        Asterisk = 42,
-        Plus = 43,
         Comma = 44,
         Minus = 45,
         Period = 46,
@@ -38,18 +28,11 @@ namespace UnityEngine
         Alpha7 = 55,
         Alpha8 = 56,
         Alpha9 = 57,
-        Colon = 58,
         Semicolon = 59,
-        Less = 60,
         Equals = 61,
-        Greater = 62,
-        Question = 63,
-        At = 64,
         LeftBracket = 91,
         Backslash = 92,
         RightBracket = 93,
-        Caret = 94,
-        Underscore = 95,
         BackQuote = 96,
         A = 97,
         B = 98,
@@ -116,9 +99,6 @@ namespace UnityEngine
         F10 = 291,
         F11 = 292,
         F12 = 293,
-        F13 = 294,
-        F14 = 295,
-        F15 = 296,
         Numlock = 300,
         CapsLock = 301,
         ScrollLock = 302,
@@ -132,31 +112,7 @@ namespace UnityEngine
         LeftCommand = 310,
         Mouse0 = 323,
         Mouse1 = 324,
-        Mouse2 = 325,
-        Mouse3 = 326,
-        Mouse4 = 327,
-        Mouse5 = 328,
-        Mouse6 = 329,
-        JoystickButton0 = 330,
-        JoystickButton1 = 331,
-        JoystickButton2 = 332,
-        JoystickButton3 = 333,
-        JoystickButton4 = 334,
-        JoystickButton5 = 335,
-        JoystickButton6 = 336,
-        JoystickButton7 = 337,
-        JoystickButton8 = 338,
-        JoystickButton9 = 339,
-        JoystickButton10 = 340,
-        JoystickButton11 = 341,
-        JoystickButton12 = 342,
-        JoystickButton13 = 343,
-        JoystickButton14 = 344,
-        JoystickButton15 = 345,
-        JoystickButton16 = 346,
-        JoystickButton17 = 347,
-        JoystickButton18 = 348,
-        JoystickButton19 = 349
+        Mouse2 = 325
     }
 
     public static class Input
@@ -167,11 +123,7 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> _lastDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; } = new Vector3(960, 540, 0);
-        public static Vector2 mouseScrollDelta { get; set; }
         public static string inputString { get; private set; } = "";
-        public static bool anyKeyDown => _down.Count > 0;
-        public static bool anyKey => _down.Count > 0;
-        public static bool mousePresent => true;
 
         /// <summary>The host presses a key: it is down (and held) during the next frame, and up in the frame after.</summary>
         public static void Press(KeyCode key) => _pending.Add(key);
@@ -199,16 +151,8 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
         public static bool GetKey(KeyCode key) => _down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => _up.Contains(key);
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKey(string name) => GetKey(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
-        public static bool GetMouseButtonDown(int button) => _down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButton(int button) => _down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => _up.Contains(KeyCode.Mouse0 + button);
-        public static bool GetButtonDown(string name) => false;
-        public static bool GetButton(string name) => false;
-        public static float GetAxis(string name) => 0f;
-        public static float GetAxisRaw(string name) => 0f;
 
         public static KeyCode Parse(string name)
         {

@@ -10,7 +10,6 @@ namespace UnityEngine.Networking
     public abstract class UploadHandler : IDisposable
     {
         public byte[] data { get; protected set; }
-        public string contentType { get; set; }
         public void Dispose() { }
     }
 
@@ -23,7 +22,6 @@ namespace UnityEngine.Networking
     {
         public byte[] data { get; internal set; }
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
-        public bool isDone { get; internal set; }
         public void Dispose() { }
     }
 
@@ -32,16 +30,11 @@ namespace UnityEngine.Networking
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal UnityWebRequestAsyncOperation() { }
-        public UnityWebRequest webRequest { get; internal set; }
-        internal void Finish() => Complete();
     }
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
-
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
         private static readonly HttpClient Client = new HttpClient();
 
@@ -57,14 +50,7 @@ namespace UnityEngine.Networking
         private Task _task;
         private UnityWebRequestAsyncOperation _op;
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
-        {
-            this.downloadHandler = downloadHandler;
-            this.uploadHandler = uploadHandler;
-        }
 
         public string url { get; set; }
         public string method { get; set; }
@@ -74,16 +60,12 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
-        public bool isDone => result != Result.InProgress;
-        public float downloadProgress => isDone ? 1f : 0f;
-
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
 
         public void SetRequestHeader(string name, string value) => _headers[name] = value;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            _op = new UnityWebRequestAsyncOperation { webRequest = this };
+            _op = new UnityWebRequestAsyncOperation();
             _task = Task.Run(Send);
             Player.onUpdate += Poll;
             return _op;
@@ -94,7 +76,7 @@ namespace UnityEngine.Networking
         {
             _task.Wait();
             Player.onUpdate -= Poll;
-            _op.Finish();
+            _op.Complete();
         }
 
         private async Task Send()
@@ -122,11 +104,7 @@ namespace UnityEngine.Networking
                 using var response = await Client.SendAsync(message, cts.Token);
                 responseCode = (long)response.StatusCode;
                 var bytes = await response.Content.ReadAsByteArrayAsync();
-                if (downloadHandler != null)
-                {
-                    downloadHandler.data = bytes;
-                    downloadHandler.isDone = true;
-                }
+                if (downloadHandler != null) downloadHandler.data = bytes;
                 if (response.IsSuccessStatusCode) result = Result.Success;
                 else
                 {
@@ -140,8 +118,6 @@ namespace UnityEngine.Networking
                 result = Result.ConnectionError;
             }
         }
-
-        public void Abort() { }
 
         public void Dispose()
         {

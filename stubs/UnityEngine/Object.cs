@@ -1,20 +1,15 @@
-// Stand-in for Unity's Object: names, instance ids, Unity-null after Destroy, Instantiate (deep copy), Destroy, DontDestroyOnLoad and the Find calls.
-using System;
+// Stand-in for Unity's Object: names, Unity-null after Destroy, Instantiate (deep copy), Destroy, DontDestroyOnLoad and the Find calls.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         private static int _nextId;
         private readonly int _instanceId = System.Threading.Interlocked.Increment(ref _nextId);
         internal bool _destroyed;
         private string _name = "";
-
-        public HideFlags hideFlags { get; set; }
 
         public string name
         {
@@ -24,8 +19,6 @@ namespace UnityEngine
 
         internal virtual string GetName() => _name;
         internal virtual void SetName(string value) => _name = value ?? "";
-
-        public int GetInstanceID() => _instanceId;
 
         public override int GetHashCode() => _instanceId;
 
@@ -46,27 +39,19 @@ namespace UnityEngine
 
         public static bool operator !=(Object x, Object y) => !(x == y);
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate(original, position, rotation, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var copy = Cloner.Instantiate(original, parent, false);
+            var copy = Instantiate(original);
             var t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
+            if (t != null) { t.position = position; t.localRotation = rotation; }
             return copy;
         }
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
-        public static void Destroy(Object obj) => Player.Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => Player.Destroy(obj, t);
+        public static void Destroy(Object obj) => Player.Destroy(obj);
         public static void DestroyImmediate(Object obj) => Player.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Player.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -77,8 +62,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
-        public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object

@@ -16,20 +16,15 @@ namespace UnityEngine
 
         internal static int ActiveSceneHandle = 0;
         private static int _nextSceneHandle = 1;
-        internal static readonly Dictionary<int, (string name, int buildIndex)> Scenes = new Dictionary<int, (string, int)>
-        {
-            [0] = ("Untitled", -1),
-            [DontDestroyScene] = ("DontDestroyOnLoad", -1),
-        };
+        internal static readonly Dictionary<int, string> Scenes = new Dictionary<int, string> { [0] = "Untitled" };
 
         private static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
-        private static readonly List<(Object obj, float time)> _pendingDestroy = new List<(Object, float)>();
-        private static readonly List<(string name, int index, LoadSceneMode mode, AsyncOperation op)> _pendingScenes = new List<(string, int, LoadSceneMode, AsyncOperation)>();
-        private static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
-        private static int _behaviourOrder;
+        private static readonly List<Object> _pendingDestroy = new List<Object>();
+        private static readonly List<(string name, int index, AsyncOperation op)> _pendingScenes = new List<(string, int, AsyncOperation)>();
+        private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Plug-in stand-ins (DOTween, Input System) hook their per-frame work here; it runs after Update and coroutines.</summary>
         public static event Action onUpdate;
@@ -44,7 +39,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float repeat;
         }
 
         internal static void Register(GameObject go) => _objects.Add(go);
@@ -81,7 +75,7 @@ namespace UnityEngine
             Run(RuntimeInitializeLoadType.AfterAssembliesLoaded);
             Run(RuntimeInitializeLoadType.BeforeSplashScreen);
             Run(RuntimeInitializeLoadType.BeforeSceneLoad);
-            if (AssetManifest.SceneCount > 0) LoadSceneNow(null, 0, LoadSceneMode.Single);
+            if (AssetManifest.SceneCount > 0) LoadSceneNow(null, 0);
             Run(RuntimeInitializeLoadType.AfterSceneLoad);
         }
 
@@ -131,7 +125,6 @@ namespace UnityEngine
             {
                 if (!mb._destroyed) Call(mb, "OnApplicationQuit");
             }
-            Application.RaiseQuitting();
             foreach (var go in RootObjects()) DestroyNow(go);
         }
 
@@ -171,7 +164,6 @@ namespace UnityEngine
             if (!mb._awoken)
             {
                 mb._awoken = true;
-                mb._order = ++_behaviourOrder;
                 _behaviours.Add(mb);
                 Call(mb, "Awake");
             }
@@ -205,20 +197,16 @@ namespace UnityEngine
             Call(mb, "OnDisable");
         }
 
-        internal static void Destroy(Object obj, float t)
+        internal static void Destroy(Object obj)
         {
-            if (Object.IsNull(obj)) return;
-            _pendingDestroy.Add((obj, Time.time + t));
+            if (!Object.IsNull(obj)) _pendingDestroy.Add(obj);
         }
 
         private static void ProcessDestroys()
         {
-            var due = _pendingDestroy.Where(p => p.time <= Time.time).ToList();
-            foreach (var p in due)
-            {
-                _pendingDestroy.Remove(p);
-                DestroyNow(p.obj);
-            }
+            var due = _pendingDestroy.ToList();
+            _pendingDestroy.Clear();
+            foreach (var obj in due) DestroyNow(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -289,14 +277,14 @@ namespace UnityEngine
 
         #region Messages
 
-        internal static MethodInfo FindMethod(Type type, string name, int argCount)
+        private static MethodInfo FindMethod(Type type, string name)
         {
-            var key = (type, name, argCount);
+            var key = (type, name);
             if (_methods.TryGetValue(key, out var found)) return found;
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount && !m.IsGenericMethodDefinition);
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition);
                 if (found != null) break;
             }
             _methods[key] = found;
@@ -306,26 +294,12 @@ namespace UnityEngine
         /// <summary>Calls a message method by name (private ones too); an exception is logged, as Unity does, and the frame goes on.</summary>
         internal static void Call(Object target, string name)
         {
-            var m = FindMethod(target.GetType(), name, 0);
+            var m = FindMethod(target.GetType(), name);
             if (m == null) return;
             try
             {
                 var result = m.Invoke(target, null);
-                if (result is IEnumerator routine && target is MonoBehaviour mb && name == "Start") StartCoroutine(mb, routine, name);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException);
-            }
-        }
-
-        internal static void InvokeMessage(MonoBehaviour target, string name, object arg)
-        {
-            var m = FindMethod(target.GetType(), name, arg == null ? 0 : 1) ?? FindMethod(target.GetType(), name, 0);
-            if (m == null) return;
-            try
-            {
-                m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+                if (result is IEnumerator routine && target is MonoBehaviour mb && name == "Start") StartCoroutine(mb, routine);
             }
             catch (TargetInvocationException e)
             {
@@ -337,7 +311,7 @@ namespace UnityEngine
 
         #region Coroutines and Invoke
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!owner.gameObject.activeInHierarchy)
@@ -345,7 +319,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             _coroutines.Add(co);
             Advance(co);
@@ -431,38 +405,21 @@ namespace UnityEngine
             _coroutines.Remove(co);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in _coroutines.Where(c => c.owner == owner && c.root == routine).ToList()) StopCoroutine(owner, co);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
-        {
-            foreach (var co in _coroutines.Where(c => c.owner == owner && c.methodName == methodName).ToList()) StopCoroutine(owner, co);
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var co in _coroutines.Where(c => c.owner == owner).ToList()) StopCoroutine(owner, co);
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            _invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        }
+        internal static void Invoke(MonoBehaviour owner, string method, float time) => _invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time });
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method) => _invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => _invokes.Any(i => i.owner == owner && (method == null || i.method == method));
+        internal static void CancelInvoke(MonoBehaviour owner, string method) => _invokes.RemoveAll(i => i.owner == owner && i.method == method);
 
         private static void RunInvokes()
         {
             foreach (var entry in _invokes.ToList())
             {
-                if (entry.time > Time.time + 1e-5f || !_invokes.Contains(entry)) continue;
-                if (entry.repeat > 0) entry.time += entry.repeat;
-                else _invokes.Remove(entry);
-                if (!entry.owner._destroyed) InvokeMessage(entry.owner, entry.method, null);
+                if (entry.time > Time.time + 1e-5f || !_invokes.Remove(entry)) continue;
+                if (!entry.owner._destroyed) Call(entry.owner, entry.method);
             }
         }
 
@@ -470,10 +427,10 @@ namespace UnityEngine
 
         #region Scenes
 
-        internal static AsyncOperation RequestSceneLoad(string name, int index, LoadSceneMode mode)
+        internal static AsyncOperation RequestSceneLoad(string name, int index)
         {
             var op = new AsyncOperation();
-            _pendingScenes.Add((name, index, mode, op));
+            _pendingScenes.Add((name, index, op));
             return op;
         }
 
@@ -483,34 +440,26 @@ namespace UnityEngine
             {
                 var p = _pendingScenes[0];
                 _pendingScenes.RemoveAt(0);
-                LoadSceneNow(p.name, p.index, p.mode);
+                LoadSceneNow(p.name, p.index);
                 p.op.Complete();
             }
         }
 
-        private static void LoadSceneNow(string name, int index, LoadSceneMode mode)
+        /// <summary>Loads a scene in place of the active one (objects kept by DontDestroyOnLoad stay).</summary>
+        private static void LoadSceneNow(string name, int index)
         {
-            var scene = name != null ? AssetManifest.FindScene(name) : AssetManifest.SceneAt(index);
-            if (scene == null) throw new ArgumentException($"Scene '{name ?? index.ToString()}' couldn't be loaded because it is not in the asset manifest");
-            if (mode == LoadSceneMode.Single)
-            {
-                var previous = ActiveSceneHandle;
-                foreach (var go in RootObjects().Where(g => g._scene != DontDestroyScene)) DestroyNow(go);
-                Scenes.Remove(previous);
-                SceneManager.RaiseSceneUnloaded(new Scene(previous));
-            }
+            var scene = AssetManifest.SceneName(name, index) ?? throw new ArgumentException($"Scene '{name ?? index.ToString()}' couldn't be loaded because it is not in the asset manifest");
+            foreach (var go in RootObjects().Where(g => g._scene != DontDestroyScene)) DestroyNow(go);
+            Scenes.Remove(ActiveSceneHandle);
             int handle = _nextSceneHandle++;
-            Scenes[handle] = (scene.Value.name, scene.Value.index);
-            var old = ActiveSceneHandle;
-            if (mode == LoadSceneMode.Single || old == 0) ActiveSceneHandle = handle;
+            Scenes[handle] = scene;
+            ActiveSceneHandle = handle;
             Time.timeSinceLevelLoad = 0;
-            var roots = AssetManifest.BuildScene(scene.Value.name, handle);
-            foreach (var root in roots)
+            foreach (var root in AssetManifest.BuildScene(scene, handle))
             {
                 if (root.activeInHierarchy) Activate(root);
             }
-            if (old != ActiveSceneHandle) SceneManager.RaiseActiveSceneChanged(new Scene(old), new Scene(ActiveSceneHandle));
-            SceneManager.RaiseSceneLoaded(new Scene(handle), mode);
+            SceneManager.RaiseSceneLoaded(new Scene(handle));
         }
 
         #endregion
@@ -529,7 +478,6 @@ namespace UnityEngine
     public class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
         public RuntimeInitializeLoadType loadType { get; }
-        public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
         public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) => this.loadType = loadType;
     }
 }

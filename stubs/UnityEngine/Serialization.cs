@@ -40,6 +40,8 @@ namespace UnityEngine
             }
         }
 
+        internal static bool HasDefaultConstructor(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+
         /// <summary>What Unity's own serializer keeps (no dictionaries, no nested collections, no plain non-[Serializable] classes).</summary>
         public static bool IsUnitySerializable(Type t, bool allowCollection = true)
         {
@@ -131,17 +133,15 @@ namespace UnityEngine
     /// <summary>Instantiate: a deep copy of the hierarchy and of every serialized field; references inside the copy point at the copies.</summary>
     internal static class Cloner
     {
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+        public static Object Instantiate(Object original, Transform parent)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             switch (original)
             {
                 case GameObject go:
-                    return CloneTree(go, parent, worldPositionStays, null);
+                    return (Object)CloneTree(go, parent)[go];
                 case Component c:
-                    Component copy = null;
-                    CloneTree(c.gameObject, parent, worldPositionStays, map => copy = (Component)map[c]);
-                    return copy;
+                    return (Object)CloneTree(c.gameObject, parent)[c];
                 case ScriptableObject so:
                     var clone = ScriptableObject.CreateRaw(so.GetType());
                     CopyFields(so, clone, new Dictionary<object, object>(), 0);
@@ -153,7 +153,8 @@ namespace UnityEngine
             }
         }
 
-        private static GameObject CloneTree(GameObject source, Transform parent, bool worldPositionStays, Action<Dictionary<object, object>> onMapped)
+        /// <summary>Copies the tree under a parent; gives each original (objects, transforms, components) its copy.</summary>
+        private static Dictionary<object, object> CloneTree(GameObject source, Transform parent)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component, Component)>();
@@ -161,13 +162,12 @@ namespace UnityEngine
             root._isAsset = true;
             foreach (var (src, dst) in pairs) CopyFields(src, dst, map, 0);
             root.name = source.name + "(Clone)";
-            onMapped?.Invoke(map);
             root._isAsset = false;
             root.SetScene(Player.ActiveSceneHandle);
-            if (parent != null) root.transform.SetParent(parent, worldPositionStays);
+            if (parent != null) root.transform.SetParent(parent, false);
             // A free root counts as active already, so parenting it does not wake it: wake it here.
             if (root.activeInHierarchy) Player.Activate(root);
-            return root;
+            return map;
         }
 
         private static GameObject CopyObject(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
@@ -243,9 +243,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in dict) copy[CloneValue(e.Key, map, depth + 1)] = CloneValue(e.Value, map, depth + 1);
                 return copy;
             }
-            object clone = t.IsValueType ? value : (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true)
-                : RuntimeHelpers.GetUninitializedObject(t));
+            object clone = t.IsValueType ? value : SerializationRules.HasDefaultConstructor(t) ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
             CopyFields(value, clone, map, depth);
             return clone;
         }

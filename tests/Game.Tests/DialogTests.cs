@@ -14,8 +14,8 @@ using ResumePlease.Interview;
 using Steamworks;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -32,18 +32,6 @@ namespace Game.Tests
             var data = SingletonEntity<GameSaveManager>.Instance.NewGameData();
             Triggers.Setup(data.uTriggerSaveData, SingletonEntity<GameConfigManager>.Instance.GetConfigList<UTriggerConfig>());
             return data;
-        }
-
-        private static void Press(KeyCode key)
-        {
-            Input.Press(key);
-            Player.Frame();
-        }
-
-        private static void Click(GameObject go)
-        {
-            PointerSimulator.Click(go);
-            Player.Frame();
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Basic;
-using BrabeLio.Configs;
 using BrabeLio.DialogSystem;
 using GardeRen.Core.Singletons;
 using GardeRen.UTrigger;
@@ -17,6 +16,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -25,7 +25,6 @@ namespace Game.Tests
     public class DormTests : IDisposable
     {
         private static GameData Data => SingletonEntity<GameSaveManager>.Instance.GameData;
-        private static GameUIManager Ui => SingletonEntity<GameUIManager>.Instance;
         private static DormBillContext Bills => SingletonEntity<DormBillContext>.Instance;
 
         private readonly GameFixture _game;
@@ -55,27 +54,7 @@ namespace Game.Tests
             SingletonEntity<UTriggerManager>.Instance.Setup(data.uTriggerSaveData, SingletonEntity<GameConfigManager>.Instance.GetConfigList<UTriggerConfig>());
             SingletonEntity<GameSceneManager>.Instance.LoadScene("DormScene");
             Player.RunSeconds(2);
-            return (DormPanelUI)Ui.GetTopmostPanel();
-        }
-
-        /// <summary>The last active object of the top panel whose path ends with the given path.</summary>
-        private static GameObject Find(string path)
-        {
-            return Ui.GetTopmostPanel().GetComponentsInChildren<Transform>().Select(t => t.gameObject).Last(go => Player.PathOf(go).EndsWith("/" + path));
-        }
-
-        private static void Click(string path) => Click(Find(path));
-
-        private static void Click(GameObject go)
-        {
-            PointerSimulator.Click(go);
-            Player.Frame();
-        }
-
-        private static void Press(KeyCode key)
-        {
-            Input.Press(key);
-            Player.Frame();
+            return (DormPanelUI)Top;
         }
 
         private static string Text(GameObject go) => go.GetComponent<TMP_Text>().text;
@@ -92,11 +71,11 @@ namespace Game.Tests
             var room = EnterDorm();
             Assert.Equal(SaveTimingState.Dorm, Data.state);
             Click("screenObject/triggerRange");
-            Assert.IsType<DormScreenPanelUI>(Ui.GetTopmostPanel());
+            Assert.IsType<DormScreenPanelUI>(Top);
             Click("quitButton");
-            Assert.Same(room, Ui.GetTopmostPanel());
+            Assert.Same(room, Top);
             Click("windowObject/triggerRange");
-            Assert.Equal(UIPanelEnum.DormWindows, Ui.GetTopmostPanel().PanelType);
+            Assert.Equal(UIPanelEnum.DormWindows, Top.PanelType);
             // The view follows the pointer at the left edge and its sky scrolls; closing puts it back.
             var view = Find("view").GetComponent<RawImage>();
             Input.mousePosition = new Vector3(100, 540, 0);
@@ -137,12 +116,12 @@ namespace Game.Tests
             {
                 Click("screenObject/triggerRange");
                 Assert.Equal("100", Text(Find("moneyText")));
-                Assert.False(Ui.GetTopmostPanel().transform.Find("BIText").gameObject.activeSelf);
+                Assert.False(Top.transform.Find("BIText").gameObject.activeSelf);
                 counts.Clear();
                 Click("billButton");
                 Assert.Equal(new[] { "Electricity", "Rent" }, Find("payPage/list").GetComponentsInChildren<TMP_Text>().Where(t => t.name == "itemNameText").Select(t => t.text).OrderBy(t => t));
                 Click("backButton");
-                var screen = Ui.GetTopmostPanel().transform;
+                var screen = Top.transform;
                 Assert.True(screen.Find("home").gameObject.activeSelf);
                 Assert.False(screen.Find("payPage").gameObject.activeSelf);
                 Click("shopButton");
@@ -363,9 +342,9 @@ namespace Game.Tests
             var room = EnterDorm(data => data.hasSetUpDorm = false);
             Assert.True(room.tutorialWindowUIComponent.gameObject.activeSelf && room.tutorialMaskUIComponent.gameObject.activeSelf);
             ClickThrough(room.tutorialMaskUIComponent, room.windowObject.triggerRange);
-            Assert.Same(room, Ui.GetTopmostPanel());
+            Assert.Same(room, Top);
             ClickThrough(room.tutorialMaskUIComponent, room.screenObject.triggerRange);
-            var screen = (DormScreenPanelUI)Ui.GetTopmostPanel();
+            var screen = (DormScreenPanelUI)Top;
             Assert.False(room.tutorialMaskUIComponent.gameObject.activeSelf);
             Assert.True(screen.tutorial2.gameObject.activeSelf && screen.mask.gameObject.activeSelf);
             Click(screen.tutorial2.nextButton.gameObject);

@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -86,7 +87,7 @@ namespace Game.Tests
             // An ending with no scene configured is counted and goes back to the title.
             Game.ToFinalEnd(GameEndingEnum.None);
             Player.RunSeconds(2);
-            Assert.Equal(UIPanelEnum.Start, SingletonEntity<GameUIManager>.Instance.GetTopmostPanel().PanelType);
+            Assert.Equal(UIPanelEnum.Start, Top.PanelType);
             Assert.Equal(1, Endings[GameEndingEnum.None]);
 
             // An assessment rated D: fired, a failed ending.
@@ -171,7 +172,7 @@ namespace Game.Tests
             Assert.Equal("StartMenu", Scene);
             Click("backHome", 2);
             Assert.Equal("Game", Scene);
-            Assert.Equal(UIPanelEnum.Start, SingletonEntity<GameUIManager>.Instance.GetTopmostPanel().PanelType);
+            Assert.Equal(UIPanelEnum.Start, Top.PanelType);
         }
 
         [Fact]
@@ -224,7 +225,7 @@ namespace Game.Tests
             Click("mainMenu", 2);
             Assert.Equal("Game", Scene);
             Assert.Equal(1, Time.timeScale);
-            Assert.Equal(UIPanelEnum.Start, SingletonEntity<GameUIManager>.Instance.GetTopmostPanel().PanelType);
+            Assert.Equal(UIPanelEnum.Start, Top.PanelType);
         }
     }
 }

@@ -13,9 +13,9 @@ using ResumePlease.UI.Settlement;
 using ResumePlease.UI.Start;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -42,13 +42,7 @@ namespace Game.Tests
             Player.RunSeconds(2);
         }
 
-        private static Transform Screen(string path) => SingletonEntity<GameUIManager>.Instance.GetTopmostPanel().transform.Find(path);
-
-        private static void Click(string path)
-        {
-            PointerSimulator.Click(Screen(path).gameObject);
-            Player.Frame();
-        }
+        private static Transform Screen(string path) => Top.transform.Find(path);
 
         private static Toggle Switch(string name) => Screen("customModePanel/" + name).GetComponent<Toggle>();
 
@@ -67,13 +61,6 @@ namespace Game.Tests
             var model = new CustomModeModel { randomSeed = 5, type = type, qaEnabled = true, documentTypes = { DocumentEnum.CV, DocumentEnum.IDCard, DocumentEnum.GradCert, DocumentEnum.InternCret } };
             model.characterTypes.UnionWith(types);
             return model;
-        }
-
-        private static void ClockIn()
-        {
-            Player.RunSeconds(2);
-            Click("SecondaryPanel/Left/EndToggle/button");
-            Player.RunSeconds(4);
         }
 
         [Fact]
@@ -142,25 +129,19 @@ namespace Game.Tests
             Game.InterviewIn(CustomModeLevelConfigGenerator.GenerateConfig(Model(CustomModeType.Mode2, CustomModeCharacterType.Graduate, CustomModeCharacterType.Social)));
             ClockIn();
             // Everyone hired: the first faulty applicant is the one fault that ends the day.
-            while (!LevelManager.Instance.DayEnd)
-            {
-                Click("hireButton");
-                Player.RunSeconds(8);
-                Click("nextButton");
-                Player.RunSeconds(4);
-            }
+            while (!LevelManager.Instance.DayEnd) Decide(true);
             Click("SecondaryPanel/Left/EndToggle/button");
 
             var model = SingletonEntity<InterviewManager>.Instance.settlementModel;
             Assert.True(model.accurateCount > 0);
             Assert.Equal(model.totalCount - 1, model.accurateCount);
-            Assert.IsType<CustomSettlementPanel>(SingletonEntity<GameUIManager>.Instance.GetTopmostPanel());
+            Assert.IsType<CustomSettlementPanel>(Top);
             Assert.Equal($"{model.accuracy:F0}%", Screen("totalPerformanceText").GetComponent<TextMeshProUGUI>().text);
             Assert.Equal(model.accurateCount, Best[CustomModeType.Mode2]);
 
             Click("nextDay");
             Player.RunSeconds(2);
-            Assert.IsType<StartUIPanel>(SingletonEntity<GameUIManager>.Instance.GetTopmostPanel());
+            Assert.IsType<StartUIPanel>(Top);
             Click("endlessButton");
             Click("customModePanel/_customModeSelectEntry/_nextButton");
             Assert.Equal($"Best: {model.accurateCount}", Screen("customModePanel/_customModeSelectEntry/_maxScoreText").GetComponent<TextMeshProUGUI>().text);

@@ -15,6 +15,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -28,7 +29,6 @@ namespace Game.Tests
         private static GameManager Game => SingletonEntity<GameManager>.Instance;
         private static GameData Data => SingletonEntity<GameSaveManager>.Instance.GameData;
         private static LevelManager Level => LevelManager.Instance;
-        private static GameUIPanelBhv Panel => SingletonEntity<GameUIManager>.Instance.GetTopmostPanel();
 
         public void Dispose()
         {
@@ -39,58 +39,19 @@ namespace Game.Tests
             SingletonEntity<GameSaveManager>.Instance.NewGameData();
         }
 
-        private static GameObject Find(string path) =>
-            Panel.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).Last(go => Player.PathOf(go).EndsWith("/" + path));
+        private static bool Shown(string path) => Find(path, true).activeInHierarchy;
 
-        private static void Click(string path) => Click(Find(path));
-
-        private static void Click(GameObject go)
-        {
-            PointerSimulator.Click(go);
-            Player.Frame();
-        }
-
-        private static void Press(KeyCode key)
-        {
-            Input.Press(key);
-            Player.Frame();
-        }
-
-        private static bool Shown(string path) => Find(path).activeInHierarchy;
-
-        private static string Text(string path) => Find(path).GetComponent<TextMeshProUGUI>().text;
-
-        /// <summary>A new normal game on the given day, clocked in: the first applicant is in.</summary>
-        private static void StartDay(int day = 1)
-        {
-            Game.NewGame(GameModeEnum.Normal, true, false);
-            if (day != 1)
-            {
-                Data.currentDay = day;
-                Game.InterviewIn(Game.GetDayLevelConfig());
-            }
-            Player.RunSeconds(2);
-            Click("EndToggle/button");
-            Player.RunSeconds(4);
-        }
-
-        private static void Decide(bool hire)
-        {
-            Click(hire ? "hireButton" : "rejectButton");
-            Player.RunSeconds(8);
-            Click("nextButton");
-            Player.RunSeconds(4);
-        }
+        private static string Text(string path) => Find(path, true).GetComponent<TextMeshProUGUI>().text;
 
         [Fact]
         public void RightPanelShowsOneTabAndOpensAndClosesOnItsEvent()
         {
             StartDay();
-            var right = Panel.GetComponentInChildren<SecondaryRightPanelUI>();
+            var right = Top.GetComponentInChildren<SecondaryRightPanelUI>();
             Click("TutorialTab");
             Assert.True(Shown("RightPanel/Tutorial"));
             Assert.False(Shown("RightPanel/News") || Shown("RightPanel/Wiki"));
-            Assert.False(Find("TutorialTab").GetComponent<Button>().interactable);
+            Assert.False(Find("TutorialTab", true).GetComponent<Button>().interactable);
 
             // Clocked in, the panel is away; its button opens it on the news and stops the clock, Esc closes it.
             Assert.False(right.IsShowing);
@@ -135,7 +96,7 @@ namespace Game.Tests
         }
 
         private static WikiEntryToggle Entry(string id) =>
-            Panel.GetComponentsInChildren<WikiEntryToggle>(true).Single(e => e.Config.id == id);
+            Top.GetComponentsInChildren<WikiEntryToggle>(true).Single(e => e.Config.id == id);
 
         [Fact]
         public void TutorialPagesFollowTheirToggles()
@@ -159,7 +120,7 @@ namespace Game.Tests
             Assert.Equal("Record number of graduates this spring.", Text("PopupNews/news2"));
             Assert.Equal("Age 30 or younger; internship required.", Text("PopupNews/req1"));
             Click("PopupNews/arrowButton");
-            Assert.DoesNotContain(Panel.GetComponentsInChildren<Transform>(true), t => t.name == "PopupNews");
+            Assert.DoesNotContain(Top.GetComponentsInChildren<Transform>(true), t => t.name == "PopupNews");
         }
 
         [Fact]
@@ -167,7 +128,7 @@ namespace Game.Tests
         {
             StartDay();
             var head = Level.currentInterviewCharacter.information.headImg;
-            Sprite[] Mouth() => Find("headImg/Mouth").GetComponentsInChildren<Image>().Select(i => i.sprite).ToArray();
+            Sprite[] Mouth() => Find("headImg/Mouth", true).GetComponentsInChildren<Image>().Select(i => i.sprite).ToArray();
             Assert.NotEmpty(Mouth());
             Assert.DoesNotContain(head.trashMouth, Mouth());
             Click("rejectButton");
@@ -189,7 +150,7 @@ namespace Game.Tests
             var information = Level.currentInterviewCharacter.information;
             information.department = new DepartmentConfig { id = "SIT" };
             information.personality.extroversion = 0.9f;
-            var bubble = Find("Conversation").GetComponentInChildren<ConversationScoreUIComponent>();
+            var bubble = Find("Conversation", true).GetComponentInChildren<ConversationScoreUIComponent>();
             bubble.GetComponentInChildren<Button>().onClick.Invoke();
             int score = Level.scoreRequirementHandler.CurrentCharacterScore;
             Assert.True(score > 0);
@@ -219,7 +180,7 @@ namespace Game.Tests
             Press(KeyCode.Escape);
             Click("backToMainMenuBtn");
             Player.RunSeconds(2);
-            Assert.IsType<ResumePlease.UI.Start.StartUIPanel>(Panel);
+            Assert.IsType<ResumePlease.UI.Start.StartUIPanel>(Top);
             var save = SingletonEntity<GameSaveManager>.Instance;
             Assert.Contains(save.PlayerData.soltHeadDatas, head => head.id == Data.id);
             save.DeleteSolt(Data.id);
@@ -245,9 +206,9 @@ namespace Game.Tests
         public void DocumentsDragAndTheC46PuzzleShowsTheCertificateOnlyWithEveryPiecePlaced()
         {
             StartDay();
-            var cv = Find("CV(Clone)");
+            var cv = Find("CV(Clone)", true);
             var before = cv.transform.position;
-            PointerSimulator.Drag(Find("CV(Clone)/Title"), new Vector2(40, 20));
+            PointerSimulator.Drag(Find("CV(Clone)/Title", true), new Vector2(40, 20));
             Assert.NotEqual(before, cv.transform.position);
             Assert.False(Shown("CV(Clone)/Shadow(Clone)"));
 
@@ -266,19 +227,19 @@ namespace Game.Tests
             Assert.Equal("C46", c46.information.name);
             Assert.Null(c46.GetDocument(DocumentEnum.MentalCert).documentBhv);
 
-            Click(Panel.GetComponentsInChildren<RequirementUIComponent>()[2].gameObject);
+            Click(Top.GetComponentsInChildren<RequirementUIComponent>()[2].gameObject);
             Click("inspectButton");
             Click("waitingButton");
             Player.RunSeconds(3);
             var cert = ((MonoBehaviour)c46.GetDocument(DocumentEnum.MentalCert).documentBhv).gameObject;
             Assert.False(cert.activeSelf);
-            PointerSimulator.Drag(Find("Piece1"), new Vector2(10, 0));
+            PointerSimulator.Drag(Find("Piece1", true), new Vector2(10, 0));
             Assert.True(Shown("E32Puzzle(Clone)/Board"));
             Assert.False(cert.activeSelf);
-            PointerSimulator.Drag(Find("Piece2"), new Vector2(10, 0));
+            PointerSimulator.Drag(Find("Piece2", true), new Vector2(10, 0));
             Player.Frame();
             Assert.True(cert.activeSelf);
-            Assert.DoesNotContain(Panel.GetComponentsInChildren<Transform>(true), t => t.name == "E32Puzzle(Clone)");
+            Assert.DoesNotContain(Top.GetComponentsInChildren<Transform>(true), t => t.name == "E32Puzzle(Clone)");
         }
 
         [Fact]
@@ -286,7 +247,7 @@ namespace Game.Tests
         {
             StartDay();
             Assert.False(Shown("ecg"));
-            var overlay = Find("BIOverlay").GetComponent<Image>();
+            var overlay = Find("BIOverlay", true).GetComponent<Image>();
             Data.BI = 0;
             Game.RefreshBILevel();
             Assert.Equal(0f, overlay.color.a);
@@ -299,7 +260,7 @@ namespace Game.Tests
             StartDay(2);
             Player.RunSeconds(1);
             Assert.True(Shown("ecg"));
-            Assert.NotNull(Find("ecg").GetComponent<Image>().sprite);
+            Assert.NotNull(Find("ecg", true).GetComponent<Image>().sprite);
         }
 
         [Fact]

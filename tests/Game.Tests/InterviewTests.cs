@@ -13,9 +13,9 @@ using ResumePlease.Interview.Level.Score;
 using ResumePlease.UI.Interview.Components;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -29,7 +29,6 @@ namespace Game.Tests
         private static GameManager Game => SingletonEntity<GameManager>.Instance;
         private static InterviewManager Interview => SingletonEntity<InterviewManager>.Instance;
         private static LevelManager Level => LevelManager.Instance;
-        private static InterviewRecord Record => Level.currentInterviewRecord;
 
         private static GameSaveManager Save => SingletonEntity<GameSaveManager>.Instance;
         private readonly System.Collections.Generic.Dictionary<string, int> _statistics = new System.Collections.Generic.Dictionary<string, int>(Save.PlayerData.statisticData.statisticData);
@@ -46,49 +45,9 @@ namespace Game.Tests
             Save.NewGameData();
         }
 
-        /// <summary>The last active object under the top panel whose path ends with the given path.</summary>
-        private static GameObject Find(string path)
-        {
-            var panel = SingletonEntity<GameUIManager>.Instance.GetTopmostPanel();
-            return panel.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Last(go => Player.PathOf(go).EndsWith("/" + path));
-        }
-
-        private static void Click(string path) => Click(Find(path));
-
-        private static void Click(GameObject go)
-        {
-            PointerSimulator.Click(go);
-            Player.Frame();
-        }
-
         private static bool Interactable(string path) => Find(path).GetComponent<Button>().interactable;
 
         private static string Text(string path) => Find(path).GetComponent<TextMeshProUGUI>().text;
-
-        /// <summary>A new game in the mode (entering day 1), on the given day, clocked in: the first applicant is in.</summary>
-        private static void StartDay(GameModeEnum mode, int day = 1)
-        {
-            Game.NewGame(mode, true, false);
-            if (day != 1)
-            {
-                Save.GameData.currentDay = day;
-                Game.InterviewIn(Game.GetDayLevelConfig());
-            }
-            Player.RunSeconds(2);
-            Click("EndToggle/button");
-            Player.RunSeconds(4);
-        }
-
-        /// <summary>Hire or reject, let the lines play, call the next applicant.</summary>
-        private static InterviewRecord Decide(bool hire)
-        {
-            var record = Record;
-            Click(hire ? "hireButton" : "rejectButton");
-            Player.RunSeconds(8);
-            Click("nextButton");
-            Player.RunSeconds(4);
-            return record;
-        }
 
         /// <summary>Selects what the paths name, inspects, and shows the point found to the applicant.</summary>
         private static bool Inspect(params GameObject[] selected)
@@ -103,16 +62,16 @@ namespace Game.Tests
         }
 
         private static GameObject Requirement(int index) =>
-            SingletonEntity<GameUIManager>.Instance.GetTopmostPanel().GetComponentsInChildren<RequirementUIComponent>()[index].gameObject;
+            Top.GetComponentsInChildren<RequirementUIComponent>()[index].gameObject;
 
         private static InspectPointType Active => InspectManager.Instance.currentActiveTriggerModel?.pointType ?? InspectPointType.None;
 
         [Fact]
         public void NewGameDayIsPlayedToItsSettlement()
         {
-            var start = (ResumePlease.UI.Start.StartUIPanel)SingletonEntity<GameUIManager>.Instance.GetTopmostPanel();
+            var start = (ResumePlease.UI.Start.StartUIPanel)Top;
             Click(start.start.gameObject);
-            Click(Find("normalMode"));
+            Click("normalMode");
             Player.RunSeconds(2);
             Assert.Equal("Clock in", Text("EndToggle/text"));
             Click("EndToggle/button");
@@ -146,7 +105,7 @@ namespace Game.Tests
         [Fact]
         public void InspectBranchesFindOrRefuseThePointsAndPieceworkEndsAtItsTarget()
         {
-            StartDay(GameModeEnum.Piecework);
+            StartDay(mode: GameModeEnum.Piecework);
             // Piecework has no clock.
             Player.RunSeconds(400);
             Assert.False(Level.DayEnd);
@@ -191,7 +150,7 @@ namespace Game.Tests
         [Fact]
         public void GlobalPointTakesTheFieldWithItsRequirementOnDayTwo()
         {
-            StartDay(GameModeEnum.Normal, 2);
+            StartDay(2);
             Decide(true);
             Assert.True(Level.currentInterviewCharacter.GetDocument(DocumentEnum.IDCard).GetField<IDExpiryDateField>().Value < Level.CurrentDate);
             Assert.True(Inspect(Find("IDCard(Clone)/IDExpiryDate"), Requirement(0)));
@@ -201,7 +160,7 @@ namespace Game.Tests
         [Fact]
         public void ThirdFaultEndsTheDayAndEveryDecisionIsRecorded()
         {
-            StartDay(GameModeEnum.Normal);
+            StartDay();
             var records = new[] { Decide(false), Decide(false), Decide(true) };
             Assert.Equal(new[] { InterviewRecord.ResultType.PerfectionTrash, InterviewRecord.ResultType.FaultTrash, InterviewRecord.ResultType.FaultHire },
                 records.Select(r => r.resultType));
@@ -213,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void OvertimeIsOfferedOnceAndAddsItsHour()
         {
-            StartDay(GameModeEnum.Normal);
+            StartDay();
             Player.RunSeconds(310);
             Decide(true);
             Assert.True(Interactable("ContinueWork/button"));
@@ -234,7 +193,7 @@ namespace Game.Tests
         [Fact]
         public void EasyDayIsLongerAndItsClockWaitsOnASlowApplicant()
         {
-            StartDay(GameModeEnum.Easy);
+            StartDay(mode: GameModeEnum.Easy);
             Assert.Equal(Level.LevelConfig.easyModeOfficeTime * 60f, Level.officeTimer.MaxTime);
             Player.RunSeconds(200);
             // The clock stops once one applicant took longer than the single limit (one minute).
@@ -244,7 +203,7 @@ namespace Game.Tests
         [Fact]
         public void GenerationGivesEachFaultKindAndTheSameApplicantsForTheSameSlot()
         {
-            StartDay(GameModeEnum.Normal);
+            StartDay();
             var basic = InspectManager.Instance.BasicInspectController;
             var qa = InspectManager.Instance.QAInspectController;
             var found = new System.Collections.Generic.List<string>();
@@ -274,7 +233,7 @@ namespace Game.Tests
         [Fact]
         public void ScoreItemsFollowTheApplicantInFront()
         {
-            StartDay(GameModeEnum.Normal);
+            StartDay();
             var information = Level.currentInterviewCharacter.information;
             var schools = SingletonEntity<GameConfigManager>.Instance.GetConfigList<SchoolConfig>();
             var internBhv = Level.currentInterviewCharacter.GetDocument(DocumentEnum.InternCret).documentBhv;

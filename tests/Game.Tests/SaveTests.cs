@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -92,7 +93,7 @@ namespace Game.Tests
             Save.CoverCurrentSolt();
             Assert.True(Save.GetSoltHeadData(Save.GameData.id).ShowAutoSaveText);
             panel.closeButton.onClick.Invoke();
-            Assert.IsType<StartUIPanel>(Ui.GetTopmostPanel());
+            Assert.IsType<StartUIPanel>(Top);
         }
 
         [Fact]
@@ -101,10 +102,10 @@ namespace Game.Tests
             var first = Save.SaveNewSolt();
             Save.GameData.money = 30;
             var second = Save.SaveNewSolt(SoltType.KeyNode);
-            var start = (StartUIPanel)Ui.GetTopmostPanel();
+            var start = (StartUIPanel)Top;
             start.load.onClick.Invoke();
 
-            var load = (LoadUIPanel)Ui.GetTopmostPanel();
+            var load = (LoadUIPanel)Top;
             var rows = Rows(load.content);
             Assert.Equal(new[] { second.id, first.id }, rows.Select(r => r.Data.id));
             Assert.Equal("Money: 30", rows[0].moneyText.text);
@@ -118,7 +119,7 @@ namespace Game.Tests
             Assert.False(LoadingPanel.Instance.Enable);
 
             load.backButton.onClick.Invoke();
-            Assert.Same(start, Ui.GetTopmostPanel());
+            Assert.Same(start, Top);
             Assert.True(start.continueBtn.interactable);
             Assert.True(start.load.interactable);
         }
@@ -135,7 +136,7 @@ namespace Game.Tests
             SceneManager.sceneLoaded += onLoaded;
             try
             {
-                ((StartUIPanel)Ui.GetTopmostPanel()).continueBtn.onClick.Invoke();
+                ((StartUIPanel)Top).continueBtn.onClick.Invoke();
                 Player.RunSeconds(1);
             }
             finally
@@ -188,11 +189,11 @@ namespace Game.Tests
         [Fact]
         public void CgPanelClosesAndExitAsksToQuit()
         {
-            var start = (StartUIPanel)Ui.GetTopmostPanel();
+            var start = (StartUIPanel)Top;
             start.cGButton.onClick.Invoke();
-            var cg = Assert.IsType<GameDefaultUIPanel>(Ui.GetTopmostPanel());
+            var cg = Assert.IsType<GameDefaultUIPanel>(Top);
             cg.GetComponentInChildren<ClosePanelUIComponent>().button.onClick.Invoke();
-            Assert.Same(start, Ui.GetTopmostPanel());
+            Assert.Same(start, Top);
 
             bool asked = false;
             Func<bool> veto = () =>

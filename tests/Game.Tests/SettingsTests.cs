@@ -12,6 +12,7 @@ using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.UiDriver;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -26,11 +27,9 @@ namespace Game.Tests
         /// <summary>The title screen with its Setting menu open on the given page.</summary>
         private static Transform OpenSetting(string page)
         {
-            var title = (StartUIPanel)SingletonEntity<GameUIManager>.Instance.GetTopmostPanel();
-            PointerSimulator.Click(title.setting.gameObject);
-            Player.Frame();
-            PointerSimulator.Click(title.settingPanel.transform.Find("tabs/" + page + "Tab").gameObject);
-            Player.Frame();
+            var title = (StartUIPanel)Top;
+            Click(title.setting.gameObject);
+            Click(title.settingPanel.transform.Find("tabs/" + page + "Tab").gameObject);
             return title.settingPanel.transform.Find(page + "Page");
         }
 
@@ -38,9 +37,8 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            var title = (StartUIPanel)SingletonEntity<GameUIManager>.Instance.GetTopmostPanel();
-            PointerSimulator.Click(title.settingPanel.transform.Find("closeButton").gameObject);
-            Player.Frame();
+            var title = (StartUIPanel)Top;
+            Click(title.settingPanel.transform.Find("closeButton").gameObject);
             Assert.False(title.settingPanel.activeSelf);
         }
 
@@ -82,7 +80,7 @@ namespace Game.Tests
         public void LanguageButtonChangesShownLabelsAndFonts()
         {
             var page = OpenSetting("language");
-            var title = SingletonEntity<GameUIManager>.Instance.GetTopmostPanel().transform;
+            var title = Top.transform;
             var before = Localization.CurrentLanguage;
 
             page.GetComponent<LanguageFontSettings>().japaneseButton.onClick.Invoke();
@@ -107,8 +105,7 @@ namespace Game.Tests
             row.BindButton.onClick.Invoke();
             Assert.Equal("Press a key (Esc cancels)", Text(row.transform, "bind/Text"));
             Player.Frame();
-            Input.Press(KeyCode.K);
-            Player.Frame();
+            Press(KeyCode.K);
 
             Assert.Equal("K", Text(row.transform, "bind/Text"));
             Assert.Equal("/Keyboard/k", saved["NextPage"]["Keyboard"]);
@@ -128,8 +125,7 @@ namespace Game.Tests
 
             row.BindButton.onClick.Invoke();
             Player.Frame();
-            Input.Press(KeyCode.Escape);
-            Player.Frame();
+            Press(KeyCode.Escape);
 
             Assert.Equal("Q", Text(row.transform, "bind/Text"));
             Assert.False(SingletonEntity<GameSaveManager>.Instance.PlayerData.inputKeyBindings.ContainsKey("PreviousPage"));
@@ -160,7 +156,7 @@ namespace Game.Tests
         [Fact]
         public void TitleButtonHighlightsWithSounds()
         {
-            var title = (StartUIPanel)SingletonEntity<GameUIManager>.Instance.GetTopmostPanel();
+            var title = (StartUIPanel)Top;
             var sound = title.GetComponentInChildren<SoundManager>();
             Player.RunSeconds(0.6f);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using DormSystem.DormGame.Map;
 using GardeRen.Core.Singletons;
 using ResumePlease;
@@ -12,9 +11,9 @@ using ResumePlease.Statistic;
 using Steamworks;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -43,15 +42,9 @@ namespace Game.Tests
             Save.NewGameData();
         }
 
-        private static Transform Screen(string path) => SingletonEntity<GameUIManager>.Instance.GetTopmostPanel().transform.Find(path);
+        private static Transform Screen(string path) => Top.transform.Find(path);
 
         private static string Text(string path) => Screen(path).GetComponent<TextMeshProUGUI>().text;
-
-        private static void Click(string path)
-        {
-            PointerSimulator.Click(Screen(path).gameObject);
-            Player.Frame();
-        }
 
         /// <summary>A new game on the day, clocked in, the first applicant hired.</summary>
         private static void StartDay(GameModeEnum mode, int day)
@@ -59,18 +52,8 @@ namespace Game.Tests
             Game.NewGame(mode, true, false);
             Save.GameData.currentDay = day;
             Game.InterviewIn(Game.GetDayLevelConfig());
-            Player.RunSeconds(2);
-            Click("SecondaryPanel/Left/EndToggle/button");
-            Player.RunSeconds(4);
-            Hire();
-        }
-
-        private static void Hire()
-        {
-            Click("hireButton");
-            Player.RunSeconds(8);
-            Click("nextButton");
-            Player.RunSeconds(4);
+            ClockIn();
+            Decide(true);
         }
 
         private static InterviewRecord Record(bool accurate, int score = 0) => new InterviewRecord { inspectComplete = true, accurate = accurate, score = score };
@@ -81,7 +64,7 @@ namespace Game.Tests
             StartDay(GameModeEnum.Normal, 1);
             Player.RunSeconds(300);
             // The applicant whose CV name differs, hired.
-            Hire();
+            Decide(true);
             Click("SecondaryPanel/Left/EndToggle/button");
 
             var model = Interview.settlementModel;
@@ -132,16 +115,14 @@ namespace Game.Tests
             Assert.Equal(1, Statistics["EndA"]);
 
             // A skip lands the day's numbers at once; the assessment counts on.
-            Input.Press(KeyCode.Mouse0);
-            Player.Frame();
+            Press(KeyCode.Mouse0);
             Assert.Equal(Interview.settlementModel.total + "p", Text("Settlement/Day/Total"));
             Assert.Equal("Audio/SFX/Settle_SalaryEnd", GameAudioManager.Instance.sfxSource.LastOneShot.name);
             // A click while the percentage counts lands it with its sign.
             var percentage = Screen("Settlement/Assessment/PercentageOfAccurate").gameObject;
             while (!percentage.activeSelf) Player.Frame();
             Player.RunSeconds(0.5f);
-            Input.Press(KeyCode.Mouse0);
-            Player.Frame();
+            Press(KeyCode.Mouse0);
             Assert.Equal("100%", Text("Settlement/Assessment/PercentageOfAccurate"));
             Player.RunSeconds(30);
             Assert.Equal(("1", "1", "0", "100%", "A"), (Text("Settlement/Assessment/TotalHeadCount"), Text("Settlement/Assessment/AccurateHeadCount"),

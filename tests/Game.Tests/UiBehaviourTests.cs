@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Reflection;
 using GardeRen.Core.Singletons;
@@ -10,6 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.UiDriver;
 
 namespace Game.Tests
 {
@@ -19,26 +19,20 @@ namespace Game.Tests
     {
         private static GameUIManager UI => SingletonEntity<GameUIManager>.Instance;
 
-        private static void Click(Transform t)
-        {
-            PointerSimulator.Click(t.gameObject);
-            Player.Frame();
-        }
-
         private static void SetDeviceKind(InputDeviceKind kind) =>
             typeof(GameInputController).GetMethod("SetDeviceKind", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GameInputController.Instance, new object[] { kind });
 
         [Fact]
         public void SettingTabsKeepOnePageOn()
         {
-            var panel = ((StartUIPanel)UI.GetTopmostPanel()).settingPanel.transform;
+            var panel = ((StartUIPanel)Top).settingPanel.transform;
             panel.gameObject.SetActive(true);
             string[] Pages() => new[] { "normalPage", "shortcutPage", "languagePage" }.Where(p => panel.Find(p).gameObject.activeSelf).ToArray();
             Assert.Equal(new[] { "normalPage" }, Pages());
-            Click(panel.Find("tabs/languageTab"));
-            Click(panel.Find("tabs/languageTab"));
+            Click(panel.Find("tabs/languageTab").gameObject);
+            Click(panel.Find("tabs/languageTab").gameObject);
             Assert.Equal(new[] { "languagePage" }, Pages());
-            Click(panel.Find("tabs/normalTab"));
+            Click(panel.Find("tabs/normalTab").gameObject);
             panel.gameObject.SetActive(false);
         }
 
@@ -78,7 +72,7 @@ namespace Game.Tests
             var game = SingletonEntity<GameManager>.Instance;
             game.NewGame(GameModeEnum.Normal, true, false);
             Player.RunSeconds(2);
-            var panel = UI.GetTopmostPanel().transform;
+            var panel = Top.transform;
             try
             {
                 // The tutorial group turns its first entry on when it comes back with none on.
@@ -89,7 +83,7 @@ namespace Game.Tests
                 Assert.True(tutorial.transform.Find("ClockInEntry").GetComponent<Toggle>().isOn);
 
                 // A wiki entry shows its highlight while the pointer is over it.
-                Click(panel.Find("SecondaryPanel/RightPanel/WikiTab"));
+                Click(panel.Find("SecondaryPanel/RightPanel/WikiTab").gameObject);
                 var entry = panel.GetComponentInChildren<WikiEntryToggle>().gameObject;
                 entry.GetComponent<ToggleStateObject>().OnPointerEnter(null);
                 Assert.True(entry.transform.Find("highlight").gameObject.activeSelf);
@@ -122,16 +116,15 @@ namespace Game.Tests
                 // With a gamepad, the pause settings take the focus and give it back to their button; the dropdown applies
                 // the listed size.
                 var size = (Screen.width, Screen.height);
-                Input.Press(KeyCode.Escape);
-                Player.Frame();
+                Press(KeyCode.Escape);
                 SetDeviceKind(InputDeviceKind.Gamepad);
-                Click(panel.Find("PauseMenu/Menu/settingBtn"));
+                Click(panel.Find("PauseMenu/Menu/settingBtn").gameObject);
                 Assert.Equal("musicSlider", EventSystem.current.currentSelectedGameObject.name);
                 var resolution = panel.Find("PauseMenu/Menu/Setting/resolution").GetComponent<TMP_Dropdown>();
                 Assert.Equal("1366 x 768", resolution.options[2].text);
                 resolution.value = 2;
                 Assert.Equal((1366, 768), (Screen.width, Screen.height));
-                Click(panel.Find("PauseMenu/Menu/Setting/closeButton"));
+                Click(panel.Find("PauseMenu/Menu/Setting/closeButton").gameObject);
                 Assert.Equal("settingBtn", EventSystem.current.currentSelectedGameObject.name);
                 Screen.SetResolution(size.width, size.height, Screen.fullScreen);
             }

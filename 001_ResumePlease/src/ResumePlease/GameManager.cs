@@ -65,8 +65,7 @@ namespace ResumePlease
         {
             var gameData = SingletonEntity<GameSaveManager>.Instance.GameData;
             SingletonEntity<GardeRen.UTrigger.UTriggerManager>.Instance.Setup(gameData.uTriggerSaveData, SingletonEntity<GameConfigManager>.Instance.GetConfigList<GardeRen.UTrigger.UTriggerConfig>());
-            var state = SingletonEntity<GameSaveManager>.Instance.GameData.state;
-            if (state == SaveTimingState.Dorm)
+            if (gameData.state == SaveTimingState.Dorm)
             {
                 SingletonEntity<GameSceneManager>.Instance.LoadScene("DormScene");
                 return;

@@ -79,8 +79,4 @@ namespace ResumePlease.Interview
             faultModel.requirementList.RemoveAll(item => item.GetCheckResult(this));
         }
     }
-
-    public class Event_InterviewPuzzleComplete
-    {
-    }
 }

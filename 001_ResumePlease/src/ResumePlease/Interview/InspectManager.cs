@@ -39,6 +39,15 @@ namespace ResumePlease.Interview
         }
 
         /// <summary>
+        /// 面试者身上有可以找到的质询点
+        /// </summary>
+        public bool HasFault(CharacterEntity character)
+        {
+            return BasicInspectController.GetWarningLabelId(character) != InspectPointType.None
+                   || !string.IsNullOrEmpty(QAInspectController.GetWarningLabelId());
+        }
+
+        /// <summary>
         /// 换面试者时清空两个槽位
         /// </summary>
         public void Clear()

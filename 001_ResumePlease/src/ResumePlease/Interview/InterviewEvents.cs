@@ -19,6 +19,10 @@ namespace ResumePlease.Interview
         public CharacterEntity character;
     }
 
+    public class Event_InterviewPuzzleComplete
+    {
+    }
+
     /// <summary>
     /// 可以叫下一位面试者了
     /// </summary>

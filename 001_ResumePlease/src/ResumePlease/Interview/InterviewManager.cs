@@ -144,10 +144,7 @@ namespace ResumePlease.Interview
         {
             var record = levelManager.currentInterviewRecord;
             if (record.inspectComplete) return;
-            var character = levelManager.currentInterviewCharacter;
-            // Faulty means some inspect point could be found on this applicant.
-            bool hasFault = InspectManager.Instance.BasicInspectController.GetWarningLabelId(character) != InspectPointType.None
-                            || !string.IsNullOrEmpty(InspectManager.Instance.QAInspectController.GetWarningLabelId());
+            bool hasFault = InspectManager.Instance.HasFault(levelManager.currentInterviewCharacter);
             var active = InspectManager.Instance.currentActiveTriggerModel;
             if (hire)
             {

@@ -7,13 +7,12 @@ using UnityEngine.UI;
 namespace ResumePlease.UI
 {
     /// <summary>
-    /// 读档界面：每个存档一行（新的在前），点击读取，可删除；返回时恢复主菜单的背景视频
+    /// 存档列表界面：每个存档一行（新的在前），每次进入时重建
     /// </summary>
-    public class LoadUIPanel : GameUIPanelBhv
+    public abstract class SoltListUIPanel : GameUIPanelBhv
     {
         public SoltHeadDataBinder soltTemplate;
         public Transform content;
-        public Button backButton;
 
         private readonly List<SoltHeadDataBinder> _solts = new List<SoltHeadDataBinder>();
 
@@ -21,7 +20,6 @@ namespace ResumePlease.UI
         {
             base.OnStart();
             soltTemplate.gameObject.SetActive(false);
-            backButton.onClick.AddListener(Back);
         }
 
         public override void OnEnter(params object[] list)
@@ -30,7 +28,7 @@ namespace ResumePlease.UI
             Refresh();
         }
 
-        private void Refresh()
+        protected void Refresh()
         {
             _solts.ForEach(item => Destroy(item.gameObject));
             _solts.Clear();
@@ -40,10 +38,34 @@ namespace ResumePlease.UI
                 solt.name = "Solt" + _solts.Count;
                 solt.gameObject.SetActive(true);
                 solt.Bind(soltHead);
-                solt.button.onClick.AddListener(() => Load(soltHead));
-                solt.deleteButton.onClick.AddListener(() => Delete(soltHead));
+                BindSolt(solt, soltHead);
                 _solts.Add(solt);
             }
+        }
+
+        /// <summary>
+        /// 一行存档的按钮做什么
+        /// </summary>
+        protected abstract void BindSolt(SoltHeadDataBinder solt, SoltHeadData soltHead);
+    }
+
+    /// <summary>
+    /// 读档界面：点击读取，可删除；返回时恢复主菜单的背景视频
+    /// </summary>
+    public class LoadUIPanel : SoltListUIPanel
+    {
+        public Button backButton;
+
+        public override void OnStart()
+        {
+            base.OnStart();
+            backButton.onClick.AddListener(Back);
+        }
+
+        protected override void BindSolt(SoltHeadDataBinder solt, SoltHeadData soltHead)
+        {
+            solt.button.onClick.AddListener(() => Load(soltHead));
+            solt.deleteButton.onClick.AddListener(() => Delete(soltHead));
         }
 
         private void Load(SoltHeadData soltHead)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace GardeRen.ConfigSo
 {
@@ -19,6 +18,5 @@ namespace GardeRen.ConfigSo
     [Serializable]
     public class BaseSelectableList<TItem, TAttr> where TAttr : Attribute
     {
-        public List<TItem> items = new List<TItem>();
     }
 }

@@ -14,10 +14,6 @@ namespace GardeRen.Core
         /// </summary>
         public bool Disable { get; set; }
 
-        public virtual void Awake()
-        {
-        }
-
         public virtual void Setup(params object[] initData)
         {
         }

@@ -19,8 +19,6 @@ namespace GardeRen.Core
 
         public Entity Parent { get; private set; }
 
-        public IReadOnlyList<Entity> Children => _children;
-
         public bool IsDisposed { get; private set; }
 
         /// <summary>
@@ -145,18 +143,12 @@ namespace GardeRen.Core
             {
                 MasterEntity.Instance.updateComponents.Add(updateComponent);
             }
-            component.Awake();
             return component;
         }
 
         public T GetComponent<T>() where T : Component
         {
             return _components.OfType<T>().FirstOrDefault(c => !c.IsDisposed);
-        }
-
-        public void RemoveComponent<T>() where T : Component
-        {
-            GetComponent<T>()?.Dispose();
         }
 
         internal void ForgetComponent(Component component)

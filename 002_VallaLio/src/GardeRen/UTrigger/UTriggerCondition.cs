@@ -27,13 +27,8 @@ namespace GardeRen.UTrigger
             StandardCondition,
         }
 
-        public readonly string menuPath;
-        public readonly ConditionGroup group;
-
         public UTriggerConditionAttribute(string menuPath, ConditionGroup group)
         {
-            this.menuPath = menuPath;
-            this.group = group;
         }
     }
 

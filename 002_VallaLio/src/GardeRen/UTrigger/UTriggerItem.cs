@@ -26,13 +26,8 @@ namespace GardeRen.UTrigger
             StandardItem,
         }
 
-        public readonly string menuPath;
-        public readonly ItemGroup group;
-
         public UTriggerItemAttribute(string menuPath, ItemGroup group)
         {
-            this.menuPath = menuPath;
-            this.group = group;
         }
     }
 }

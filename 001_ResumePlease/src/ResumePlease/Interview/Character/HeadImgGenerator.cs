@@ -50,26 +50,9 @@ namespace ResumePlease.Interview.Character
         public static HeadImg GeneratorSpecial(InterviewCharacterConfig config, bool illegalHeader)
         {
             var image = config.generate.image;
-            HeadImgTempleteConfig template = null;
-            if (image.customTemplete && image.specialTemplate != null)
-            {
-                template = image.specialTemplate.config;
-            }
-            else if (image.templates.Count > 0)
-            {
-                int total = 0;
-                image.templates.ForEach(item => total += Mathf.Max(1, item.weight));
-                int roll = Random.Range(0, total);
-                foreach (var item in image.templates)
-                {
-                    roll -= Mathf.Max(1, item.weight);
-                    if (roll < 0)
-                    {
-                        template = item.template.config;
-                        break;
-                    }
-                }
-            }
+            var template = image.customTemplete && image.specialTemplate != null
+                ? image.specialTemplate.config
+                : Level.CharacterGenerateManager.PickWeighted(image.templates, item => Mathf.Max(1, item.weight))?.template.config;
             return template == null ? new HeadImg() : Generator(null, image.satchelShow, image.decoShow, template, illegalHeader);
         }
     }

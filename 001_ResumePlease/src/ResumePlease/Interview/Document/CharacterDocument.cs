@@ -28,7 +28,7 @@ namespace ResumePlease.Interview.Document
 
         public IDocumentField GetField(DocumentFieldEnum fieldEnum)
         {
-            return fields.Find(item => (DocumentFieldEnum)item.GetFieldEnum() == fieldEnum);
+            return fields.Find(item => item.GetFieldEnum() == fieldEnum);
         }
 
         /// <summary>

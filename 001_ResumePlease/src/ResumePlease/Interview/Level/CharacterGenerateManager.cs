@@ -90,7 +90,7 @@ namespace ResumePlease.Interview.Level
             return (CharacterEntity)create.Invoke(null, new object[] { this, new object[] { config } });
         }
 
-        private static T PickWeighted<T>(IList<T> items, Func<T, int> weight)
+        internal static T PickWeighted<T>(IList<T> items, Func<T, int> weight)
         {
             if (items == null || items.Count == 0) return default;
             int total = items.Sum(item => Math.Max(0, weight(item)));

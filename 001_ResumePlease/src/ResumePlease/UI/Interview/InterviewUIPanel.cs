@@ -104,10 +104,8 @@ namespace ResumePlease.UI.Interview
             if (deciding) nextButton.interactable = false;
             warningTip.text = "";
             // 红灯：面试者身上有可质询的问题（关卡关闭提示时不亮）
-            var character = LevelManager.Instance.currentInterviewCharacter;
             warningLight.SetActive(deciding && !LevelManager.Instance.LevelConfig.disableWarning
-                && (InspectManager.Instance.BasicInspectController.GetWarningLabelId(character) != InspectPointType.None
-                    || !string.IsNullOrEmpty(InspectManager.Instance.QAInspectController.GetWarningLabelId())));
+                && InspectManager.Instance.HasFault(LevelManager.Instance.currentInterviewCharacter));
         }
 
         /// <summary>

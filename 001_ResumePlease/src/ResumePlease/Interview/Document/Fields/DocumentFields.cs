@@ -21,12 +21,7 @@ namespace ResumePlease.Interview.Document.Fields
 
         public T RightValue => rightValue;
 
-        public abstract DocumentFieldEnum FieldEnum { get; }
-
-        public object GetFieldEnum()
-        {
-            return FieldEnum;
-        }
+        public abstract DocumentFieldEnum GetFieldEnum();
 
         public virtual string Text => Value?.ToString() ?? "";
 
@@ -49,7 +44,13 @@ namespace ResumePlease.Interview.Document.Fields
             SetFaultValue(CreateFaultValue());
         }
 
-        protected abstract T CreateFaultValue();
+        /// <summary>
+        /// 没有别的值可换的字段保持正确值
+        /// </summary>
+        protected virtual T CreateFaultValue()
+        {
+            return rightValue;
+        }
 
         protected static string FormatDate(DateTime date)
         {
@@ -59,7 +60,7 @@ namespace ResumePlease.Interview.Document.Fields
 
     public class NameField : DocumentField<string>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.Name;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.Name;
 
         protected override string CreateFaultValue()
         {
@@ -72,7 +73,7 @@ namespace ResumePlease.Interview.Document.Fields
 
     public class BirthDateField : DocumentField<DateTime>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.BirthDate;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.BirthDate;
 
         public override string Text => FormatDate(Value);
 
@@ -84,7 +85,7 @@ namespace ResumePlease.Interview.Document.Fields
 
     public class SchoolField : DocumentField<SchoolConfig>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.School;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.School;
 
         public override string Text => Value?.name?.Value ?? "";
 
@@ -97,19 +98,14 @@ namespace ResumePlease.Interview.Document.Fields
 
     public class DepartmentField : DocumentField<DepartmentConfig>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.Department;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.Department;
 
         public override string Text => Value?.name?.Value ?? "";
-
-        protected override DepartmentConfig CreateFaultValue()
-        {
-            return rightValue;
-        }
     }
 
     public class GradTimeField : DocumentField<DateTime>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.GradTime;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.GradTime;
 
         public override string Text => FormatDate(Value);
 
@@ -121,7 +117,7 @@ namespace ResumePlease.Interview.Document.Fields
 
     public class IDExpiryDateField : DocumentField<DateTime>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.IDExpiryDate;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.IDExpiryDate;
 
         public override string Text => FormatDate(Value);
 
@@ -133,19 +129,14 @@ namespace ResumePlease.Interview.Document.Fields
 
     public class CompanyField : DocumentField<CompanyConfig>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.Company;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.Company;
 
         public override string Text => Value?.name?.Value ?? "";
-
-        protected override CompanyConfig CreateFaultValue()
-        {
-            return rightValue;
-        }
     }
 
     public class InternTimeField : DocumentField<int>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.InternTime;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.InternTime;
 
         protected override int CreateFaultValue()
         {
@@ -155,7 +146,7 @@ namespace ResumePlease.Interview.Document.Fields
 
     public class MentalBIField : DocumentField<int>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.MentalBI;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.MentalBI;
 
         protected override int CreateFaultValue()
         {
@@ -168,14 +159,9 @@ namespace ResumePlease.Interview.Document.Fields
     /// </summary>
     public class CurrentDateDocumentField : DocumentField<DateTime>
     {
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.CurrentDate;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.CurrentDate;
 
         public override string Text => FormatDate(Value);
-
-        protected override DateTime CreateFaultValue()
-        {
-            return rightValue;
-        }
     }
 
     /// <summary>
@@ -188,14 +174,9 @@ namespace ResumePlease.Interview.Document.Fields
 
         public CharacterHeadImgUIComponent Bhv { get; private set; }
 
-        public override DocumentFieldEnum FieldEnum => DocumentFieldEnum.HeadImg;
+        public override DocumentFieldEnum GetFieldEnum() => DocumentFieldEnum.HeadImg;
 
         public override string Text => "";
-
-        protected override HeadImg CreateFaultValue()
-        {
-            return rightValue;
-        }
 
         /// <summary>
         /// 绑定头像组件并显示当前的头像（组件还没有时什么也不做）

@@ -25,7 +25,7 @@ namespace ResumePlease.Interview.Document.Fields
     {
         bool IsFault { get; }
 
-        object GetFieldEnum();
+        DocumentFieldEnum GetFieldEnum();
 
         /// <summary>
         /// 显示在材料上的文字

@@ -10,21 +10,14 @@ namespace ResumePlease.Interview.Level.QA
     public class QARequirement
     {
         private readonly LevelQAItemConfig _config;
-        private readonly bool _onlyInspect;
         private bool? _fault;
-        private bool _asked;
 
         public QARequirement(LevelQAItemConfig config, bool onlyInspect)
         {
             _config = config;
-            _onlyInspect = onlyInspect;
         }
 
         public InterviewQAItemEnum QAItemEnum => _config.qAItemEnum;
-
-        public bool OnlyInspect => _onlyInspect;
-
-        public bool Asked => _asked;
 
         /// <summary>
         /// 面试者身上的问题：答错
@@ -45,11 +38,10 @@ namespace ResumePlease.Interview.Level.QA
         }
 
         /// <summary>
-        /// 已经问过了
+        /// 问过了：问过的问题由质询控制器记着，这里没有要记的
         /// </summary>
         public void TaskInspect()
         {
-            _asked = true;
         }
 
         /// <summary>

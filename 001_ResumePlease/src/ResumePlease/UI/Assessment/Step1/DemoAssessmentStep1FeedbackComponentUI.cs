@@ -12,7 +12,7 @@ using Feedback = ResumePlease.Interview.Configs.GameConfig.DemoAssessmentConfig.
 namespace ResumePlease.UI.Assessment.Step1
 {
     /// <summary>
-    /// 考核的评语：试用期统计的评级，和判断对、判断错的面试者各自的反馈（没有就为空）
+    /// 考核的评语：试用期统计的评级，和判断对、判断错的面试者各自的反馈（没有时为一个空格）
     /// </summary>
     public class DemoAssessmentStep1FeedbackComponentUI : GameUIComponentBhv
     {
@@ -35,6 +35,7 @@ namespace ResumePlease.UI.Assessment.Step1
             builder.Clear();
             var lines = feedbacks.Where(item => records.Any(record => record.characterId == item.character.config.GetID())).Select(item => item.label1.Value).ToList();
             if (lines.Count > 0) builder.Append(head.Value).Append('\n').Append(string.Join("\n", lines));
+            else builder.Append(' ');
         }
     }
 }

@@ -15,8 +15,6 @@ namespace ResumePlease.UI.Interview.Components
 
         public event Action onSelectAction;
 
-        public bool IsSelected => selectedMark.activeSelf;
-
         public override void OnCmpAwake()
         {
             base.OnCmpAwake();
