@@ -97,6 +97,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DialogLeftWithItsScreenDoesNotBlockTheNext()
+        {
+            NewGame();
+            var ui = SingletonEntity<GameUIManager>.Instance;
+            DormAssistantUI Open() => ui.PushPanel(UIPanelEnum.Dorm).GetComponentInChildren<DormAssistantUI>(true);
+            Click(Open().collideBox);
+            Assert.True(Manager.InDialoging);
+            // Leaving the dorm midway, as its pause menu's "back to title" does.
+            ui.DisposeAllPanel();
+            Player.Frame();
+            Assert.False(Manager.InDialoging);
+
+            var assistant = Open();
+            var dialog = assistant.dialogComponent.dialogUIController;
+            try
+            {
+                Click(assistant.collideBox);
+                Press(KeyCode.Space);
+                Assert.Equal("A02: Hello, I am A02, the dorm assistant. I keep an eye on your bills and your parcels.",
+                    dialog.talkCharacterText.text + ": " + dialog.talkTextTmp.text);
+            }
+            finally
+            {
+                Manager.ForceEndDialog();
+                ui.DisposeAllPanel();
+            }
+        }
+
+        [Fact]
         public void RulesSubGraphIsSplicedInAndLeft()
         {
             var data = NewGame();

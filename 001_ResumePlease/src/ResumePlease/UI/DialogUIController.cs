@@ -109,6 +109,23 @@ namespace ResumePlease.UI
             onDialogComplete?.Invoke();
         }
 
+        /// <summary>
+        /// The manager outlives the screen: a dialog this controller still plays ends with it, and its handlers come off,
+        /// or every later dialog would find one running.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            var manager = SingletonEntity<DialogSystemManager>.Instance;
+            if (manager.dialogCompleteCallback != null && Array.IndexOf(manager.dialogCompleteCallback.GetInvocationList(), (Action)Complete) >= 0)
+            {
+                manager.ForceEndDialog();
+            }
+            manager.playLabelCallback -= PlayLabel;
+            manager.playSelectorCallback -= PlaySelector;
+            manager.dialogCompleteCallback -= Complete;
+        }
+
         private void RefreshDialogHistoryText()
         {
             if (dialogHistoryText)
