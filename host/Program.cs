@@ -48,8 +48,7 @@ internal static class Program
             {
                 // The button goes down on one frame and the click comes with its release on the next, as with a real mouse.
                 var target = Find(arg);
-                EventSystem.PointerTargets.Clear();
-                EventSystem.PointerTargets.Add(target);
+                PointerSimulator.Aim(target);
                 Input.Press(KeyCode.Mouse0);
                 Player.Frame();
                 PointerSimulator.Click(target);
@@ -97,13 +96,19 @@ internal static class Program
         return (string.Join(" ", words.Take(words.Length - count)), words.Skip(words.Length - count).ToArray());
     }
 
-    /// <summary>The active object whose name or /-separated path ends with the given path; the last one when several do.</summary>
+    /// <summary>
+    /// The active object whose name or /-separated path ends with the given path; with "#N" the Nth of them in screen order,
+    /// counting from 1, else the last one.
+    /// </summary>
     private static GameObject Find(string path)
     {
+        int hash = path.LastIndexOf('#');
+        int n = hash > 0 && int.TryParse(path.Substring(hash + 1), out var nth) ? nth : 0;
+        if (n > 0) path = path.Substring(0, hash);
         var matches = Player.RootObjects().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
             .Where(go => go.name == path || Player.PathOf(go).EndsWith("/" + path.TrimStart('/')) || Player.PathOf(go) == path).ToList();
-        if (matches.Count == 0) throw new ArgumentException("no active object named " + path);
-        return matches[matches.Count - 1];
+        if (matches.Count < Math.Max(n, 1)) throw new ArgumentException("no active object named " + path + (n > 0 ? " #" + n : ""));
+        return n > 0 ? matches[n - 1] : matches[matches.Count - 1];
     }
 
     private static void Type(GameObject go, string text)

@@ -1,15 +1,17 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using BrabeLio;
 using ResumePlease.Cursors;
 using ResumePlease.Interview;
 
 /// <summary>
-/// 光标：按当前检查方式（InspectState）的光标模式每帧刷新系统光标；手柄操作时显示虚拟光标（vim cursor），隐藏系统光标
+/// 光标：按当前检查方式（InspectState）的光标模式每帧刷新系统光标；游戏中显示虚拟光标（vim cursor：指针处画当前模式的光标精灵），隐藏系统光标
 /// </summary>
 public class CursorManager : SingletonGlobalBehaviour<CursorManager>
 {
     [SerializeField] private List<ModeCursorInfo> modeCursorInfos = new List<ModeCursorInfo>();
+    [SerializeField] private Image vimCursor;
 
     private readonly Dictionary<InspectState, RsCursorMode> _cursorModes = new Dictionary<InspectState, RsCursorMode>();
     private InspectState _inspectState;
@@ -41,6 +43,7 @@ public class CursorManager : SingletonGlobalBehaviour<CursorManager>
     public void SetVimCursorState(bool enable)
     {
         Cursor.visible = !enable;
+        vimCursor.gameObject.SetActive(enable);
     }
 
     /// <summary>
@@ -55,6 +58,8 @@ public class CursorManager : SingletonGlobalBehaviour<CursorManager>
     {
         if (!_cursorModes.TryGetValue(_inspectState, out var cursorMode)) return;
         cursorMode.UpdateCursor();
+        vimCursor.sprite = cursorMode.GetCurrentCursorSprite();
+        vimCursor.transform.position = Input.mousePosition;
         var cursor = cursorMode.GetCurrentCursorTexture();
         if (cursor != null && cursor != _appliedCursor)
         {

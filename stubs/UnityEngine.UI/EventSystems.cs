@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
@@ -216,16 +217,50 @@ namespace UnityEngine.EventSystems
     /// <summary>What the host does for `click` and `drag`: the pointer events Unity's input module sends, in its order.</summary>
     public static class PointerSimulator
     {
-        private static PointerEventData NewData(GameObject target)
+        /// <summary>
+        /// Puts the pointer on the middle of the target (Input.mousePosition, which the Input System's mouse reads) and casts
+        /// it there, as the raycaster would: EventSystem.PointerTargets becomes the objects drawn above the target (later in
+        /// draw order, outside its own children) that take the pointer (a raycast target Graphic or a click handler) and whose
+        /// rect holds the pointer, topmost first, then the target. Objects the manifest does not place all share one point, so
+        /// only a rect both wider and taller than the target's covers it (a full-screen mask). Returns the topmost, which gets
+        /// the pointer's events.
+        /// </summary>
+        public static GameObject Aim(GameObject target)
         {
+            var area = ScreenRect(target);
+            Input.mousePosition = area.center;
+            var drawn = Player.RootObjects().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
+            int index = drawn.IndexOf(target);
             EventSystem.PointerTargets.Clear();
+            if (index >= 0)
+            {
+                EventSystem.PointerTargets.AddRange(drawn.Skip(index + target.GetComponentsInChildren<Transform>().Length).Where(Covers).Reverse());
+            }
             EventSystem.PointerTargets.Add(target);
-            return new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+            return EventSystem.PointerTargets[0];
+
+            bool Covers(GameObject go)
+            {
+                var rect = ScreenRect(go);
+                return (go.GetComponents<Graphic>().Any(g => g.enabled && g.raycastTarget) || go.GetComponent<IPointerClickHandler>() != null)
+                    && rect.Contains(area.center) && rect.width > area.width && rect.height > area.height;
+            }
         }
+
+        private static Rect ScreenRect(GameObject go)
+        {
+            if (!(go.transform is RectTransform rect)) return new Rect(go.transform.position.x, go.transform.position.y, 0, 0);
+            var corners = new Vector3[4];
+            rect.GetWorldCorners(corners);
+            return new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x, corners[2].y - corners[0].y);
+        }
+
+        private static PointerEventData NewData() => new PointerEventData(EventSystem.current) { position = Input.mousePosition };
 
         public static void Click(GameObject target)
         {
-            var data = NewData(target);
+            target = Aim(target);
+            var data = NewData();
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             // As the input module does: the press goes to the first down handler up the hierarchy, the click to the
             // first click handler, which need not be the same object.
@@ -241,7 +276,8 @@ namespace UnityEngine.EventSystems
 
         public static void Drag(GameObject target, Vector2 delta)
         {
-            var data = NewData(target);
+            target = Aim(target);
+            var data = NewData();
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(target);

@@ -97,7 +97,7 @@ namespace UnityEngine
             return _prefabs[key] = found;
         }
 
-        /// <summary>Builds one object tree as an asset (no lifecycle): components, then values, then blank objects for null fields.</summary>
+        /// <summary>Builds one object tree as an asset (no lifecycle): components, then values, then the serializer's empty values.</summary>
         private static GameObject Build(JObject node)
         {
             var pending = new List<(Component, JObject)>();
@@ -112,7 +112,7 @@ namespace UnityEngine
                     using var reader = values.CreateReader();
                     JsonSerializer.Create(SerializationRules.UnitySettings).Populate(reader, comp);
                 }
-                foreach (var (comp, _) in pending) FillNulls(comp, new HashSet<Type> { comp.GetType() });
+                foreach (var (comp, _) in pending) FillNulls(comp);
             }
             finally
             {
@@ -151,11 +151,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Unity's deserialization leaves no [Serializable] field null; a GameObject or concrete component field of the game's own
-        /// classes that is null takes the component from its own object, else the direct child named after the field, else a
-        /// blank child named after the field (not again for a type already on the path).
+        /// Unity's deserialization leaves no [Serializable] class, list, array, string or UnityEvent field null; a GameObject or
+        /// component field that the manifest leaves null stays null, but for the manifest's shorthand: the game's own classes take
+        /// the object's own component of that type, else the direct child named after the field (or its component).
         /// </summary>
-        private static void FillNulls(Component comp, HashSet<Type> path)
+        private static void FillNulls(Component comp)
         {
             foreach (var f in SerializationRules.SerializedFields(comp.GetType()))
             {
@@ -167,41 +167,19 @@ namespace UnityEngine
                 var named = comp.transform.Find(f.Name);
                 if (t == typeof(GameObject))
                 {
-                    if (own) f.SetValue(comp, (named ?? BlankChild(comp, f.Name)).gameObject);
+                    if (own && named != null) f.SetValue(comp, named.gameObject);
                 }
                 else if (typeof(Component).IsAssignableFrom(t))
                 {
                     if (!own) continue;
                     var existing = (typeof(Transform).IsAssignableFrom(t) ? null : comp.gameObject.GetComponent(t)) ?? named?.GetComponent(t);
-                    if (existing != null && existing != comp)
-                    {
-                        f.SetValue(comp, existing);
-                        continue;
-                    }
-                    if (t.IsAbstract || t.IsGenericTypeDefinition || path.Contains(t) || !SerializationRules.HasDefaultConstructor(t)) continue;
-                    var child = named ?? BlankChild(comp, f.Name);
-                    Component added;
-                    if (t == typeof(Transform) || t == typeof(RectTransform)) added = child;
-                    else
-                    {
-                        added = (Component)Activator.CreateInstance(t, true);
-                        child.gameObject.AddComponentSilently(added);
-                    }
-                    f.SetValue(comp, added);
-                    if (!(added is Transform)) FillNulls(added, new HashSet<Type>(path) { t });
+                    if (existing != null && existing != comp) f.SetValue(comp, existing);
                 }
                 else if (!typeof(Object).IsAssignableFrom(t))
                 {
                     f.SetValue(comp, EmptyValue(t, 0));
                 }
             }
-        }
-
-        private static Transform BlankChild(Component comp, string name)
-        {
-            var child = new GameObject(name, typeof(RectTransform));
-            child.transform.SetParent(comp.transform, false);
-            return child.transform;
         }
 
         private static object EmptyValue(Type t, int depth)

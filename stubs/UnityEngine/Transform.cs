@@ -31,7 +31,9 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => _parent == null ? localPosition : _parent.position + Vector3.Scale(_parent.lossyScale, localPosition);
+            // A root overlay canvas sits on the middle of the screen, so world positions are screen pixels, as in Unity.
+            get => _parent != null ? _parent.position + Vector3.Scale(_parent.lossyScale, localPosition)
+                : GetComponent<Canvas>() is { renderMode: RenderMode.ScreenSpaceOverlay } ? new Vector3(Screen.width / 2f, Screen.height / 2f) : localPosition;
             set
             {
                 if (_parent == null) { localPosition = value; return; }

@@ -12,7 +12,6 @@ using ResumePlease.Interview;
 using ResumePlease.Interview.Tutorials;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
@@ -327,39 +326,38 @@ namespace Game.Tests
             Assert.Equal(3, _game.Errors.RemoveAll(error => error.StartsWith("Submi")));
         }
 
-        /// <summary>A click where the mask covers an object: Unity's raycast finds the mask on top and the object beneath.</summary>
-        private static void ClickThrough(Component mask, GameObject under)
-        {
-            EventSystem.PointerTargets.Clear();
-            EventSystem.PointerTargets.AddRange(new[] { mask.gameObject, under });
-            ExecuteEvents.Execute(mask.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            Player.Frame();
-        }
-
         [Fact]
         public void DayOneTutorialWaitsForTheScreenThenWalksThroughTheComputer()
         {
             var room = EnterDorm(data => data.hasSetUpDorm = false);
-            Assert.True(room.tutorialWindowUIComponent.gameObject.activeSelf && room.tutorialMaskUIComponent.gameObject.activeSelf);
-            ClickThrough(room.tutorialMaskUIComponent, room.windowObject.triggerRange);
+            string Shown(Component window) => Text(window.transform.Find("text").gameObject);
+            // Step 1 has no next button: only the screen, clicked through the mask, goes on.
+            Assert.True(room.tutorialMaskUIComponent.gameObject.activeSelf);
+            Assert.Equal("This is your dorm room. Click the computer screen to turn it on.", Shown(room.tutorialWindowUIComponent));
+            Assert.False(room.tutorialWindowUIComponent.nextButton.gameObject.activeSelf);
+            Click(room.windowObject.triggerRange);
             Assert.Same(room, Top);
-            ClickThrough(room.tutorialMaskUIComponent, room.screenObject.triggerRange);
+            Click(room.screenObject.triggerRange);
             var screen = (DormScreenPanelUI)Top;
             Assert.False(room.tutorialMaskUIComponent.gameObject.activeSelf);
             Assert.True(screen.tutorial2.gameObject.activeSelf && screen.mask.gameObject.activeSelf);
-            Click(screen.tutorial2.nextButton.gameObject);
-            Click(screen.tutorial3.nextButton.gameObject);
-            ClickThrough(screen.mask, screen.dormHomeBtnList[0].btn.gameObject);
-            Assert.True(screen.transform.Find("payPage").gameObject.activeSelf);
-            Assert.True(screen.tutorial5.gameObject.activeSelf);
-            for (int step = 5; step <= 13; step++)
+
+            // Each step shows its own text and goes on by its next button, or by the click it asks for through the mask.
+            TutorialWindowUIComponent Window() => screen.GetComponentsInChildren<TutorialWindowUIComponent>().Single();
+            Action next = () => Click(Window().nextButton.gameObject), back = () => Click(screen.backButton.gameObject);
+            Action bills = () => Click(screen.dormHomeBtnList[0].btn.gameObject), mail = () => Click(screen.dormHomeBtnList[1].btn.gameObject);
+            Action quit = () => Click(screen.quitButton.gameObject);
+            var shown = new List<string>();
+            foreach (var advance in new[] { next, next, bills, next, next, next, back, mail, next, next, next, back, quit })
             {
-                Click(screen.GetComponentsInChildren<TutorialWindowUIComponent>().Single().nextButton.gameObject);
+                Assert.False(Data.hasSetUpDorm);
+                shown.Add(Shown(Window()));
+                advance();
             }
-            Assert.False(Data.hasSetUpDorm);
-            Click(screen.tutorial17.nextButton.gameObject);
+            Assert.Equal("Click Bills to see what you owe today.", shown[2]);
+            Assert.Equal(12, shown.Where(text => text.Length > 0).Distinct().Count());
             Assert.True(Data.hasSetUpDorm);
-            Assert.False(screen.mask.gameObject.activeSelf);
+            Assert.Same(room, Top);
         }
 
         [Fact]

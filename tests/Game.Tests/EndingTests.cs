@@ -176,6 +176,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BackToTitleEndsTheEndingDialog()
+        {
+            SceneManager.LoadScene("Ending_JobHop");
+            Player.RunSeconds(1);
+            Assert.True(SingletonEntity<DialogSystemManager>.Instance.InDialoging);
+            Click("toEndInterviewBtn", 2);
+            Assert.False(SingletonEntity<DialogSystemManager>.Instance.InDialoging);
+            Assert.Equal("Game", Scene);
+            Assert.Equal(UIPanelEnum.Start, Top.PanelType);
+        }
+
+        [Fact]
         public void OldEndingDataClearsTheGameAndTheTitleUnlocksItsModes()
         {
             Saved.hasClearedGame = false;

@@ -148,6 +148,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ApplicantsBringNoDocumentTheSetUpSwitchedOff()
+        {
+            var model = Model(CustomModeType.Mode3, CustomModeCharacterType.Graduate);
+            model.documentTypes.RemoveAll(item => item == DocumentEnum.GradCert || item == DocumentEnum.InternCret);
+            Game.InterviewIn(CustomModeLevelConfigGenerator.GenerateConfig(model));
+            ClockIn();
+            var character = LevelManager.Instance.currentInterviewCharacter;
+            Assert.NotNull(character.GetDocument(DocumentEnum.CV));
+            Assert.Empty(character.GetDocuments(DocumentEnum.GradCert).Concat(character.GetDocuments(DocumentEnum.InternCret)));
+        }
+
+        [Fact]
         public void GeneratorSetsEachModesLimits()
         {
             var one = CustomModeLevelConfigGenerator.GenerateConfig(Model(CustomModeType.Mode1, CustomModeCharacterType.Graduate));

@@ -66,6 +66,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PointerOnTheRequirementsShowsTheirTooltip()
+        {
+            StartDay();
+            Assert.False(Shown("Requirements/tooltip"));
+            Click("Requirements");
+            Player.RunSeconds(1);
+            Assert.True(Shown("Requirements/tooltip"));
+        }
+
+        [Fact]
         public void WikiUnlocksByLevelAndClaimsItsItem()
         {
             StartDay();
@@ -203,7 +213,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DocumentsDragAndTheC46PuzzleShowsTheCertificateOnlyWithEveryPiecePlaced()
+        public void DocumentsDragAndTheC46PuzzleShowsTheCertificateOnlyWithEveryPieceDroppedOnItsPlace()
         {
             StartDay();
             var cv = Find("CV(Clone)", true);
@@ -233,10 +243,18 @@ namespace Game.Tests
             Player.RunSeconds(3);
             var cert = ((MonoBehaviour)c46.GetDocument(DocumentEnum.MentalCert).documentBhv).gameObject;
             Assert.False(cert.activeSelf);
-            PointerSimulator.Drag(Find("Piece1", true), new Vector2(10, 0));
+            // The pieces start off their places: a drop 100 px off stays loose, one on the place locks.
+            void DropOnPlace(string name, Vector2 off)
+            {
+                var piece = Find(name, true).GetComponent<PuzzlePieceDragHandler>();
+                PointerSimulator.Drag(piece.gameObject, piece.correctPosition + off - ((RectTransform)piece.transform).anchoredPosition);
+                Assert.Equal(off == Vector2.zero, piece.isLocked);
+            }
+            DropOnPlace("Piece1", new Vector2(100, 0));
+            DropOnPlace("Piece1", Vector2.zero);
             Assert.True(Shown("E32Puzzle(Clone)/Board"));
             Assert.False(cert.activeSelf);
-            PointerSimulator.Drag(Find("Piece2", true), new Vector2(10, 0));
+            DropOnPlace("Piece2", Vector2.zero);
             Player.Frame();
             Assert.True(cert.activeSelf);
             Assert.DoesNotContain(Top.GetComponentsInChildren<Transform>(true), t => t.name == "E32Puzzle(Clone)");

@@ -219,7 +219,10 @@ namespace Game.Tests
             Assert.Equal("NameMismatch/", found[1]);
             Assert.StartsWith("TooOld/", found[2]);
             Assert.Equal("None/QA_HistoryFeedback", found[3]);
-            Assert.True(Level.interviewRecordQueue.ElementAt(2).character.information.birthDate < Level.CurrentDate.AddYears(-30));
+            // The papers show the age fault's date.
+            var tooOld = Level.interviewRecordQueue.ElementAt(2).character;
+            Assert.All(tooOld.Documents.Select(d => d.GetField<BirthDateField>()).Where(f => f != null),
+                field => Assert.True(field.Value < Level.CurrentDate.AddYears(-30)));
 
             var id = Save.GameData.id;
             Game.InterviewIn(Game.GetDayLevelConfig());

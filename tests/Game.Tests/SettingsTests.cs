@@ -168,17 +168,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CursorShowsCanSelectOverAQAField()
+        public void CursorShowsCanSelectOverAQAFieldAndDrawsItInGame()
         {
             var field = new GameObject("field");
             field.AddComponent<QADocumentFieldBhv>();
             EventSystem.PointerTargets.Clear();
             EventSystem.PointerTargets.Add(field);
             CursorManager.Instance.SetInspectState(InspectState.QA);
+            CursorManager.Instance.SetVimCursorState(true);
 
             Player.RunSeconds(0.2f);
             Assert.Equal("Cursors/QA_CanSelect", Cursor.current.name);
+            // In game the system pointer is off, and the mode's sprite is drawn at the pointer.
+            var drawn = CursorManager.Instance.GetComponentInChildren<Image>();
+            Assert.Equal(("Cursors/QA_CanSelect", Input.mousePosition), (drawn.sprite.name, drawn.transform.position));
 
+            CursorManager.Instance.SetVimCursorState(false);
             CursorManager.Instance.SetInspectState(InspectState.Basic);
             EventSystem.PointerTargets.Clear();
             Object.Destroy(field);

@@ -186,7 +186,7 @@ namespace ResumePlease.Interview.Level
         }
 
         /// <summary>
-        /// 按信息和材料预制体配置准备材料；没有预制体的材料种类不准备
+        /// 按信息和材料预制体配置准备材料；没有预制体的材料种类和关卡不出示的材料不准备
         /// </summary>
         private void CreateDocuments(CharacterEntity entity)
         {
@@ -203,6 +203,9 @@ namespace ResumePlease.Interview.Level
             {
                 var prefab = prefabs.Find(item => item.document == type)?.prefab;
                 if (prefab == null) return null;
+                // The level may leave the graduation or internship certificates out.
+                if ((type == DocumentEnum.GradCert && !LevelManager.Instance.needShowGraduate)
+                    || (type == DocumentEnum.InternCret && !LevelManager.Instance.needShowInternCret)) return null;
                 var document = type == DocumentEnum.InternCret ? new InternCretDocument() : new CharacterDocument();
                 document.type = type;
                 document.prefab = prefab;

@@ -31,6 +31,11 @@ namespace ResumePlease.Interview.Level.Requirements
         public override void MakeFault(CharacterEntity character)
         {
             character.information.birthDate = LevelManager.Instance.CurrentDate.AddYears(-Config.maxAge - UnityEngine.Random.Range(2, 6));
+            // The papers were made from the old date: every one of them shows the applicant's real one.
+            foreach (var document in character.Documents)
+            {
+                document.GetField<BirthDateField>()?.SetRightValue(character.information.birthDate);
+            }
         }
     }
 

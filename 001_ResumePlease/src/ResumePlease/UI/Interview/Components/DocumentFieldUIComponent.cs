@@ -2,6 +2,7 @@ using TMPro;
 using UnityEngine;
 using ResumePlease.Interview;
 using ResumePlease.Interview.Document.Fields;
+using ResumePlease.Interview.Document.Fields.Bhv;
 using ResumePlease.Utils;
 
 namespace ResumePlease.UI.Interview.Components
@@ -42,6 +43,15 @@ namespace ResumePlease.UI.Interview.Components
         public DocumentFieldEnum fieldEnum;
 
         public IDocumentField Field { get; private set; }
+
+        public override void OnCmpAwake()
+        {
+            base.OnCmpAwake();
+            // Picking a field asked about or scored switches the cursor to that mode; any other field back to the basic one.
+            GetComponent<InterviewFieldControllerUIComponent>().onSelectAction += () => CursorManager.Instance.SetInspectState(
+                GetComponent<QADocumentFieldBhv>() != null ? InspectState.QA
+                : GetComponent<ScoreDocumentFieldBhv>() != null ? InspectState.Score : InspectState.Basic);
+        }
 
         public void Bind(IDocumentField field)
         {

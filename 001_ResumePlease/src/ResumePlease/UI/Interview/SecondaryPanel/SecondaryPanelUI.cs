@@ -28,6 +28,11 @@ namespace ResumePlease.UI.Interview.SecondaryPanel
         [SerializeField] GameObject _panelMask;
 
         /// <summary>
+        /// The office clock's time of day
+        /// </summary>
+        [SerializeField] TMPro.TextMeshProUGUI _clockText;
+
+        /// <summary>
         /// Flags drive the end toggle and the end-of-day reveal: first clock-in switches its
         /// meaning, overtime can be taken at most once, and the end UI is shown once per day end.
         /// </summary>
@@ -223,6 +228,7 @@ namespace ResumePlease.UI.Interview.SecondaryPanel
         public override void OnCmpUpdate()
         {
             base.OnCmpUpdate();
+            _clockText.text = LevelManager.Instance.GetCurrentTime().ToString(@"hh\:mm");
         }
 
         /// <summary>
