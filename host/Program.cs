@@ -163,6 +163,9 @@ internal static class Program
                 case RawImage r when r.texture != null:
                     details.Add("picture " + r.texture.name);
                     break;
+                case Image i when i.sprite != null:
+                    details.Add("picture " + i.sprite.name);
+                    break;
                 case TMP_InputField f:
                     details.Add("input \"" + f.text + "\"" + (f.IsInteractable() ? "" : ", not interactable"));
                     break;
