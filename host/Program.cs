@@ -105,7 +105,7 @@ internal static class Program
         int hash = path.LastIndexOf('#');
         int n = hash > 0 && int.TryParse(path.Substring(hash + 1), out var nth) ? nth : 0;
         if (n > 0) path = path.Substring(0, hash);
-        var matches = Player.RootObjects().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+        var matches = Player.ActiveObjects()
             .Where(go => go.name == path || Player.PathOf(go).EndsWith("/" + path.TrimStart('/')) || Player.PathOf(go) == path).ToList();
         if (matches.Count < Math.Max(n, 1)) throw new ArgumentException("no active object named " + path + (n > 0 ? " #" + n : ""));
         return n > 0 ? matches[n - 1] : matches[matches.Count - 1];

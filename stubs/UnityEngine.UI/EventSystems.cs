@@ -229,7 +229,7 @@ namespace UnityEngine.EventSystems
         {
             var area = ScreenRect(target);
             Input.mousePosition = area.center;
-            var drawn = Player.RootObjects().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
+            var drawn = Player.ActiveObjects();
             int index = drawn.IndexOf(target);
             EventSystem.PointerTargets.Clear();
             if (index >= 0)

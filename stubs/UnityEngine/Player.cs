@@ -48,6 +48,9 @@ namespace UnityEngine
         /// <summary>The root objects of the loaded scenes and of DontDestroyOnLoad, in creation order.</summary>
         public static List<GameObject> RootObjects() => _objects.Where(g => !g._destroyed && !g._isAsset && g.transform.parent == null).ToList();
 
+        /// <summary>Every active object of the scenes and panels, in screen (draw) order.</summary>
+        public static List<GameObject> ActiveObjects() => RootObjects().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
+
         public static string PathOf(GameObject go)
         {
             var names = new List<string>();
