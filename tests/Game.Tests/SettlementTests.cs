@@ -108,6 +108,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DebugPanelRecordsCountBesideTheDayAndEndTimeEndsIt()
+        {
+            UiDriver.StartDay();
+            var debug = UnityEngine.Object.FindObjectOfType<ResumePlease.UI.DebugPanel>(true);
+            Press(KeyCode.F10);
+            Click(debug.rightInterviewButton.gameObject);
+            Click(debug.faultInterviewButton.gameObject);
+            Click(debug.endTimeButton.gameObject);
+            Press(KeyCode.F10);
+            // The first applicant, faultless, hired; then the day is over and Off duty settles it.
+            Decide(true);
+            Click("SecondaryPanel/Left/EndToggle/button");
+
+            // 2 right and 1 wrong: 66% is B (5); 2 x 20 - 5.
+            var model = Interview.settlementModel;
+            Assert.Equal((3, 1, 35, 5), (model.totalCount, model.faultCount, model.salary, model.bonus));
+            Player.RunSeconds(8);
+            Assert.Equal(("1", model.total + "p"), (Text("Settlement/Day/WrongHeadCount"), Text("Settlement/Day/Total")));
+        }
+
+        [Fact]
         public void AssessmentDayRatesThePeriodTypesItsFeedbackAndTheHotelLeavesByItsTimer()
         {
             StartDay(GameModeEnum.Normal, 3);

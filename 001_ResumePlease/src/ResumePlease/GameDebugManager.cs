@@ -42,6 +42,7 @@ namespace ResumePlease
 
         internal void DoFaultInterview10()
         {
+            for (int i = 0; i < 10; i++) DoFaultInterview();
         }
         /// <summary>
         /// Queues a record with no character and a result of PerfectionTrash. The PerfectionHire
@@ -54,10 +55,13 @@ namespace ResumePlease
             record.resultType = InterviewRecord.ResultType.PerfectionHire;
 
             record.resultType = InterviewRecord.ResultType.PerfectionTrash;
+            record.accurate = LevelManager.Instance.CheckRecordIsAccurate(record);
+            record.inspectComplete = true;
             LevelManager.Instance.interviewRecordQueue.Enqueue(record);
         }
         internal void DoRightInterview10()
         {
+            for (int i = 0; i < 10; i++) DoRightInterview();
         }
         /// <summary>
         /// Queues a record with no character and a result of PerfectionHire.
@@ -69,11 +73,18 @@ namespace ResumePlease
             record.resultType = InterviewRecord.ResultType.PerfectionHire;
 
             record.resultType = InterviewRecord.ResultType.PerfectionHire;
+            record.accurate = LevelManager.Instance.CheckRecordIsAccurate(record);
+            record.inspectComplete = true;
             LevelManager.Instance.interviewRecordQueue.Enqueue(record);
         }
 
+        /// <summary>
+        /// Ends the office day as the clock running out does.
+        /// </summary>
         internal void EndTime()
         {
+            LevelManager.Instance.officeTimer.Finsh(true);
+            LevelManager.Instance.PauseClock();
         }
     }
 }
