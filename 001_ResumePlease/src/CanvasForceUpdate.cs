@@ -22,6 +22,14 @@ public class CanvasForceUpdate : MonoBehaviour
         
     }
 
+    void OnDisable()
+    {
+        if (ConversationManager.HasInstance)
+        {
+            ConversationManager.Instance.UnSubscribe<Event_PlayConversationLine>(PlayConversationLine);
+        }
+    }
+
     void PlayConversationLine(Event_PlayConversationLine evenInstance)
     {
         // 强制立即更新布局

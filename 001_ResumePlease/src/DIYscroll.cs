@@ -28,6 +28,7 @@ public class DIYscroll : MonoBehaviour
         {
             Vector2 currentMousePosition = InputCompat.PointerPos();
             Vector2 delta = currentMousePosition - lastMousePosition;
+            delta.x = 0f; // 只在Y轴滚动
 
             // 只有在鼠标移动时才更新Content的位置
             content.anchoredPosition += delta * scrollSpeed;  // 滚动较慢

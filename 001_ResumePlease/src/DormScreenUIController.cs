@@ -47,6 +47,8 @@ public class DormScreenUIController : MonoBehaviour
     [SerializeField] private ScreenPayItem payItemPrefab;
     [SerializeField] private Transform mailParent;
     [SerializeField] private MailButton mailButtonPrefab;
+
+    private System.Action<Event_Dorm_BIChange> _onDormBIChange;
     
     
     private void Awake()
@@ -68,6 +70,10 @@ public class DormScreenUIController : MonoBehaviour
         EventManager.Instance?.StopListening("OnBIChange", RefreshBIUI);
         EventManager.Instance?.StopListening("OnPaySuccess", RefreshScreenUI);
         EventManager.Instance?.StopListening("OnClickPayBill", OnClickPayBill);
+        if (SingletonEntity<DormContext>.HasInstance())
+        {
+            SingletonEntity<DormContext>.Instance.UnSubscribe(_onDormBIChange);
+        }
     }
 
     void Start()
@@ -78,7 +84,7 @@ public class DormScreenUIController : MonoBehaviour
         RefreshDateTime(null);
         
         // BI is refreshed by both the OnBIChange event and this DormContext event.
-        SingletonEntity<DormContext>.Instance.Subscribe<Event_Dorm_BIChange>((_) =>
+        SingletonEntity<DormContext>.Instance.Subscribe<Event_Dorm_BIChange>(_onDormBIChange = (_) =>
         {
             RefreshBIUI(null);
         });

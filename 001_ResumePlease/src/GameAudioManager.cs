@@ -384,7 +384,7 @@ public class GameAudioManager : SingletonGlobalBehaviour<GameAudioManager>
             // un-faded Play is heard.
             if (withFade && source.isPlaying)
             {
-                yield return StartCoroutine(FadeOut(source, _fadeOutDuration));
+                yield return FadeOut(source, _fadeOutDuration);
             }
 
             source.Stop();
@@ -417,7 +417,7 @@ public class GameAudioManager : SingletonGlobalBehaviour<GameAudioManager>
         //带过渡的切换
         if (source.isPlaying)
         {
-            yield return StartCoroutine(FadeOut(source, _fadeOutDuration));
+            yield return FadeOut(source, _fadeOutDuration);
         }
 
         source.clip = targetClip;
@@ -425,7 +425,7 @@ public class GameAudioManager : SingletonGlobalBehaviour<GameAudioManager>
         source.volume = 0f;
         yield return StartCoroutine(WaitForClipReady(targetClip));
         source.Play();
-        yield return StartCoroutine(FadeIn(source, _fadeInDuration));
+        yield return FadeIn(source, _fadeInDuration);
         _switchCoroutineMap[source] = null;
     }
 
@@ -463,7 +463,7 @@ public class GameAudioManager : SingletonGlobalBehaviour<GameAudioManager>
 
         // Volume goes back to 1 after pausing; resuming with fade sets it to 0 again before fading
         // in.
-        yield return StartCoroutine(FadeOut(source, _fadeOutDuration));
+        yield return FadeOut(source, _fadeOutDuration);
         source.Pause();
         source.volume = 1f;
         _switchCoroutineMap[source] = null;
@@ -486,7 +486,7 @@ public class GameAudioManager : SingletonGlobalBehaviour<GameAudioManager>
             // drops to silence before rising.
             if (withFade && source.volume < 1f)
             {
-                yield return StartCoroutine(FadeIn(source, _fadeInDuration));
+                yield return FadeIn(source, _fadeInDuration);
             }
 
             _switchCoroutineMap[source] = null;
@@ -502,7 +502,7 @@ public class GameAudioManager : SingletonGlobalBehaviour<GameAudioManager>
         }
 
         source.volume = 0f;
-        yield return StartCoroutine(FadeIn(source, _fadeInDuration));
+        yield return FadeIn(source, _fadeInDuration);
         _switchCoroutineMap[source] = null;
     }
 

@@ -60,10 +60,13 @@ public class HoverInteractiveArea : MonoBehaviour, IPointerEnterHandler, IPointe
                 {
                     // A nearly transparent raycast target, so the tooltip catches pointer events
                     // (and its EventTrigger gets them) and doesn't pass clicks through.
-                    // AddComponent runs at Start, so a tooltip that already has a Graphic would
-                    // conflict.
-                    var blocker = zone.tooltipWindow.AddComponent<Image>();
-                    blocker.color = new Color(0, 0, 0, 0.01f);
+                    // A tooltip that already has a Graphic takes no second one: its own is the target.
+                    Graphic blocker = zone.tooltipWindow.GetComponent<Graphic>();
+                    if (blocker == null)
+                    {
+                        blocker = zone.tooltipWindow.AddComponent<Image>();
+                        blocker.color = new Color(0, 0, 0, 0.01f);
+                    }
                     blocker.raycastTarget = true;
                 }
             }
@@ -138,6 +141,8 @@ public class HoverInteractiveArea : MonoBehaviour, IPointerEnterHandler, IPointe
                 screenPos, 
                 null))
             {
+                // Back in the current zone before the buffer ends: the pending hide is dropped.
+                CancelHide();
                 if (currentZone != i)
                 {
                     StartHover(i);
@@ -160,6 +165,11 @@ public class HoverInteractiveArea : MonoBehaviour, IPointerEnterHandler, IPointe
     {
         CancelHide();
         CancelShow();
+        // Moving straight from another zone hides that zone's tooltip.
+        if (currentZone != -1)
+        {
+            hoverZones[currentZone].tooltipWindow.SetActive(false);
+        }
         currentZone = zoneIndex;
         showRoutine = StartCoroutine(ShowTooltipAfterDelay(zoneIndex));
     }

@@ -54,6 +54,7 @@ public class PausedMenuScript : MonoBehaviour
     {
         // The time scale survives scene loads, so it is reset before leaving a paused game.
         Time.timeScale = 1f;
+        GameIsPaused = false;
         SceneManager.LoadScene("SaveMenu");
     }
     public void QuitGame()
@@ -64,6 +65,7 @@ public class PausedMenuScript : MonoBehaviour
     public void BackToMainMenu()
     {
         Time.timeScale = 1f;
+        GameIsPaused = false;
         if (SingletonEntity<InterviewManager>.HasInstance())
         {
             // Behind the loading panel, all panels are disposed and InterviewManager is destroyed

@@ -24,6 +24,7 @@ public class SummaryTypeMachine : MonoBehaviour
     private void OnEnable()
     {
         timer = 0f;
+        currentPos = 0;
         // 确保字符速度参数是有效的
         charsPerSecond=Mathf.Max(0.1f,charsPerSecond);
         myText.text = "";

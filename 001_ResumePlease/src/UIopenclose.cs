@@ -130,6 +130,10 @@ public class UIopenclose : MonoBehaviour
         );
 
         SetY(closedY);
+        if (background != null)
+        {
+            background.SetActive(false);
+        }
         moveCoroutine = null;
     }
 

@@ -148,6 +148,14 @@ namespace Game.Tests
             Assert.Equal(-6.02f, dB, 2);
             slider.value = 1f;
 
+            // A switch during the pause's fade stops that fade with it: the new track plays at full volume.
+            audio.PauseBgm();
+            Player.RunSeconds(0.5f);
+            audio.SwitchBgm(BGMTagEnum.Interview, false);
+            Player.RunSeconds(0.5f);
+            Assert.Equal(1f, audio.bgmSource.volume);
+            audio.SwitchBgm(BGMTagEnum.MainMenu, false);
+
             audio.PlaySoundEffect(AudioTagEnum.Tip1);
             Assert.Equal("Audio/SFX/Tip1", audio.sfxSource.LastOneShot.name);
             Assert.Throws<Exception>(() => audio.PlaySoundEffect(AudioTagEnum.None));

@@ -8,6 +8,7 @@ using ResumePlease.Interview;
 using ResumePlease.Interview.Configs;
 using ResumePlease.Interview.Level;
 using ResumePlease.Statistic;
+using ResumePlease.UI.Assessment.Step1;
 using Steamworks;
 using TMPro;
 using UnityEngine;
@@ -152,6 +153,16 @@ namespace Game.Tests
             Assert.Equal("", Text("Settlement/Assessment/Summary"));
             Assert.Equal("What you got right:\nThe graduates you judged are doing well.", Text("Settlement/Assessment/Feedback"));
             Assert.True(Screen("Settlement/Afterwork").gameObject.activeSelf);
+            // Hidden while it types and shown again with a shorter feedback: that one is typed from its start.
+            var feedback = Screen("Settlement/Assessment/Feedback").gameObject;
+            feedback.SetActive(false);
+            feedback.SetActive(true);
+            Player.RunSeconds(1);
+            feedback.SetActive(false);
+            Screen("Settlement/Assessment").GetComponent<DemoAssessmentStep1FeedbackComponentUI>().successTextBuilder.Clear().Append("Hi");
+            feedback.SetActive(true);
+            Player.RunSeconds(1);
+            Assert.Equal("Hi", Text("Settlement/Assessment/Feedback"));
 
             LevelManager.Instance.AfterworkScene = AfterworkScene.Hotel;
             Click("Settlement/Afterwork");

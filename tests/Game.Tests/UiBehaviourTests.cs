@@ -67,6 +67,52 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HoverZonesAndTheSlidingPanelHideWhatTheyShowed()
+        {
+            var root = new GameObject("hoverTest");
+            var area = root.AddComponent<HoverInteractiveArea>();
+            HoverInteractiveArea.HoverZone Zone(float x)
+            {
+                var rect = new GameObject("zone", typeof(RectTransform)).GetComponent<RectTransform>();
+                rect.SetParent(root.transform);
+                rect.position = new Vector3(x, 0);
+                rect.sizeDelta = new Vector2(100, 100);
+                var tooltip = new GameObject("tooltip");
+                tooltip.transform.SetParent(root.transform);
+                return new HoverInteractiveArea.HoverZone { zoneRect = rect, tooltipWindow = tooltip };
+            }
+            area.hoverZones = new[] { Zone(0), Zone(200) };
+            void Move(float x, float seconds)
+            {
+                Input.mousePosition = new Vector3(x, 0);
+                area.OnPointerMove(new PointerEventData(EventSystem.current) { position = new Vector2(x, 0) });
+                Player.RunSeconds(seconds);
+            }
+            // Straight from one zone into the next: only the new zone's tooltip shows.
+            Move(0, 0.3f);
+            Move(200, 0.3f);
+            Assert.Equal((false, true), (area.hoverZones[0].tooltipWindow.activeSelf, area.hoverZones[1].tooltipWindow.activeSelf));
+            // Out and back in before the buffer ends: the tooltip stays.
+            Move(400, 0.3f);
+            Move(200, 1f);
+            Assert.True(area.hoverZones[1].tooltipWindow.activeSelf);
+            Input.mousePosition = new Vector3(960, 540, 0);
+
+            // The sliding panel hides the background it showed once it has closed.
+            var panel = new GameObject("panel", typeof(RectTransform)).AddComponent<UIopenclose>();
+            panel.transform.SetParent(root.transform);
+            panel.background = new GameObject("background");
+            panel.background.transform.SetParent(root.transform);
+            panel.Open();
+            Player.RunSeconds(1);
+            Assert.True(panel.background.activeSelf);
+            panel.Close();
+            Player.RunSeconds(1);
+            Assert.False(panel.background.activeSelf);
+            Object.Destroy(root);
+        }
+
+        [Fact]
         public void InterviewWidgetsFocusLoopScrollAndSwitch()
         {
             var game = SingletonEntity<GameManager>.Instance;
