@@ -273,7 +273,8 @@ namespace VallaLio
             EnsureFolderCreated(_basePath);
 
             string filePath = Path.Combine(_basePath, _name);
-            // Delete failures are swallowed, so gameDeleted fires even when nothing was removed.
+            // A delete that throws is reported as SaveError, so gameDeleted fires only when File.Delete
+            // succeeded (a missing file counts as deleted).
             _errorCode = ErrorCode.None;
             try
             {
@@ -281,6 +282,7 @@ namespace VallaLio
             }
             catch (Exception)
             {
+                _errorCode = ErrorCode.SaveError;
             }
         }
 

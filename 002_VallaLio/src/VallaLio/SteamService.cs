@@ -123,6 +123,9 @@ namespace VallaLio
                 }
             }
 
+            if (!initialized)
+                return;
+
             // Run Steam client callbacks
             SteamAPI.RunCallbacks();
         }
@@ -139,7 +142,10 @@ namespace VallaLio
 
         public override void RequestAuthSessionTicket()
         {
-            // A new callback per request; it is disposed in the handler once the response arrives.
+            // A new callback per request; it is disposed in the handler once the response arrives,
+            // or here when a request comes before that response.
+            if (_getAuthSessionTicketResponse != null)
+                _getAuthSessionTicketResponse.Dispose();
             _getAuthSessionTicketResponse = Callback<GetAuthSessionTicketResponse_t>.Create(OnSteamAuthSessionTicketResponse);
 
             SteamNetworkingIdentity steamNetworkingIdentity = new SteamNetworkingIdentity();
