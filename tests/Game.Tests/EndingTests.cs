@@ -197,16 +197,20 @@ namespace Game.Tests
             Save.LoadPlayerData();
             Assert.False(Save.PlayerData.hasClearedGame);
 
-            Save.NewGameData().level = 4;
+            var live = Save.NewGameData();
+            live.level = 4;
             var slot = Save.SaveNewSolt();
             try
             {
+                // A header whose game file is missing counts as no level, and the live game stays.
+                Save.PlayerData.soltHeadDatas.Add(new SoltHeadData { id = "missing" });
                 Save.PlayerData.hasClearedGame = false;
                 Save.PlayerData.statisticData.endingData[GameEndingEnum.Regular] = 1;
                 Save.SavePlayerData();
                 Save.LoadPlayerData();
                 Assert.True(Saved.hasClearedGame);
                 Assert.Equal(4, Saved.clearedMaxLevel);
+                Assert.Same(live, Save.GameData);
 
                 Game.ToStart();
                 Player.RunSeconds(2);
@@ -218,6 +222,7 @@ namespace Game.Tests
             finally
             {
                 Save.DeleteSolt(slot.id);
+                Save.DeleteSolt("missing");
             }
         }
 

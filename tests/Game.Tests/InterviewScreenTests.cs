@@ -103,6 +103,12 @@ namespace Game.Tests
             Player.RunSeconds(1);
             Assert.True(Entry("Rules").SaveData.unlocked);
             Assert.Equal("Reject anyone who breaks a requirement.", Text("ViewA/contentText"));
+
+            // Switched on by hand, an entry is the one selected and its view shows.
+            Entry("Lamp").ManuallyToggle();
+            Assert.True(Entry("Lamp").GetComponent<Toggle>().isOn);
+            Assert.False(Entry("Rules").GetComponent<Toggle>().isOn);
+            Assert.True(Shown("ViewB/contentText"));
         }
 
         private static WikiEntryToggle Entry(string id) =>
@@ -119,6 +125,9 @@ namespace Game.Tests
             Assert.True(Shown("InspectPage"));
             Assert.False(Shown("ClockInPage"));
             Assert.Equal("Select two fields that disagree, then Inspect.", Text("InspectPage"));
+            Find("ClockInEntry").GetComponent<TutorialEntryToggle>().ManuallyToggle();
+            Assert.True(Shown("ClockInPage"));
+            Assert.False(Shown("InspectPage"));
         }
 
         [Fact]

@@ -9,6 +9,8 @@ using ResumePlease.Interview.Document;
 using ResumePlease.Interview.Document.Bhv;
 using ResumePlease.Interview.Document.Fields;
 using ResumePlease.Interview.Level;
+using ResumePlease.Interview.Level.QA;
+using ResumePlease.Interview.QA;
 using ResumePlease.Interview.Level.Score;
 using ResumePlease.UI.Interview.Components;
 using TMPro;
@@ -198,6 +200,51 @@ namespace Game.Tests
             Player.RunSeconds(200);
             // The clock stops once one applicant took longer than the single limit (one minute).
             Assert.InRange(Level.officeTimer.Time, 59f, 61f);
+
+            // Overtime adds an hour at the easy day's pace (eight minutes for 9-18), going on from 18:00.
+            Level.officeTimer.Finsh(true);
+            Decide(true);
+            Click("ContinueWork/button");
+            Assert.True(Level.OT);
+            Assert.Equal(8 * 60 + 8 * 60 / 9f, Level.officeTimer.MaxTime, 2);
+            Assert.Equal(18 * 60, Math.Round(Level.GetCurrentTime().TotalMinutes));
+        }
+
+        [Fact]
+        public void AQuestionOtherThanTheRequirementsOnlyWarns()
+        {
+            StartDay();
+            int tips = 0;
+            Action<UIEvent_InterviewShowThanksWarningTip> count = _ => tips++;
+            InspectManager.Instance.Subscribe(count);
+            try
+            {
+                var requirement = new QARequirement(new LevelQAItemConfig { qAItemEnum = InterviewQAItemEnum.WorkContent }, false);
+                requirement.SetFault(true);
+                InspectManager.Instance.BasicInspectController.TakeInspect(InterviewQAItemEnum.HistoryFeedback, requirement);
+                Assert.Null(InspectManager.Instance.waittingTriggerModel);
+                Assert.Equal(1, tips);
+                requirement.SetFault(false);
+                InspectManager.Instance.BasicInspectController.TakeInspect(InterviewQAItemEnum.HistoryFeedback, requirement);
+                Assert.Equal(2, tips);
+            }
+            finally
+            {
+                InspectManager.Instance.UnSubscribe(count);
+            }
+        }
+
+        [Fact]
+        public void AnotherCompanyGivesItsOwnDepartment()
+        {
+            var companies = SingletonEntity<GameConfigManager>.Instance.GetConfigDict<CompanyConfig>();
+            var selector = new CompanyAndDepartmentSelector();
+            selector.SetCompanyConfig(companies["PAC"]);
+            selector.SetDepartmentId("1");
+            Assert.Same(companies["PAC"].departments[0], selector.GetDepartmentConfig());
+            // Both companies have a department "1".
+            selector.SetCompanyConfig(companies["BRT"]);
+            Assert.Same(companies["BRT"].departments[0], selector.GetDepartmentConfig());
         }
 
         [Fact]

@@ -106,11 +106,11 @@ namespace ResumePlease
         /// </summary>
         private void Save(GameData data, bool auto)
         {
-            // A null or id-less data still reaches the header and file steps below after this
-            // player-data write.
+            // A null or id-less data writes only the player data: no header and no game file.
             if (data == null || string.IsNullOrEmpty(data.id))
             {
                 SavePlayerData();
+                return;
             }
 
             data.versionCode = CURRENT_VERSION_CODE;
@@ -339,9 +339,10 @@ namespace ResumePlease
                     int clearedLevel = 1;
                     foreach (var slot in playerData.soltHeadDatas)
                     {
-                        // LoadGameData replaces the live gameData for each slot as it reads it.
-                        var game = LoadGameData(slot.id);
-                        var level = game.level;
+                        // Read without replacing the live gameData; a missing or unreadable file
+                        // counts as no level.
+                        var game = GameSaveHelper.LoadFile<GameData>(string.Format(GAMESAVE_SAVEPATH, slot.id));
+                        var level = game?.level ?? 0;
                         // The level starts at 1, so with no slots the cleared level is 1.
                         clearedLevel = Math.Max(clearedLevel, level);
                     }

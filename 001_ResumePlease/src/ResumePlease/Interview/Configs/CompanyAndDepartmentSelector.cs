@@ -54,9 +54,11 @@ namespace ResumePlease.Interview.Configs
         public void SetCompanyConfig(CompanyConfig companyConfig)
         {
             // Setting a config also rewrites the id, so passing null clears the id and later
-            // getters return null.
+            // getters return null. The department was resolved through the old company, so its
+            // cache is dropped.
             this.companyConfig = companyConfig;
             this.companyId = companyConfig?.GetID();
+            this.departmentConfig = null; // 清除缓存
         }
         
         /// <summary>

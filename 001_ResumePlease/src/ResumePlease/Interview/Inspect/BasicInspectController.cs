@@ -172,13 +172,13 @@ namespace ResumePlease.Interview.Inspect
                 return;
             }
 
-            // A mismatched item still shows the warning tip and then goes on. If the requirement
-            // is a fault, the Find below looks up by the passed enum, not the requirement's.
+            // A mismatched item shows the warning tip and ends the inspection here.
             if (qaRequirement.QAItemEnum != qAItemEnum)
             {
                 this.Publish(new UIEvent_InterviewShowThanksWarningTip(
                     UIEvent_InterviewShowThanksWarningTip.ThanksWarningType.FaultSelect));
                 Log.Debug("无有效质询");
+                return;
             }
 
             if (qaRequirement.IsFault())

@@ -379,7 +379,8 @@ namespace ResumePlease.Interview.Level
             
             // 由于每日每种模式的时间可能长度不一致，所以计算要增加的时间不能依赖于配置写死
             TimeSpan originalTime = endTime - startTime;
-            double scale = _levelConfig.officeTime / originalTime.TotalMinutes;
+            double scale = (SingletonEntity<GameManager>.Instance.GameMode == GameModeEnum.Easy
+                ? _levelConfig.easyModeOfficeTime : _levelConfig.officeTime) / originalTime.TotalMinutes;
             float addHour = hour * 60;
             officeTimer.MaxTime += (float)(scale * addHour * 60);
             _onTheClock = true;

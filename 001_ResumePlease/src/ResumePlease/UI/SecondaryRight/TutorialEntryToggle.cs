@@ -31,10 +31,10 @@ namespace ResumePlease.UI.SecondaryRight
         
         public void ManuallyToggle()
         {
-            // This needs _toggle to belong to a ToggleGroup. All toggles are turned off first so
-            // the group then switches on only this one.
+            // This needs _toggle to belong to a ToggleGroup. All toggles are turned off first, then
+            // this one is switched on, which tells the group to keep only it on.
             _toggle.group.SetAllTogglesOff();
-            _toggle.group.NotifyToggleOn(_toggle);
+            _toggle.isOn = true;
         }
     }
 }

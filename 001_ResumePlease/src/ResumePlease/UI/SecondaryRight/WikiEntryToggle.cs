@@ -113,7 +113,7 @@ namespace ResumePlease.UI.SecondaryRight
         public void ManuallyToggle()
         {
             _toggle.group.SetAllTogglesOff();
-            _toggle.group.NotifyToggleOn(_toggle);
+            _toggle.isOn = true;
         }
         
     }
