@@ -206,8 +206,8 @@ public class ECGDcontroller : MonoBehaviour
         for (int x = 1; x < textureWidth; x++)
         {
             // 将数据值映射到纹理高度
-            int y1 = Mathf.RoundToInt((0.5f - ecgData[x-1]) * textureHeight);
-            int y2 = Mathf.RoundToInt((0.5f - ecgData[x]) * textureHeight);
+            int y1 = Mathf.RoundToInt((0.5f + ecgData[x-1]) * textureHeight);
+            int y2 = Mathf.RoundToInt((0.5f + ecgData[x]) * textureHeight);
             
             // 确保y坐标在有效范围内
             y1 = Mathf.Clamp(y1, 0, textureHeight - 1);
@@ -292,8 +292,9 @@ public class ECGDcontroller : MonoBehaviour
     {
         if (texture != null)
         {
-            // A texture created at runtime is not freed with its GameObject, so it is destroyed
-            // here.
+            // A texture and sprite created at runtime are not freed with their GameObject, so they
+            // are destroyed here.
+            Destroy(image.sprite);
             Destroy(texture);
         }
     }

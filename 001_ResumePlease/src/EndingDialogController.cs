@@ -43,6 +43,7 @@ public class EndingDialogController : MonoBehaviour,IPointerClickHandler
     private bool _waitingPostCompleteClick;
     
     private Coroutine _playLabelCo;
+    private float _talkingTextAlpha = 1f;
     private Coroutine _showESClickNextCo;
     private CGHelper _cgHelper;
 
@@ -55,6 +56,13 @@ public class EndingDialogController : MonoBehaviour,IPointerClickHandler
         if (typewriter == null && talkingText != null)
         {
             typewriter = talkingText.GetComponent<TypewriterEffectUI>();
+        }
+
+        // Kept once, so a label stopped while it hides the text does not leave 0 as the alpha to
+        // restore.
+        if (talkingText != null)
+        {
+            _talkingTextAlpha = talkingText.alpha;
         }
 
         // Bind selector buttons once
@@ -251,6 +259,13 @@ public class EndingDialogController : MonoBehaviour,IPointerClickHandler
             return;
         }
 
+        // A label still waiting for its layout frame has not started typing, so the click does not
+        // skip it.
+        if (_playLabelCo != null && talkingText != null)
+        {
+            return;
+        }
+
         // If typing is in progress, show full text instead of advancing immediately
         if (typewriter != null && typewriter.IsTyping)
         {
@@ -416,7 +431,6 @@ public class EndingDialogController : MonoBehaviour,IPointerClickHandler
         }
 
         // Pre-set full text so LocalizationLabel can measure correctly
-        float oldAlpha = talkingText.alpha;
         talkingText.alpha = 0f;
         talkingText.SetLocalizationFont();
         talkingText.SetLocalizationLabel(label);
@@ -428,7 +442,7 @@ public class EndingDialogController : MonoBehaviour,IPointerClickHandler
 
         // Cleanly reset to blank text and restore alpha
         talkingText.text = "";
-        talkingText.alpha = oldAlpha;
+        talkingText.alpha = _talkingTextAlpha;
 
         // Now use your own TypewriterEffectUI logic to reveal everything inside talkingText
         if (typewriter != null)
@@ -507,7 +521,7 @@ public class EndingDialogController : MonoBehaviour,IPointerClickHandler
 
         if (_cgHelper == null)
         {
-            _cgHelper = new CGHelper(this, cgSpriteRenderer);
+            _cgHelper = new CGHelper(this, cgSpriteRenderer) { fadeDuration = cgFadeDuration };
         }
     }
 

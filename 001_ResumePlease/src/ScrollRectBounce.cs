@@ -28,6 +28,11 @@ public class ScrollRectBounce : MonoBehaviour
         EventManager.Instance.StartListening("OnDormScreenStateChange", CalculateBounds);
     }
 
+    void OnDestroy()
+    {
+        EventManager.Instance.StopListening("OnDormScreenStateChange", CalculateBounds);
+    }
+
     void Start()
     {
         // Content is cached here, so replacing scrollRect.content later is not followed.

@@ -40,7 +40,7 @@ public class TMPFix : MonoBehaviour
             // 計算當前行的寬度
             textMeshPro.text = testLine;
 
-            if (textMeshPro.preferredWidth > maxWidth)
+            if (textMeshPro.preferredWidth > maxWidth && currentLine != "")
             {
                 // 添加掛起行
                 lineBrokenText += currentLine + "\n";

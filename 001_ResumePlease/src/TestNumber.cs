@@ -47,7 +47,7 @@ public class TestNumber : MonoBehaviour
             // 累加时间
             elapsedTime += Time.deltaTime;
             yield return null; // 等待下一帧
-            numberText.text = Mathf.FloorToInt(currentValue) + "p";
+            numberText.text = $"{target}p";
         }
 
         

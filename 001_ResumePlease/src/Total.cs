@@ -60,6 +60,13 @@ public class Total : MonoBehaviour
             }
         }
 
+        // The last frame's value is taken before the roll reaches the target, so the end sound
+        // may not have played yet.
+        if (!end && target >= 0)
+        {
+            GameAudioManager.Instance.PlaySoundEffect(AudioTagEnum.Settle_NumberEnd);
+        }
+
         isScrolling = false;
     }
 

@@ -155,6 +155,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EndingTextShowsAgainWhenItsLabelIsCutShortWhileHidden()
+        {
+            SceneManager.LoadScene("Ending_JobHop");
+            Player.Frame();
+            // The label hides the text for a frame while it lays it out; the screen closes and opens again then.
+            var text = Find("talkingText").GetComponent<TMP_Text>();
+            Assert.Equal(0f, text.alpha);
+            var ending = Find("Ending");
+            ending.SetActive(false);
+            SingletonEntity<DialogSystemManager>.Instance.ForceEndDialog();
+            ending.SetActive(true);
+            Player.RunSeconds(2);
+            Assert.Equal(1f, text.alpha);
+            Assert.Equal("You hand in your notice and leave.", text.text);
+        }
+
+        [Fact]
         public void NoJobEndingGoesBackToTheOpeningWhoseStoryLeadsToTheTitle()
         {
             SceneManager.LoadScene("Ending_NoJob");

@@ -75,13 +75,17 @@ namespace ResumePlease.UTrigger.Conditions
         {
             base.Complete();
             SingletonEntity<DormMailContext>.Instance.UnSubscribe<Event_Dorm_MaillEventTrigger>(EventTrigger);
-            // Only DormIn is removed here; the DormOut handler stays subscribed.
             SingletonEntity<GameManager>.Instance.UnSubscribe<Event_DormIn>(DormIn);
+            SingletonEntity<GameManager>.Instance.UnSubscribe<Event_DormOut>(DormOut);
         }
 
 
         public override void OnDestroy()
         {
+            // A trigger replaced by another slot's save drops its handlers with it.
+            DormOut(null);
+            SingletonEntity<GameManager>.Instance.UnSubscribe<Event_DormIn>(DormIn);
+            SingletonEntity<GameManager>.Instance.UnSubscribe<Event_DormOut>(DormOut);
             base.OnDestroy();
         }
         
