@@ -71,6 +71,12 @@ public class AccurateHeadCount : MonoBehaviour
             }
         }
 
+        // The last frame's value is taken before the roll reaches the target, so the end sound
+        // may not have played yet.
+        if (!end && target >= 0)
+        {
+            SingletonGlobalBehaviour<GameAudioManager>.Instance.PlaySoundEffect(AudioTagEnum.Settle_SalaryEnd);
+        }
         isScrolling = false;
     }
 

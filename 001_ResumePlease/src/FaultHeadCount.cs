@@ -83,6 +83,12 @@ public class FaultHeadCount : MonoBehaviour
                 end = true;
             }
         }
+        // The last frame's value is taken before the roll reaches the target, so the end sound
+        // may not have played yet.
+        if (!end && target >= 0)
+        {
+            GameAudioManager.Instance.PlaySoundEffect(AudioTagEnum.Settle_SalaryEnd);
+        }
         isScrolling = false;
     }
     
