@@ -160,6 +160,69 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A graph of the given nodes linked one after another, next to last; a string is a line of A02 with that id.</summary>
+        private static DialogSystemNodeGraph Chain(params object[] items)
+        {
+            var graph = ScriptableObject.CreateInstance<DialogSystemNodeGraph>();
+            graph.characters = Resources.Load<DialogSystemNodeGraph>("Dialogs/A02_Rules").characters;
+            foreach (var item in items)
+            {
+                var node = item as DialogSystemNode ?? ScriptableObject.CreateInstance<DialogSystemLabelNode>();
+                if (item is string id)
+                {
+                    ((DialogSystemLabelNode)node).characterIndex = 1;
+                    ((DialogSystemLabelNode)node).label = new LocalizationLabel1 { localizationGroup = "Dialog", localizationId = id };
+                }
+                if (graph.nodes.Count > 0) ((DialogSystemNode)graph.nodes[^1]).GetOutputPort("next").Connect(node.GetInputPort("last"));
+                node.graph = graph;
+                graph.nodes.Add(node);
+            }
+            return graph;
+        }
+
+        private static List<string> PlayedLines(DialogSystemNodeGraph graph, Action whilePlaying)
+        {
+            var lines = new List<string>();
+            Action<int, LocalizationLabel1, object[]> onLabel = (_, label, _) => lines.Add(label.localizationId);
+            Manager.playLabelCallback += onLabel;
+            try
+            {
+                Manager.StartDialog(graph);
+                whilePlaying();
+                return lines;
+            }
+            finally
+            {
+                Manager.playLabelCallback -= onLabel;
+                Manager.ForceEndDialog();
+            }
+        }
+
+        [Fact]
+        public void SubGraphOfOneLineIsEntered()
+        {
+            var play = ScriptableObject.CreateInstance<DialogSystemPlaySubGraphNode>();
+            play.subGraph = Chain(ScriptableObject.CreateInstance<DialogSystemStartNode>(), "Dialog_A02_Rule1", ScriptableObject.CreateInstance<DialogSystemEndNode>());
+            var graph = Chain(ScriptableObject.CreateInstance<DialogSystemStartNode>(), play, "Dialog_A02_Rules_Known", ScriptableObject.CreateInstance<DialogSystemEndNode>());
+            Assert.Equal(new[] { "Dialog_A02_Rule1", "Dialog_A02_Rules_Known" }, PlayedLines(graph, () =>
+            {
+                while (Manager.InDialoging) Manager.NextNode();
+            }));
+        }
+
+        [Fact]
+        public void ForceEndedDialogIsNotAdvancedByItsAutoNextLine()
+        {
+            var graph = Chain(ScriptableObject.CreateInstance<DialogSystemStartNode>(), "Dialog_A02_Rule1", "Dialog_A02_Rule2", ScriptableObject.CreateInstance<DialogSystemEndNode>());
+            ((DialogSystemLabelNode)graph.nodes[1]).autoNext = true;
+            Assert.Equal(new[] { "Dialog_A02_Rule1" }, PlayedLines(graph, () =>
+            {
+                Manager.ForceEndDialog();
+                Player.RunSeconds(1);
+            }));
+            Assert.Same(graph.nodes[1], Manager.currentNode);
+        }
+
         [Fact]
         public void SceneStartDialogFollowsItsUTrigger()
         {

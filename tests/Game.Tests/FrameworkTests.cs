@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using BrabeLio.UI;
 using GardeRen;
 using GardeRen.Core;
 using GardeRen.Core.Singletons;
 using GardeRen.UI;
+using ResumePlease;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -52,6 +55,13 @@ namespace Game.Tests
             panel.CanvasGameObject = go;
             return panel;
         }
+    }
+
+    public class TestUnityPanelManager : BaseUnityUIManager<TestPanelEnum, TestPanel, TestUnityPanelManager>
+    {
+        public GameObject prefab;
+
+        public override GameObject GetPanelPrefab(TestPanelEnum panelEnum) => prefab;
     }
 
     public class CountingEntity : Entity
@@ -142,6 +152,31 @@ namespace Game.Tests
             Assert.NotSame(a, again);
             manager.DisposeAllPanel();
             TestPanelManager.DestroyInstance();
+        }
+
+        [Fact]
+        public void PanelKeptAcrossASceneLoadIsPushedAgainOverTheLetterbox()
+        {
+            var manager = TestUnityPanelManager.Instance;
+            manager.prefab = new GameObject("TestPanelPrefab", typeof(TestPanel));
+            var a = manager.PushPanel(TestPanelEnum.A);
+            try
+            {
+                // Kept as AddGlobalPanel keeps a global panel; the letterbox stays in the old scene.
+                Object.DontDestroyOnLoad(a.CanvasGameObject);
+                SceneManager.LoadScene("HeadImgTest");
+                Player.Frame();
+                Assert.Same(a, manager.PushPanel(TestPanelEnum.A));
+                Assert.NotNull(GameObject.Find("SafeLetterBox"));
+            }
+            finally
+            {
+                Object.Destroy(a.CanvasGameObject);
+                manager.DisposeAllPanel();
+                TestUnityPanelManager.DestroyInstance();
+                SingletonEntity<GameManager>.Instance.ToStart();
+                Player.RunSeconds(2);
+            }
         }
 
         [Fact]

@@ -104,6 +104,8 @@ namespace BrabeLio.DialogSystem
             }
 
             _inDialoging = false;
+            // A running auto-advance timer is stopped, or it would move the ended dialogue on.
+            _timer?.Finsh(false);
             if (callBack)
             {
                 dialogCompleteCallback?.Invoke();

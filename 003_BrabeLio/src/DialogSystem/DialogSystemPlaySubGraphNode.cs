@@ -69,16 +69,17 @@ namespace BrabeLio.DialogSystem
                     var lastPort = dNode.GetLastNodePort();
 
                     // Nodes that led into the sub-graph's end now lead to this node's next node
-                    // instead; nodes after its start are reached from this node.
+                    // instead; nodes after its start are reached from this node. A single node
+                    // between start and end gets both links.
                     if (nextPort != null &&
                         nextPort.IsConnected &&
                         nextPort.Connection.node == subGraphEnd)
                     {
                         dNode.AddTempDynamicNext().Connect(subGraphEndLastPort);
                     }
-                    else if (lastPort != null &&
-                             lastPort.IsConnected &&
-                             lastPort.Connection.node == subGraphStart)
+                    if (lastPort != null &&
+                        lastPort.IsConnected &&
+                        lastPort.Connection.node == subGraphStart)
                     {
                         dNode.AddTempDynamicLast().Connect(startNextPort);
                     }

@@ -33,6 +33,12 @@ namespace BrabeLio.UI
         public override PanelType PushPanel(PanelEnum panelType, params object[] list)
         {
             PanelType panel = base.PushPanel(panelType, list);
+            // A panel kept across a scene load is reused without GenerateNewPanel, so the letterbox
+            // that the load destroyed is made again here.
+            if (safeLetterBoxUI == null)
+            {
+                GenerateSafeLetterBoxUI();
+            }
             // Camera-space panels render through a camera, so the overlay letterbox is turned off
             // for them; every other mode shows it.
             if (panel.CanvasRenderMode == RenderMode.ScreenSpaceCamera)
@@ -49,8 +55,8 @@ namespace BrabeLio.UI
         // Panel生成 在prefab基础上配置canvas 根据panel.CanvasRenderMode配置camera
         protected override PanelType GenerateNewPanel(PanelEnum panelEnum)
         {
-            // The letterbox is created lazily on the first panel, so PushPanel depends on
-            // GenerateNewPanel having run before it.
+            // The letterbox is created lazily on the first panel, and again on the first one after
+            // a scene load destroyed it.
             if (safeLetterBoxUI == null)
             {
                 GenerateSafeLetterBoxUI();
