@@ -26,6 +26,10 @@ namespace Game.Tests
 
         private static UTriggerManager Triggers => SingletonEntity<UTriggerManager>.Instance;
 
+        private readonly GameFixture _game;
+
+        public DialogTests(GameFixture game) => _game = game;
+
         /// <summary>A fresh slot, with the UTriggers bound to it as entering a game does.</summary>
         private static GameData NewGame()
         {
@@ -211,7 +215,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ForceEndedDialogIsNotAdvancedByItsAutoNextLine()
+        public void EndedDialogIsNotAdvancedByItsAutoNextLine()
         {
             var graph = Chain(ScriptableObject.CreateInstance<DialogSystemStartNode>(), "Dialog_A02_Rule1", "Dialog_A02_Rule2", ScriptableObject.CreateInstance<DialogSystemEndNode>());
             ((DialogSystemLabelNode)graph.nodes[1]).autoNext = true;
@@ -221,6 +225,17 @@ namespace Game.Tests
                 Player.RunSeconds(1);
             }));
             Assert.Same(graph.nodes[1], Manager.currentNode);
+
+            // Clicked on from its last line into the end, before the line's timer ran out.
+            var errors = _game.Errors.Count;
+            graph = Chain(ScriptableObject.CreateInstance<DialogSystemStartNode>(), "Dialog_A02_Rule2", ScriptableObject.CreateInstance<DialogSystemEndNode>());
+            ((DialogSystemLabelNode)graph.nodes[1]).autoNext = true;
+            PlayedLines(graph, () =>
+            {
+                Manager.NextNode();
+                Player.RunSeconds(1);
+            });
+            Assert.Equal(errors, _game.Errors.Count);
         }
 
         [Fact]

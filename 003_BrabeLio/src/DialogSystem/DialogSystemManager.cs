@@ -121,6 +121,7 @@ namespace BrabeLio.DialogSystem
             }
 
             _inDialoging = false;
+            _timer?.Finsh(false);
             dialogCompleteCallback?.Invoke();
         }
 
