@@ -104,6 +104,8 @@ namespace BrabeLio.DialogSystem
             }
 
             _inDialoging = false;
+            // A running auto-advance timer is stopped, or it would move the ended dialogue on.
+            _timer?.Finsh(false);
             if (callBack)
             {
                 dialogCompleteCallback?.Invoke();
@@ -119,6 +121,7 @@ namespace BrabeLio.DialogSystem
             }
 
             _inDialoging = false;
+            _timer?.Finsh(false);
             dialogCompleteCallback?.Invoke();
         }
 
