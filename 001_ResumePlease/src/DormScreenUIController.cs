@@ -64,7 +64,7 @@ public class DormScreenUIController : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Each listener added in Awake is removed here. Instance may already be null at teardown.
+        // Each listener added in Awake and Start is removed here. Instance may already be null at teardown.
         EventManager.Instance?.StopListening("OnPaySuccess", OnPaySuccess);
         EventManager.Instance?.StopListening("OnMoneyChange", RefreshMoneyUI);
         EventManager.Instance?.StopListening("OnBIChange", RefreshBIUI);

@@ -141,11 +141,14 @@ public class HoverInteractiveArea : MonoBehaviour, IPointerEnterHandler, IPointe
                 screenPos, 
                 null))
             {
-                // Back in the current zone before the buffer ends: the pending hide is dropped.
-                CancelHide();
                 if (currentZone != i)
                 {
                     StartHover(i);
+                }
+                else
+                {
+                    // Back in the current zone before the buffer ends: the pending hide is dropped.
+                    CancelHide();
                 }
                 // The first zone that matches wins. Overlapping zones favour the lower index.
                 return;
