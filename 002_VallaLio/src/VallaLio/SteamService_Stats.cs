@@ -21,7 +21,7 @@ namespace VallaLio
 
             _appId = SteamUtils.GetAppID();
 
-            _userStatsReceived = Callback<GlobalStatsReceived_t>.Create(OnGlobalStatsReceived);
+            _globalStatsReceived = Callback<GlobalStatsReceived_t>.Create(OnGlobalStatsReceived);
             _userStatsStored = Callback<UserStatsStored_t>.Create(OnUserStatsStored);
 
             // Unlike achievements, no stats are requested here; global stats need an explicit
@@ -84,7 +84,7 @@ namespace VallaLio
 
         AppId_t _appId;
 
-        Callback<GlobalStatsReceived_t> _userStatsReceived;
+        Callback<GlobalStatsReceived_t> _globalStatsReceived;
         Callback<UserStatsStored_t> _userStatsStored;
 
         bool _initialized;
