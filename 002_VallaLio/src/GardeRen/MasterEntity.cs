@@ -52,7 +52,7 @@ namespace GardeRen
             mainThreadId = Thread.CurrentThread.ManagedThreadId;
 
             // The log manager is created before serialization so it is available during setup.
-            LogManager log = Entity.Create<LogManager>();
+            Entity.Create<LogManager>();
 
             Serialization.SerializationManager.Initialize();
         }
