@@ -83,7 +83,7 @@ namespace VallaLio
 
         public abstract string GetLanguageCode();
 
-        public abstract int GetGetEnterButtonAssign();
+        public abstract int GetEnterButtonAssign();
 
         public abstract void CheckInternetConnectivity();
 

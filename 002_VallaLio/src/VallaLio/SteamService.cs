@@ -243,7 +243,7 @@ namespace VallaLio
             }
         }
 
-        public override int GetGetEnterButtonAssign()
+        public override int GetEnterButtonAssign()
         {
             return 0;
         }
