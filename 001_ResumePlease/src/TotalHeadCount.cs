@@ -53,14 +53,14 @@ public class TotalHeadCount : MonoBehaviour
 
     IEnumerator ScrollNumber(float target, float duration)
     {
-        float elapsedTextX = 0f;
+        float elapsedTime = 0f;
         bool end = false;
 
         isScrolling = true;
-        while (elapsedTextX < duration)
+        while (elapsedTime < duration)
         {
             // 使用 Lerp 实现数字滚动
-            float display = Mathf.Lerp(startValue, target, elapsedTextX / duration);
+            float display = Mathf.Lerp(startValue, target, elapsedTime / duration);
             // 更新文本框显示
             numberText.text = Mathf.RoundToInt(display).ToString(); // 可以根据需求修改显示的精度
             int roundToInt = Mathf.RoundToInt(display);
@@ -69,7 +69,7 @@ public class TotalHeadCount : MonoBehaviour
                 GameAudioManager.Instance.PlaySoundEffect(AudioTagEnum.Settle_SingleNumber);
             }
 
-            elapsedTextX += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             yield return null;
             // Between frames the text shows the target. The following Lerp frame replaces it until
             // the loop ends.
