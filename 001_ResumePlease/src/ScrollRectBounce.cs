@@ -64,9 +64,9 @@ public class ScrollRectBounce : MonoBehaviour
         int currentCount=(int)message["itemCount"];
         Debug.Log("is calculating");
         childItemCount=this.contentTransformParent.childCount;
-        foreach (Transform    VARIABLE in contentTransformParent)
+        foreach (Transform    child in contentTransformParent)
         {
-            Debug.Log(VARIABLE.name);
+            Debug.Log(child.name);
         }
         upPosition = new Vector2(0, 0);
         if (childItemHeightFullScreenCount > currentCount)
