@@ -78,9 +78,9 @@ public class PausedMenuInterview : MonoBehaviour
         bool rightShowing = secondaryPanelUI && secondaryPanelUI.IsRightPanelShowing();
         // True when exactly one of the two panels is showing. Esc then closes panels and never
         // toggles pause.
-        bool onlyRightShowing = leftShowing ^ rightShowing; // 只有其中一个打开
+        bool onlyOneShowing = leftShowing ^ rightShowing; // 只有其中一个打开
 
-        if (onlyRightShowing)
+        if (onlyOneShowing)
         {
             // ★ 中文：发送右侧面板关闭事件
             SingletonEntity<InterviewManager>.Instance.Publish(new UIEvent_SecondaryRightPanelSetState
