@@ -37,7 +37,7 @@ public class HeadImgTestUI : MonoBehaviour
         HeadImgTempleteConfig config = GameConfigManager.Instance.GetConfigList<HeadImgTempleteConfig>()[dropdown.value];
         // Generates with no school and zero for both numeric arguments; only the template and
         // illegal flag vary.
-        HeadImg headImg = HeadImgGenerator.Generator((SchoolConfig)null,0,0,config,illegalToggle.isOn);
+        HeadImg headImg = HeadImgGenerator.Generator(null,0,0,config,illegalToggle.isOn);
         foreach (CharacterHeadImgUIComponent headImgUI in headImgs)
         {
             // Every listed head image shows the same generated result, for side-by-side
