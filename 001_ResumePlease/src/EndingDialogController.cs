@@ -287,7 +287,7 @@ public class EndingDialogController : MonoBehaviour,IPointerClickHandler
         }
     }
 
-    private void OnPlayLabel(int talkingIndex, LocalizationLabel1 label, object[] args = null)
+    private void OnPlayLabel(int talkingIndex, FormattableLocalizationLabel label, object[] args = null)
     {
         // Entering a new label: selector is no longer active
         _inLabelNode = true;
@@ -417,7 +417,7 @@ public class EndingDialogController : MonoBehaviour,IPointerClickHandler
         SingletonEntity<DialogSystemManager>.Instance.SelectOption(actualOptionIndex);
     }
 
-    private IEnumerator PlayLabelTypewriter(LocalizationLabel1 label)
+    private IEnumerator PlayLabelTypewriter(FormattableLocalizationLabel label)
     {
         if (talkingText == null)
         {

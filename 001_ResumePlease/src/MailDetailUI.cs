@@ -47,7 +47,7 @@ public class MailDetailUI : MonoBehaviour
         // A task mail is answered by accepting or rejecting it; a plain mail by one of its replies.
         var replies = mail.mailType == InterviewDepartmentMailConfig.MailType.Task
             ? new[] { mail.acceptTaskLocalization, mail.rejectTaskLocalization }
-            : mail.hasReply ? new[] { mail.reply1Localization, mail.reply2Localization } : new LocalizationLabel1[0];
+            : mail.hasReply ? new[] { mail.reply1Localization, mail.reply2Localization } : new FormattableLocalizationLabel[0];
         for (int i = 0; i < replies.Length; i++)
         {
             int replyIndex = i;

@@ -135,7 +135,7 @@ namespace Game.Tests
             var data = NewGame();
             var graph = Resources.Load<DialogSystemNodeGraph>("Dialogs/A02_Day2");
             var lines = new List<string>();
-            Action<int, LocalizationLabel1, object[]> onLabel = (_, label, _) => lines.Add(label.localizationId);
+            Action<int, FormattableLocalizationLabel, object[]> onLabel = (_, label, _) => lines.Add(label.localizationId);
             Manager.playLabelCallback += onLabel;
             try
             {
@@ -175,7 +175,7 @@ namespace Game.Tests
                 if (item is string id)
                 {
                     ((DialogSystemLabelNode)node).characterIndex = 1;
-                    ((DialogSystemLabelNode)node).label = new LocalizationLabel1 { localizationGroup = "Dialog", localizationId = id };
+                    ((DialogSystemLabelNode)node).label = new FormattableLocalizationLabel { localizationGroup = "Dialog", localizationId = id };
                 }
                 if (graph.nodes.Count > 0) ((DialogSystemNode)graph.nodes[^1]).GetOutputPort("next").Connect(node.GetInputPort("last"));
                 node.graph = graph;
@@ -187,7 +187,7 @@ namespace Game.Tests
         private static List<string> PlayedLines(DialogSystemNodeGraph graph, Action whilePlaying)
         {
             var lines = new List<string>();
-            Action<int, LocalizationLabel1, object[]> onLabel = (_, label, _) => lines.Add(label.localizationId);
+            Action<int, FormattableLocalizationLabel, object[]> onLabel = (_, label, _) => lines.Add(label.localizationId);
             Manager.playLabelCallback += onLabel;
             try
             {

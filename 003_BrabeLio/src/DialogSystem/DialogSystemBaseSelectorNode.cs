@@ -14,7 +14,7 @@ namespace BrabeLio.DialogSystem
         /// Matched by GetOption, not by the option's position in the list.
         /// </summary>
         public int index;
-        public LocalizationLabel1 label;
+        public FormattableLocalizationLabel label;
         public bool skipShowLabel;
         public string nextNodePortName;
     }
@@ -32,7 +32,7 @@ namespace BrabeLio.DialogSystem
         {
             selectedIndex = index;
         }
-        void AddOption(LocalizationLabel1 optionlabel, int index)
+        void AddOption(FormattableLocalizationLabel optionlabel, int index)
         {
             DialogSystemSelectorOption newOption = new()
             {

@@ -14,7 +14,7 @@ namespace BrabeLio.DialogSystem
         /// Default -1; GetCharacter returns null when no character has this index.
         /// </summary>
         public int characterIndex = -1;
-        public LocalizationLabel1 label;
+        public FormattableLocalizationLabel label;
         public bool autoNext;
         public float time = 0.5f;
         public bool changeCharacterHeadImage;

@@ -17,7 +17,7 @@ namespace BrabeLio.DialogSystem
         public Action<DialogSystemNodeGraph> startDialogCallback;
         public Action<Sprite> changeCharacterHeadImageCallback;
         public Action<DialogSystemNode> enterNodeCallback;
-        public Action<int, LocalizationLabel1, object[]> playLabelCallback;
+        public Action<int, FormattableLocalizationLabel, object[]> playLabelCallback;
         public Action<List<DialogSystemSelectorOption>> playSelectorCallback;
         public Action dialogCompleteCallback;
 
@@ -231,7 +231,7 @@ namespace BrabeLio.DialogSystem
             }
         }
 
-        void PlayLabel(int index, LocalizationLabel1 label1, object[] objParams)
+        void PlayLabel(int index, FormattableLocalizationLabel label1, object[] objParams)
         {
             playLabelCallback?.Invoke(index, label1, objParams);
         }

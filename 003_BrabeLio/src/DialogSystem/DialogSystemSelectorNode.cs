@@ -16,28 +16,28 @@ namespace BrabeLio.DialogSystem
 
         [Input] public bool option1;
         public bool skipShowLabel1;
-        public LocalizationLabel1 optionlabel1;
+        public FormattableLocalizationLabel optionlabel1;
 
         // 输出端口，用于发送数据
         [Output] public Empty next1;
 
         [Input] public bool option2;
         public bool skipShowLabel2;
-        public LocalizationLabel1 optionlabel2;
+        public FormattableLocalizationLabel optionlabel2;
 
         // 输出端口，用于发送数据
         [Output] public Empty next2;
 
         [Input] public bool option3;
         public bool skipShowLabel3;
-        public LocalizationLabel1 optionlabel3;
+        public FormattableLocalizationLabel optionlabel3;
 
         // 输出端口，用于发送数据
         [Output] public Empty next3;
 
         [Input] public bool option4;
         public bool skipShowLabel4;
-        public LocalizationLabel1 optionlabel4;
+        public FormattableLocalizationLabel optionlabel4;
 
         // 输出端口，用于发送数据
         [Output] public Empty next4;
@@ -63,7 +63,7 @@ namespace BrabeLio.DialogSystem
         /// </summary>
         public override List<DialogSystemSelectorOption> GetOptions()
         {
-            DialogSystemSelectorOption GetOption(LocalizationLabel1 optionlabel, int index, bool skipShowLabel,
+            DialogSystemSelectorOption GetOption(FormattableLocalizationLabel optionlabel, int index, bool skipShowLabel,
                 string nextNodePortName)
             {
                 return new DialogSystemSelectorOption

@@ -6,7 +6,7 @@ namespace BrabeLio.DialogSystem
     public class DialogTextConfig
     {
         public int characterIndex = -1;
-        public LocalizationLabel1 label;
+        public FormattableLocalizationLabel label;
         /// <summary>
         /// Left null means the label is shown as it is, with no formatting.
         /// </summary>

@@ -10,7 +10,7 @@ namespace BrabeLio.DialogSystem
         public int index;
         public bool localization;
         [SerializeField] private string name;
-        [SerializeField] private LocalizationLabel1 nameLabel;
+        [SerializeField] private FormattableLocalizationLabel nameLabel;
         /// <summary>
         /// Id always reads the plain name, even when the shown Name comes from the localization
         /// label.

@@ -28,7 +28,7 @@ namespace BrabeLio.Localization
             localizationGroup = group;
             localizationId = id;
         }
-        public LocalizationLabel(LocalizationLabel1 label1)
+        public LocalizationLabel(FormattableLocalizationLabel label1)
         {
             localizationGroup = label1.localizationGroup;
             localizationId = label1.localizationId;

@@ -42,9 +42,9 @@ namespace ResumePlease.Interview
             public int total;
             public float addBi;
             public float faultAddBi;
-            public LocalizationLabel1 biLabel;
+            public FormattableLocalizationLabel biLabel;
 
-            public LocalizationLabel1 GetSettlementBILabel()
+            public FormattableLocalizationLabel GetSettlementBILabel()
             {
                 return biLabel;
             }

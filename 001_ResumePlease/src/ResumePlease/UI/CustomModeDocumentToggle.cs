@@ -14,7 +14,7 @@ namespace ResumePlease.UI
     {
         [SerializeField] private CustomModeCharacterTypeToggle _characterTypeToggle;
         [SerializeField] private DocumentEnum _documentType;
-        [SerializeField] private LocalizationLabel1 _documentNameLabel;
+        [SerializeField] private FormattableLocalizationLabel _documentNameLabel;
         [Header("References")]
         [SerializeField] private Toggle _toggle;
         [SerializeField] private TMPro.TextMeshProUGUI _documentNameText;

@@ -25,8 +25,8 @@ namespace ResumePlease.UI
     public class CustomModeWithLocalization
     {
         public CustomModeType modeType;
-        public LocalizationLabel1 modeName;
-        public LocalizationLabel1 modeDetail;
+        public FormattableLocalizationLabel modeName;
+        public FormattableLocalizationLabel modeDetail;
         public Sprite modeIcon;
     }
     

@@ -134,7 +134,7 @@ namespace ResumePlease.UI
             }
         }
 
-        private void PlayLabel(int characterIndex, BrabeLio.Localization.LocalizationLabel1 label, object[] objParams)
+        private void PlayLabel(int characterIndex, BrabeLio.Localization.FormattableLocalizationLabel label, object[] objParams)
         {
             // The index from the graph must fall within this graph's character list.
             if (characterIndex < 0 || characterIndex >= characters.Count)

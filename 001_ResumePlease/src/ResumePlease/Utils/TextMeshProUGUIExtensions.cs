@@ -110,7 +110,7 @@ namespace ResumePlease.Utils
             localizationText.UpdateLocalization(false);
         }
 
-        public static void SetLocalizationLabelFormat(this TextMeshProUGUI text, LocalizationLabel1 label, params object[] args)
+        public static void SetLocalizationLabelFormat(this TextMeshProUGUI text, FormattableLocalizationLabel label, params object[] args)
         {
             var localizationText = text.GetComponent<LocalizationTextUIComponent>();
             if (localizationText == null)
@@ -123,7 +123,7 @@ namespace ResumePlease.Utils
             localizationText.UpdateLocalization(false);
         }
 
-        public static void SetLocalizationLabel(this TextMeshProUGUI text, LocalizationLabel1 label)
+        public static void SetLocalizationLabel(this TextMeshProUGUI text, FormattableLocalizationLabel label)
         {
             var localizationText = text.GetComponent<LocalizationTextUIComponent>();
             if (localizationText == null)

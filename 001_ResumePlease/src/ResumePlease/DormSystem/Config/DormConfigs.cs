@@ -13,11 +13,11 @@ namespace ResumePlease.DormSystem.Config
         public bool enable = true;
         public CommoditySkinType skinType;
         public UnityEngine.Sprite icon;
-        public BrabeLio.Localization.LocalizationLabel1 name;
+        public BrabeLio.Localization.FormattableLocalizationLabel name;
         /// <summary>
         /// 在宿舍里点它时的说明
         /// </summary>
-        public BrabeLio.Localization.LocalizationLabel1 description;
+        public BrabeLio.Localization.FormattableLocalizationLabel description;
 
         public string GetID()
         {

@@ -14,7 +14,7 @@ namespace ResumePlease.Interview.Configs
     public class CompanyDepartmentConfig 
     {
         public string id;
-        public LocalizationLabel1 departmentName;
+        public FormattableLocalizationLabel departmentName;
         public CompanyWorkContentConversationConfig workContentConversations = new CompanyWorkContentConversationConfig();
     }
     /// <summary>
@@ -30,7 +30,7 @@ namespace ResumePlease.Interview.Configs
         public List<Sprite> fakeIcons = new List<Sprite>();
         public Sprite icon;
         public string id;
-        public LocalizationLabel1 description;
+        public FormattableLocalizationLabel description;
         public int index;
         public LocalizationLabel name;
         /// <summary>

@@ -113,7 +113,7 @@ namespace ResumePlease.Interview.Configs
         public class RequirementLoclizationConfig
         {
             public Level.Requirements.RequirementEnum requirement;
-            public LocalizationLabel1 label;
+            public FormattableLocalizationLabel label;
         }
 
         public List<RequirementLoclizationConfig> requirementLoclizationConfigs = new();
@@ -151,7 +151,7 @@ namespace ResumePlease.Interview.Configs
                         requirementLoclizationConfigs.Add(new RequirementLoclizationConfig
                         {
                             requirement = req.requirementType,
-                            label = new LocalizationLabel1()
+                            label = new FormattableLocalizationLabel()
                         });
                     }
                 });
@@ -194,8 +194,8 @@ namespace ResumePlease.Interview.Configs
         public string startDateTime;
 
         public float conversationTimeScale = 10;
-        public LocalizationLabel1 temporaryTitle;
-        public LocalizationLabel1 permanentTitle;
+        public FormattableLocalizationLabel temporaryTitle;
+        public FormattableLocalizationLabel permanentTitle;
 
         public List<SchoolSo> provinceSchool;
         public List<SchoolSo> communitySchool;
@@ -331,14 +331,14 @@ namespace ResumePlease.Interview.Configs
                 public int ratingRatingThresholds;
                 public Sprite icon;
             }
-            public LocalizationLabel1 successTextHeadLabel;
-            public LocalizationLabel1 faultTextHeadLabel;
+            public FormattableLocalizationLabel successTextHeadLabel;
+            public FormattableLocalizationLabel faultTextHeadLabel;
             public List<RatingConfig> ratingConfig = new();
             [Serializable]
             public class FeedbackInterivewCharacterConfig
             {
                 public InterviewCharacterSo character;
-                public LocalizationLabel1 label1;
+                public FormattableLocalizationLabel label1;
             }
 
             public List<FeedbackInterivewCharacterConfig> feedbackInterivewCharacterConfigSuccess = new ();

@@ -25,12 +25,12 @@ namespace ResumePlease.Interview.Configs
         }
 
         public string id;
-        public LocalizationLabel1 senderName;
+        public FormattableLocalizationLabel senderName;
         public Sprite senderAvatar;
         public MailType mailType;
 
-        public LocalizationLabel1 title;
-        public LocalizationLabel1 content;
+        public FormattableLocalizationLabel title;
+        public FormattableLocalizationLabel content;
         /// <summary>
         /// A condition that gates the mail, either None or task completion.
         /// </summary>
@@ -51,22 +51,22 @@ namespace ResumePlease.Interview.Configs
         /// <summary>
         /// 接受任务文案
         /// </summary>
-        public LocalizationLabel1 acceptTaskLocalization;
+        public FormattableLocalizationLabel acceptTaskLocalization;
 
         /// <summary>
         /// 拒绝任务文案
         /// </summary>
-        public LocalizationLabel1 rejectTaskLocalization;
+        public FormattableLocalizationLabel rejectTaskLocalization;
 
         /// <summary>
         /// 回复1的文案
         /// </summary>
-        public LocalizationLabel1 reply1Localization;
+        public FormattableLocalizationLabel reply1Localization;
 
         /// <summary>
         /// 回复2的文案
         /// </summary>
-        public LocalizationLabel1 reply2Localization;
+        public FormattableLocalizationLabel reply2Localization;
 
         public InterviewDepartmentTaskConfig taskConfig;
 

@@ -39,7 +39,7 @@ namespace ResumePlease.Interview.Configs
             public int salary;
             public UTriggerSo trigger;
         }
-        public LocalizationLabel1 taskDescription;
+        public FormattableLocalizationLabel taskDescription;
         /// <summary>
         /// 任务开始时间
         /// </summary>

@@ -18,7 +18,7 @@ namespace ResumePlease.Interview.Configs
         [Serializable]
         public class NewsConfig
         {
-            public LocalizationLabel1 label;
+            public FormattableLocalizationLabel label;
         }
 
         public string id;
@@ -61,7 +61,7 @@ namespace ResumePlease.Interview.Configs
         public List<LevelScoreItemConfig> scoreItemConfigs = new List<LevelScoreItemConfig>();
         public List<LevelCharacterGenerateConfig> characters = new List<LevelCharacterGenerateConfig>();
         public List<NewsConfig> news = new List<NewsConfig>();
-        public LocalizationLabel1 reqLabel = new LocalizationLabel1();
+        public FormattableLocalizationLabel reqLabel = new FormattableLocalizationLabel();
 
         public string GetID()
         {
@@ -93,7 +93,7 @@ namespace ResumePlease.Interview.Configs
         /// <summary>
         /// 含{0}（分数）的文本
         /// </summary>
-        public LocalizationLabel1 label;
+        public FormattableLocalizationLabel label;
     }
 
     /// <summary>

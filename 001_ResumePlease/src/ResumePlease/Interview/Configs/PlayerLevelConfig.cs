@@ -24,7 +24,7 @@ namespace ResumePlease.Interview.Configs
         public class PositionLevel
         {
             public int level;  
-            public LocalizationLabel1 positionName;
+            public FormattableLocalizationLabel positionName;
         }
 
         [Serializable]

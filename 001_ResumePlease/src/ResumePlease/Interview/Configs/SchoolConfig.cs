@@ -12,7 +12,7 @@ namespace ResumePlease.Interview.Configs
     public class SchoolConfig : BaseConfigSo
     {
         public string id;
-        public LocalizationLabel1 name;
+        public FormattableLocalizationLabel name;
         public List<DepartmentConfig> departments = new List<DepartmentConfig>();
         public bool enable = true;
 

@@ -13,6 +13,6 @@ namespace ResumePlease.Interview.Configs
         /// A numeric range, stored as a Vector2, that selects which label list applies.
         /// </summary>
         public Vector2 range;
-        public List<LocalizationLabel1>  labels;
+        public List<FormattableLocalizationLabel>  labels;
     }
 }

@@ -16,8 +16,8 @@ namespace ResumePlease.Interview.Configs
         public string id;
         public bool enable = true;
         public int level;
-        public LocalizationLabel1 title;
-        public LocalizationLabel1 content;
+        public FormattableLocalizationLabel title;
+        public FormattableLocalizationLabel content;
         public bool canReceiveItem;
         public CommoditySo commoditySo;
 

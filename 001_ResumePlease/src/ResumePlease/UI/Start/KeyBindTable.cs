@@ -60,7 +60,7 @@ namespace ResumePlease.UI.Start
             "<Gamepad>/touchpadButton"
         };
         
-        [SerializeField] private LocalizationLabel1 _keyLabel;
+        [SerializeField] private FormattableLocalizationLabel _keyLabel;
         [SerializeField] private string _playerInputName;
 
         [Header("References")]
@@ -68,7 +68,7 @@ namespace ResumePlease.UI.Start
         [SerializeField] private Button _resetButton;
         [SerializeField] private TextMeshProUGUI _keyNameText;
         [SerializeField] private TextMeshProUGUI _keyBindingText;
-        [SerializeField] private LocalizationLabel1 _readyToBindLabel;
+        [SerializeField] private FormattableLocalizationLabel _readyToBindLabel;
         
         private KeyBindGroupUI _parentGroup;
         private InputActionRebindingExtensions.RebindingOperation _rebindingOperation;

@@ -30,7 +30,7 @@ namespace ResumePlease.UI.Assessment.Step1
             Build(faultTextBuilder, config.faultTextHeadLabel, config.feedbackInterivewCharacterConfigFault, data.recordsHistories.Where(item => !item.accurate));
         }
 
-        private static void Build(StringBuilder builder, LocalizationLabel1 head, List<Feedback> feedbacks, IEnumerable<InterviewRecord> records)
+        private static void Build(StringBuilder builder, FormattableLocalizationLabel head, List<Feedback> feedbacks, IEnumerable<InterviewRecord> records)
         {
             builder.Clear();
             var lines = feedbacks.Where(item => records.Any(record => record.characterId == item.character.config.GetID())).Select(item => item.label1.Value).ToList();

@@ -10,7 +10,7 @@ namespace BrabeLio.Localization
     /// with parameters.
     /// </summary>
     [Serializable]
-    public class LocalizationLabel1
+    public class FormattableLocalizationLabel
     {
         public string localizationGroup;
         public string localizationId;
@@ -19,21 +19,21 @@ namespace BrabeLio.Localization
         public Language _language;
         [NonSerialized]
         public string _value;
-        public LocalizationLabel1(LocalizationLabel other)
+        public FormattableLocalizationLabel(LocalizationLabel other)
         {
             localizationGroup = other.localizationGroup;
             localizationId = other.localizationId;
         }
-        public LocalizationLabel1(string group, string id)
+        public FormattableLocalizationLabel(string group, string id)
         {
             localizationGroup = group;
             localizationId = id;
         }
-        public LocalizationLabel1(string group)
+        public FormattableLocalizationLabel(string group)
         {
             localizationGroup = group;
         }
-        public LocalizationLabel1()
+        public FormattableLocalizationLabel()
         {
 
         }
@@ -59,21 +59,21 @@ namespace BrabeLio.Localization
         /// Two labels with the same group and id are equal; two nulls are equal, and a single null
         /// is not.
         /// </summary>
-        public static bool operator ==(LocalizationLabel1 lhs, LocalizationLabel1 rhs)
+        public static bool operator ==(FormattableLocalizationLabel lhs, FormattableLocalizationLabel rhs)
         {
             if (ReferenceEquals(lhs, rhs)) return true;
             if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null)) return false;
             return lhs.localizationGroup == rhs.localizationGroup && lhs.localizationId == rhs.localizationId;
         }
 
-        public static bool operator !=(LocalizationLabel1 lhs, LocalizationLabel1 rhs)
+        public static bool operator !=(FormattableLocalizationLabel lhs, FormattableLocalizationLabel rhs)
         {
             return !(lhs == rhs);
         }
 
         public override bool Equals(object obj)
         {
-            return obj is LocalizationLabel1 other && this == other;
+            return obj is FormattableLocalizationLabel other && this == other;
         }
 
         public override int GetHashCode()
