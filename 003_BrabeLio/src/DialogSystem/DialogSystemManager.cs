@@ -231,9 +231,9 @@ namespace BrabeLio.DialogSystem
             }
         }
 
-        void PlayLabel(int index, FormattableLocalizationLabel label1, object[] objParams)
+        void PlayLabel(int index, FormattableLocalizationLabel label, object[] objParams)
         {
-            playLabelCallback?.Invoke(index, label1, objParams);
+            playLabelCallback?.Invoke(index, label, objParams);
         }
 
         internal void PlaySelector(List<DialogSystemSelectorOption> options)

@@ -28,10 +28,10 @@ namespace BrabeLio.Localization
             localizationGroup = group;
             localizationId = id;
         }
-        public LocalizationLabel(FormattableLocalizationLabel label1)
+        public LocalizationLabel(FormattableLocalizationLabel label)
         {
-            localizationGroup = label1.localizationGroup;
-            localizationId = label1.localizationId;
+            localizationGroup = label.localizationGroup;
+            localizationId = label.localizationId;
         }
         public LocalizationLabel(string group)
         {
