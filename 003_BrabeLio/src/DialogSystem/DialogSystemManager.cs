@@ -269,15 +269,15 @@ namespace BrabeLio.DialogSystem
         {
             foreach (var value in values)
             {
-                var v = _tmpVars.Find(t => t.key == value.key);
-                if (v == null)
+                var tmpVar = _tmpVars.Find(t => t.key == value.key);
+                if (tmpVar == null)
                 {
-                    v = new TmpVar { key = value.key, value = value.value };
-                    _tmpVars.Add(v);
+                    tmpVar = new TmpVar { key = value.key, value = value.value };
+                    _tmpVars.Add(tmpVar);
                 }
                 else
                 {
-                    v.value = value.value;
+                    tmpVar.value = value.value;
                 }
             }
         }
@@ -288,10 +288,10 @@ namespace BrabeLio.DialogSystem
         /// </summary>
         public bool TryGetTempVar<T>(string key, out T value)
         {
-            var v = _tmpVars.Find(t => t.key == key);
-            if (v != null && v.value != null)
+            var tmpVar = _tmpVars.Find(t => t.key == key);
+            if (tmpVar != null && tmpVar.value != null)
             {
-                value = (T)v.value;
+                value = (T)tmpVar.value;
                 return true;
             }
 
