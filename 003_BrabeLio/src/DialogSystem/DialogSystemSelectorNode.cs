@@ -81,27 +81,27 @@ namespace BrabeLio.DialogSystem
             var o2 = option2;
             var o3 = option3;
             var o4 = option4;
-            var v = false;
+            var fallback = false;
             // A connected input overrides the inspector toggle; with no value behind it the
             // fallback is false.
             if (GetInputPort("option1").ConnectionCount > 0)
             {
-                o1 = GetInputValue("option1", v);
+                o1 = GetInputValue("option1", fallback);
             }
 
             if (GetInputPort("option2").ConnectionCount > 0)
             {
-                o2 = GetInputValue("option2", v);
+                o2 = GetInputValue("option2", fallback);
             }
 
             if (GetInputPort("option3").ConnectionCount > 0)
             {
-                o3 = GetInputValue("option3", v);
+                o3 = GetInputValue("option3", fallback);
             }
 
             if (GetInputPort("option4").ConnectionCount > 0)
             {
-                o4 = GetInputValue("option4", v);
+                o4 = GetInputValue("option4", fallback);
             }
 
             if (o1)
