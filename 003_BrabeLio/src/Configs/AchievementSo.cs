@@ -1,4 +1,3 @@
-using SerializedScriptableObjectAlias = Sirenix.OdinInspector.SerializedScriptableObject;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using GardeRen.Achievement;

@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using GardeRen.Core.Singletons;
 using BrabeLio.UI;
-using SerializedScriptableObjectAlias = Sirenix.OdinInspector.SerializedScriptableObject;
+using Sirenix.OdinInspector;
 
 
 namespace BrabeLio.Configs
@@ -16,7 +16,7 @@ namespace BrabeLio.Configs
 
 
     [CreateAssetMenu(fileName = "InputIcon", menuName = "GardeRen/InputIcon")]
-    public class InputIconSo : SerializedScriptableObjectAlias
+    public class InputIconSo : SerializedScriptableObject
     {
         public TMP_SpriteAsset spriteAsset;
 
