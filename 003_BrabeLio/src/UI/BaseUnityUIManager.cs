@@ -143,13 +143,13 @@ namespace BrabeLio.UI
             // 生成黑色部分出来遮掩可视区域
             GameObject go = new GameObject("BlackBackground", typeof(RectTransform), typeof(CanvasRenderer), typeof(Image));
             go.transform.SetParent(safeLetterBoxGameObject.transform, false);
-            RectTransform handleContainerRt = go.GetComponent<RectTransform>();
+            RectTransform blackBackgroundRt = go.GetComponent<RectTransform>();
             // Stretch anchors with zero offsets make the black image fill the whole letterbox
             // canvas.
-            handleContainerRt.anchorMin = Vector2.zero;
-            handleContainerRt.anchorMax = Vector2.one;
-            handleContainerRt.offsetMin = Vector2.zero;
-            handleContainerRt.offsetMax = Vector2.zero;
+            blackBackgroundRt.anchorMin = Vector2.zero;
+            blackBackgroundRt.anchorMax = Vector2.one;
+            blackBackgroundRt.offsetMin = Vector2.zero;
+            blackBackgroundRt.offsetMax = Vector2.zero;
             go.GetComponent<Image>().color = Color.black;
         }
         void ApplyCanvasScaler(CanvasScaler canvasScaler)
