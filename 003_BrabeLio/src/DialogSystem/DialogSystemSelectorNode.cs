@@ -16,28 +16,28 @@ namespace BrabeLio.DialogSystem
 
         [Input] public bool option1;
         public bool skipShowLabel1;
-        public LocalizationLabel1 optionlabel1;
+        public FormattableLocalizationLabel optionlabel1;
 
         // 输出端口，用于发送数据
         [Output] public Empty next1;
 
         [Input] public bool option2;
         public bool skipShowLabel2;
-        public LocalizationLabel1 optionlabel2;
+        public FormattableLocalizationLabel optionlabel2;
 
         // 输出端口，用于发送数据
         [Output] public Empty next2;
 
         [Input] public bool option3;
         public bool skipShowLabel3;
-        public LocalizationLabel1 optionlabel3;
+        public FormattableLocalizationLabel optionlabel3;
 
         // 输出端口，用于发送数据
         [Output] public Empty next3;
 
         [Input] public bool option4;
         public bool skipShowLabel4;
-        public LocalizationLabel1 optionlabel4;
+        public FormattableLocalizationLabel optionlabel4;
 
         // 输出端口，用于发送数据
         [Output] public Empty next4;
@@ -63,7 +63,7 @@ namespace BrabeLio.DialogSystem
         /// </summary>
         public override List<DialogSystemSelectorOption> GetOptions()
         {
-            DialogSystemSelectorOption GetOption(LocalizationLabel1 optionlabel, int index, bool skipShowLabel,
+            DialogSystemSelectorOption GetOption(FormattableLocalizationLabel optionlabel, int index, bool skipShowLabel,
                 string nextNodePortName)
             {
                 return new DialogSystemSelectorOption
@@ -81,27 +81,27 @@ namespace BrabeLio.DialogSystem
             var o2 = option2;
             var o3 = option3;
             var o4 = option4;
-            var v = false;
+            var fallback = false;
             // A connected input overrides the inspector toggle; with no value behind it the
             // fallback is false.
             if (GetInputPort("option1").ConnectionCount > 0)
             {
-                o1 = GetInputValue("option1", v);
+                o1 = GetInputValue("option1", fallback);
             }
 
             if (GetInputPort("option2").ConnectionCount > 0)
             {
-                o2 = GetInputValue("option2", v);
+                o2 = GetInputValue("option2", fallback);
             }
 
             if (GetInputPort("option3").ConnectionCount > 0)
             {
-                o3 = GetInputValue("option3", v);
+                o3 = GetInputValue("option3", fallback);
             }
 
             if (GetInputPort("option4").ConnectionCount > 0)
             {
-                o4 = GetInputValue("option4", v);
+                o4 = GetInputValue("option4", fallback);
             }
 
             if (o1)
