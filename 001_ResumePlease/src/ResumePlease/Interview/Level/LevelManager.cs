@@ -397,8 +397,8 @@ namespace ResumePlease.Interview.Level
         /// </summary>
         public TimeSpan GetCurrentTime()
         {
-            TimeSpan a = endTime - startTime;
-            return startTime + TimeSpan.FromTicks((long)((float)a.Ticks * officeTimer.Percent));
+            TimeSpan daySpan = endTime - startTime;
+            return startTime + TimeSpan.FromTicks((long)((float)daySpan.Ticks * officeTimer.Percent));
         }
     }
 }
