@@ -381,8 +381,8 @@ namespace ResumePlease.Interview.Level
             TimeSpan originalTime = endTime - startTime;
             double scale = (SingletonEntity<GameManager>.Instance.GameMode == GameModeEnum.Easy
                 ? _levelConfig.easyModeOfficeTime : _levelConfig.officeTime) / originalTime.TotalMinutes;
-            float addHour = hour * 60;
-            officeTimer.MaxTime += (float)(scale * addHour * 60);
+            float addMinutes = hour * 60;
+            officeTimer.MaxTime += (float)(scale * addMinutes * 60);
             _onTheClock = true;
             endTime += TimeSpan.FromHours(hour);
             SingletonGlobalBehaviour<GameAudioManager>.Instance.ResumeBgm(true);
