@@ -55,9 +55,9 @@ namespace ResumePlease.Interview.Level.Score
             return string.Format(Config.label.Value, Score);
         }
 
-        public void SetScored(bool v)
+        public void SetScored(bool scored)
         {
-            _scored = v;
+            _scored = scored;
         }
     }
 }
