@@ -125,14 +125,14 @@ namespace ResumePlease.Interview.Inspect
                         if (playerRequirement == null)
                             throw new Exception("qa requirement fault : " + interviewQAItemEnum.ToString());
 
-                        var c = character.Config.conversationsConfig.endlessQAConversationConfigs
+                        var conversationConfig = character.Config.conversationsConfig.endlessQAConversationConfigs
                             .Find(item => item.interviewQAItemEnum == interviewQAItemEnum);
-                        if (c != null)
+                        if (conversationConfig != null)
                         {
                             if (playerRequirement.IsFault())
-                                return c.faultConversationLabels;
+                                return conversationConfig.faultConversationLabels;
 
-                            return c.correctConversationLabels;
+                            return conversationConfig.correctConversationLabels;
                         }
 
                         labels = GetQALabelsFromCompanyConfig(interviewQAItemEnum, compConfig, depConfig);
