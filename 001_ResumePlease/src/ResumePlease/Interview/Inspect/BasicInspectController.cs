@@ -394,9 +394,9 @@ namespace ResumePlease.Interview.Inspect
             if (currentActiveTriggerModel != null && currentActiveTriggerModel.pointType != default)
             {
                 this.Publish(new Event_DeActivateInspectPoint(currentActiveTriggerModel.pointType));
-                var t = waittingTriggerModel;
+                var nextActive = waittingTriggerModel;
                 waittingTriggerModel = currentActiveTriggerModel;
-                currentActiveTriggerModel = t;
+                currentActiveTriggerModel = nextActive;
             }
             else
             {
