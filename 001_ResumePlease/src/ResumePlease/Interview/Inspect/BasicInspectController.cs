@@ -381,14 +381,14 @@ namespace ResumePlease.Interview.Inspect
         /// <summary>
         /// 激活质询点
         /// </summary>
-        /// <param name="triggerModel">要激活的质询点</param>
-        public void ActivateTriggerPoint(InspectPointType triggerModel)
+        /// <param name="pointType">要激活的质询点</param>
+        public void ActivateTriggerPoint(InspectPointType pointType)
         {
-            if (triggerModel == default) return;
+            if (pointType == default) return;
             // Only the waiting point may be activated. A null waiting slot fails here with a null
             // reference.
-            if (triggerModel != waittingTriggerModel.pointType)
-                throw new Exception($"触发点{triggerModel}不是等待激活的点，当前等待激活点是{waittingTriggerModel.pointType}");
+            if (pointType != waittingTriggerModel.pointType)
+                throw new Exception($"触发点{pointType}不是等待激活的点，当前等待激活点是{waittingTriggerModel.pointType}");
             
             //常规的开始激活质询点，把当前质询点也塞进队列
             if (currentActiveTriggerModel != null && currentActiveTriggerModel.pointType != default)
@@ -418,7 +418,7 @@ namespace ResumePlease.Interview.Inspect
                 {
                     LevelManager.Instance.currentInterviewCharacter.ShowNotShowDocument(notShowEvidence);
                 });
-                Publish(new Event_DestoryInspectPoint(triggerModel));
+                Publish(new Event_DestoryInspectPoint(pointType));
                 return;
             }
 
