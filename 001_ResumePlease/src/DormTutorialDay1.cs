@@ -74,7 +74,7 @@ public class DormTutorialDay1 : BaseTutorial
         {
             if (_dormPanelUI == null)
             {
-                _dormPanelUI = ((BaseUIManager<UIPanelEnum, GameUIPanelBhv, GameUIManager>)SingletonEntity<GameUIManager>.Instance).GetPanel(UIPanelEnum.Dorm) as DormPanelUI;
+                _dormPanelUI = SingletonEntity<GameUIManager>.Instance.GetPanel(UIPanelEnum.Dorm) as DormPanelUI;
             }
             return _dormPanelUI;
         }
@@ -86,7 +86,7 @@ public class DormTutorialDay1 : BaseTutorial
         {
             if (_screenPanelUI == null)
             {
-                _screenPanelUI = ((BaseUIManager<UIPanelEnum, GameUIPanelBhv, GameUIManager>)SingletonEntity<GameUIManager>.Instance).GetPanel(UIPanelEnum.DormScreen) as DormScreenPanelUI;
+                _screenPanelUI = SingletonEntity<GameUIManager>.Instance.GetPanel(UIPanelEnum.DormScreen) as DormScreenPanelUI;
             }
             return _screenPanelUI;
         }
