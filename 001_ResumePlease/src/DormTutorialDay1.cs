@@ -137,9 +137,9 @@ public class DormTutorialDay1 : BaseTutorial
         tutorial.BindTutorial(this);
         tutorial.gameObject.SetActive(true);
     }
-    private void HideTutorialWindows(TutorialWindowUIComponent tutorial6)
+    private void HideTutorialWindows(TutorialWindowUIComponent tutorial)
     {
-        tutorial6.gameObject.SetActive(false);
+        tutorial.gameObject.SetActive(false);
     }
 
     /// <summary>
