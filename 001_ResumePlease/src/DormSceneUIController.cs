@@ -145,8 +145,8 @@ public class DormSceneUIController:SerializedMonoBehaviour
     public void PointerClickDecoration(string decorationId)
     {
        // decorationId must match an entry in decorationList. For an unknown id, Find returns null.
-       var decorationList = SingletonEntity<GameConfigManager>.Instance.decorationList.Find(d => d.id == decorationId);
-       var decorationNotificationText = decorationList.description.Value;
+       var decoration = SingletonEntity<GameConfigManager>.Instance.decorationList.Find(d => d.id == decorationId);
+       var decorationNotificationText = decoration.description.Value;
        EventManager.Instance.TriggerEvent("OnDecorationNotify",
            new Dictionary<string, object> { { "DecorationNotificationText", decorationNotificationText } });
     }
