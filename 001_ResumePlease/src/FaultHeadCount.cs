@@ -54,13 +54,13 @@ public class FaultHeadCount : MonoBehaviour
 
     IEnumerator ScrollNumber(float target, float duration)
     {
-        float elapsedTextX = 0f;
+        float elapsedTime = 0f;
         bool end = false;
         isScrolling = true;
-        while (elapsedTextX < duration)
+        while (elapsedTime < duration)
         {
             // 使用 Lerp 实现数字滚动
-            float display = Mathf.Lerp(startValue, target, elapsedTextX / duration);
+            float display = Mathf.Lerp(startValue, target, elapsedTime / duration);
             // 更新文本框显示
             numberText.text = Mathf.RoundToInt(display).ToString(); // 可以根据需求修改显示的精度
             int roundToInt = Mathf.RoundToInt(display);
@@ -71,7 +71,7 @@ public class FaultHeadCount : MonoBehaviour
                 GameAudioManager.Instance.PlaySoundEffect(AudioTagEnum.Settle_SingleNumber);
             }
 
-            elapsedTextX += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             yield return null;
             // After each yield the text briefly shows the final value, and the next iteration
             // overwrites it. Once the loop ends, the final value is what stays.
