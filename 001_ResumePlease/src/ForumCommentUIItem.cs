@@ -25,9 +25,9 @@ public class ForumCommentUIItem : MonoBehaviour
     /// <summary>
     /// Used for both original comments and replies; only the prefab differs.
     /// </summary>
-    public void ForumCommentUIItemSetup(ForumComment commentOriginalComment)
+    public void ForumCommentUIItemSetup(ForumComment comment)
     {
-        forumCommentNameUI.SetLocalizationLabel(commentOriginalComment.name);
-        forumCommentContentUI.SetLocalizationLabel(commentOriginalComment.content);
+        forumCommentNameUI.SetLocalizationLabel(comment.name);
+        forumCommentContentUI.SetLocalizationLabel(comment.content);
     }
 }
