@@ -131,7 +131,7 @@ namespace ResumePlease.Statistic
                     GardeRen.Log.Debug($"GameStatisticManager: SetStatistic {type} to {_playerStatisticData.statisticData[type.ToString()]}");
                     // The incoming value is reported even when it is lower than the stored
                     // maximum.
-                    GameService.statsService.SetStatistic(type.ToString(), (int)value);
+                    GameService.statsService.SetStatistic(type.ToString(), value);
                     break;
                 
                 //这些值相加
@@ -150,7 +150,7 @@ namespace ResumePlease.Statistic
                     }
                     GardeRen.Log.Debug($"GameStatisticManager: SetStatistic {type} to {_playerStatisticData.statisticData[type.ToString()]}");
                     // The service gets the running total, not the amount just added.
-                    GameService.statsService.SetStatistic(type.ToString(), (int)_playerStatisticData.statisticData[type.ToString()]);
+                    GameService.statsService.SetStatistic(type.ToString(), _playerStatisticData.statisticData[type.ToString()]);
                     // Totals are saved on every change when save is true.
                     if(save) GameSaveManager.Instance.SavePlayerData();
                     break;
