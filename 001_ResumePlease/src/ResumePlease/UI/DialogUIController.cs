@@ -214,9 +214,9 @@ namespace ResumePlease.UI
                 throw new Exception($"找不到选项索引: {index}");
             }
             Debug.Log("选择了选项: " + index);
-            var label = _currentOptions[index];
+            var option = _currentOptions[index];
             _sb.Append(GardeRen.Localization.GameLocalizationManager.GetTranslation("UI", "UI_DemoAssessment_Dialog_01"))
-                .Append(label.label.Value).Append("\n");
+                .Append(option.label.Value).Append("\n");
             _selectedOptionIndex = index;
             SingletonEntity<DialogSystemManager>.Instance.SelectOptionByListIndex(index);
             foreach (var button in optionButtons)
