@@ -105,12 +105,12 @@ namespace ResumePlease.UI
         /// </summary>
         private void RefreshRequiredDocumentToggles()
         {
-            bool hasCandidate = _characterTypeToggles.Exists((characterTypeToggle) => characterTypeToggle.CharacterType == CustomModeCharacterType.Graduate && characterTypeToggle.isOn);
+            bool hasGraduate = _characterTypeToggles.Exists((characterTypeToggle) => characterTypeToggle.CharacterType == CustomModeCharacterType.Graduate && characterTypeToggle.isOn);
             bool hasSocial = _characterTypeToggles.Exists((characterTypeToggle) => characterTypeToggle.CharacterType == CustomModeCharacterType.Social && characterTypeToggle.isOn);
             
             foreach (var documentToggle in _documentToggles)
             {
-                bool required = hasCandidate && documentToggle.Document == DocumentEnum.IDCard
+                bool required = hasGraduate && documentToggle.Document == DocumentEnum.IDCard
                                 || hasSocial && documentToggle.Document == DocumentEnum.PermanentID;
                 
                 documentToggle.SetRequired(required);
