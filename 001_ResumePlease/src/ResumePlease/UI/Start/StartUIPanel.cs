@@ -106,26 +106,26 @@ namespace ResumePlease.UI.Start
             {
                 continueBtn.interactable = false;
                 load.interactable = false;
-                foreach (var img in load.GetComponentsInChildren<TMP_Text>())
+                foreach (var text in load.GetComponentsInChildren<TMP_Text>())
                 {
-                    img.raycastTarget = false;
+                    text.raycastTarget = false;
                 }
-                foreach (var img in continueBtn.GetComponentsInChildren<TMP_Text>())
+                foreach (var text in continueBtn.GetComponentsInChildren<TMP_Text>())
                 {
-                    img.raycastTarget = false;
+                    text.raycastTarget = false;
                 }
             }
             else
             {
                 continueBtn.interactable = true;
                 load.interactable = true;
-                foreach (var img in load.GetComponentsInChildren<TMP_Text>())
+                foreach (var text in load.GetComponentsInChildren<TMP_Text>())
                 {
-                    img.raycastTarget = true;
+                    text.raycastTarget = true;
                 }
-                foreach (var img in continueBtn.GetComponentsInChildren<TMP_Text>())
+                foreach (var text in continueBtn.GetComponentsInChildren<TMP_Text>())
                 {
-                    img.raycastTarget = true;
+                    text.raycastTarget = true;
                 }
             }
 
@@ -133,17 +133,17 @@ namespace ResumePlease.UI.Start
             if (!GameSaveManager.Instance.PlayerData.hasClearedGame)
             {
                 endlessButton.interactable = false;
-                foreach (var img in endlessButton.GetComponentsInChildren<TMP_Text>())
+                foreach (var text in endlessButton.GetComponentsInChildren<TMP_Text>())
                 {
-                    img.raycastTarget = false;
+                    text.raycastTarget = false;
                 }
             }
             else
             {
                 endlessButton.interactable = true;
-                foreach (var img in endlessButton.GetComponentsInChildren<TMP_Text>())
+                foreach (var text in endlessButton.GetComponentsInChildren<TMP_Text>())
                 {
-                    img.raycastTarget = true;
+                    text.raycastTarget = true;
                 }
             }
         }
