@@ -172,10 +172,10 @@ namespace ResumePlease.UI.Start
             GameAudioManager.Instance.SwitchBgm(BGMTagEnum.MainMenu, true);
             // Navigation and first selection wait 0.1 s so the panel is in place before a button
             // is focused.
-            StartCoroutine(Delay2());
+            StartCoroutine(EnableNavigationAfterDelay());
         }
 
-        private IEnumerator<WaitForSeconds> Delay2()
+        private IEnumerator<WaitForSeconds> EnableNavigationAfterDelay()
         {
             yield return new WaitForSeconds(.1f);
             CursorManager.Instance.SetVimCursorState(false);
