@@ -290,9 +290,9 @@ namespace ResumePlease.UI.Interview.Components
             var image = imageObj.AddComponent<Image>();
             image.sprite = spriteModel.sprite;
 
-            var containerRectTransform = imageObj.GetComponent<RectTransform>();
-            containerRectTransform.sizeDelta = _sizeDelta;
-            containerRectTransform.anchoredPosition = new Vector2(0, 0);
+            var imageRectTransform = imageObj.GetComponent<RectTransform>();
+            imageRectTransform.sizeDelta = _sizeDelta;
+            imageRectTransform.anchoredPosition = new Vector2(0, 0);
 
             if (spriteModel.illegalSprite != null)
             {
@@ -306,9 +306,9 @@ namespace ResumePlease.UI.Interview.Components
                     illegalImageObj.transform.SetParent(container.transform, false);
                     var illegalImage = illegalImageObj.AddComponent<Image>();
                     illegalImage.sprite = spriteModel.illegalSprite;
-                    var illegalContainerRectTransform = illegalImageObj.GetComponent<RectTransform>();
-                    illegalContainerRectTransform.sizeDelta = _sizeDelta;
-                    illegalContainerRectTransform.anchoredPosition = new Vector2(0, 0);
+                    var illegalImageRectTransform = illegalImageObj.GetComponent<RectTransform>();
+                    illegalImageRectTransform.sizeDelta = _sizeDelta;
+                    illegalImageRectTransform.anchoredPosition = new Vector2(0, 0);
                 }
             }
 
