@@ -221,7 +221,7 @@ namespace ResumePlease.UI.Interview.Components
                 GameObject layerParent;
                 // Layer types without an inspector parent get a new child object, which is kept in
                 // layerModels for later refreshes.
-                if (layerModels.Find(item1 => item1.layerType == item.layerType) == null)
+                if (layerModels.Find(model => model.layerType == item.layerType) == null)
                 {
                     layerParent = new GameObject(item.layerType.ToString());
                     layerParent.AddComponent<RectTransform>();
@@ -231,7 +231,7 @@ namespace ResumePlease.UI.Interview.Components
                 else
                 {
                     layerParent =
-                        layerModels.Find(item1 => item1.layerType == item.layerType).layerParent;
+                        layerModels.Find(model => model.layerType == item.layerType).layerParent;
                 }
 
                 layerParent.GetComponent<RectTransform>().sizeDelta = _sizeDelta;
