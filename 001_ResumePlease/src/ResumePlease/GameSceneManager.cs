@@ -57,7 +57,7 @@ namespace ResumePlease
         /// The caller's callback runs before the panel hides, so set-up happens under the loading
         /// screen.
         /// </summary>
-        private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+        private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             SceneManager.sceneLoaded -= OnSceneLoaded;
             _loadCompleteCallBack?.Invoke();

@@ -59,9 +59,9 @@ namespace ResumePlease
             _callBack = callBack;
         }
 
-        private void ScreenObjectOnClick(BaseEventData arg0)
+        private void ScreenObjectOnClick(BaseEventData eventData)
         {
-            var pointerEventData = arg0 as PointerEventData;
+            var pointerEventData = eventData as PointerEventData;
             _rawRaycastResults.Clear();
             // RaycastAll includes objects behind the mask, which is how a click on the mask can
             // reach the highlighted element beneath it.
