@@ -66,12 +66,12 @@ namespace ResumePlease
             // RaycastAll includes objects behind the mask, which is how a click on the mask can
             // reach the highlighted element beneath it.
             EventSystem.current.RaycastAll(pointerEventData,_rawRaycastResults);
-            foreach (var t in _rawRaycastResults)
+            foreach (var result in _rawRaycastResults)
             {
-                if(t.gameObject != _wattingClickObject) continue;
+                if(result.gameObject != _wattingClickObject) continue;
                 // ExecuteHierarchy delivers the click to the nearest ancestor that handles clicks,
                 // as a normal UI click would. The callback then runs once per matching click.
-                ExecuteEvents.ExecuteHierarchy(t.gameObject,pointerEventData,ExecuteEvents.pointerClickHandler);
+                ExecuteEvents.ExecuteHierarchy(result.gameObject,pointerEventData,ExecuteEvents.pointerClickHandler);
                 _callBack?.Invoke();
                 return;
             }

@@ -74,9 +74,9 @@ namespace ResumePlease.Cursors
 
             // Every hit is checked, not just the topmost one. A field covered by another UI
             // element still counts.
-            foreach (var r in results)
+            foreach (var result in results)
             {
-                var go = r.gameObject;
+                var go = result.gameObject;
                 // Check component directly
                 if (go.GetComponent<QADocumentFieldBhv>() != null)
                     return true;

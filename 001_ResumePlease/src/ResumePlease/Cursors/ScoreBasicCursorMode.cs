@@ -71,9 +71,9 @@ namespace ResumePlease.Cursors
 
             // Every hit is checked, not just the topmost one, so overlapping UI does not hide a
             // ScoreDocumentFieldBhv.
-            foreach (var r in results)
+            foreach (var result in results)
             {
-                var go = r.gameObject;
+                var go = result.gameObject;
                 // Check component directly
                 if (go.GetComponent<ScoreDocumentFieldBhv>() != null)
                     return true;

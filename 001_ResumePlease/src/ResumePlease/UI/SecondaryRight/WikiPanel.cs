@@ -79,9 +79,9 @@ namespace ResumePlease.UI.SecondaryRight
 
             // 让所有子 Toggle 先一次性都登记上组、然后统一写回「全部关闭」的状态
             var allToggles = _toggleGroup.GetComponentsInChildren<Toggle>();
-            foreach (var t in allToggles)
+            foreach (var toggle in allToggles)
             {
-                _toggleGroup.RegisterToggle(t);
+                _toggleGroup.RegisterToggle(toggle);
             }
             // Turning all toggles off first ensures the switch-on below actually changes state
             // and fires selection.
