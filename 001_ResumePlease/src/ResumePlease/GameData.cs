@@ -272,7 +272,7 @@ namespace ResumePlease
         /// One vote per index. A second call overwrites the earlier up or down choice instead of
         /// adding another.
         /// </summary>
-        public void SetVoteRecord(int index, bool flag)
+        public void SetVoteRecord(int index, bool upVote)
         {
             var record = voteRecords.Find(item => item.index == index);
             if (record == null)
@@ -281,7 +281,7 @@ namespace ResumePlease
                 voteRecords.Add(record);
             }
             record.index = index;
-            record.upVote = flag;
+            record.upVote = upVote;
         }
 
         /// <summary>
